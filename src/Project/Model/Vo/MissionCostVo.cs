@@ -1,0 +1,10 @@
+using System;
+namespace Assets.Scripts.Project.Model.Vo
+{
+	[Serializable]
+	public class MissionCostVo
+	{
+		public int Amount;
+		public string Currency;
+	}
+}

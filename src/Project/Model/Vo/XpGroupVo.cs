@@ -1,0 +1,9 @@
+using System;
+
+namespace Assets.Scripts.Project.Model.Vo
+{
+	[Serializable]
+	public class XpGroupVo
+	{
+	}
+}

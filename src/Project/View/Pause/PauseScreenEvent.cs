@@ -1,0 +1,12 @@
+namespace Assets.Scripts.Project.View.Pause
+{
+    /// <summary>
+    /// Choices on the pause screen.
+    /// </summary>
+    public enum PauseScreenEvent
+    {
+        Resume,
+        QuitGame,
+        TryAgain
+    }
+}
