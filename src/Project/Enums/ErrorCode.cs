@@ -12,6 +12,7 @@ namespace Assets.Scripts.Project.Enums
 		DataDifference,
 		ResponseParsing,
 		UserError,
-		UnSuccessful
+		UnSuccessful,
+		ServerAuth
 	}
 }

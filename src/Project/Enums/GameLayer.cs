@@ -14,5 +14,6 @@ namespace Assets.Scripts.Project.Enums
         public const string TrooperSensor = "TrooperSensor";
         public const string Bullet        = "Bullet";
         public const string CameraPlane   = "CameraPlane";
+        public const string Destructible  = "Destructible";
     }
 }

@@ -8,6 +8,7 @@ namespace Assets.Scripts.Project.Enums
 	{
         Bullet,
 		Coin,
-		Medal
+		Medal,
+		Iapp
 	}
 }

@@ -1,12 +1,13 @@
 namespace Assets.Scripts.Project.Enums
 {
 	/// <summary>
-	/// Red, Green and Blue take values 0, 1 and 2.
+	/// Red, Green, Blue and Boss take values 0, 1, 2 and 3.
 	/// </summary>
 	public enum SkillType
 	{
 		Red,
 		Green,
-		Blue
+		Blue,
+		Boss
 	}
 }

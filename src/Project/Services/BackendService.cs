@@ -1,8 +1,6 @@
 using Assets.Scripts.Core.Model;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
-using Assets.Scripts.Project.Model.System;
-using Assets.Scripts.Project.Services.Enums;
 using Assets.Scripts.Project.Services.Vo;
 using Assets.Scripts.Service.Logging.Vo;
 using Assets.Scripts.Service.NetConnection;

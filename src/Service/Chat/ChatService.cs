@@ -92,7 +92,7 @@ namespace Assets.Scripts.Service.Chat
         /// </summary>
         private void CheckIsMe(ChatResponseVo responseVo)
         {
-            responseVo.Type = responseVo.User.UserId.ToString() == authService.UserId ? ChatListItemType.ME : ChatListItemType.STRANGER;
+            responseVo.Type = responseVo.User.UserId.ToString() == authService.UserId ? ChatListItemType.Mine : ChatListItemType.User;
         }
 
         private void OnMessageReceived(ChatResponseVo vo)

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Project.Controller.Base
                 gameModel.RecomendedCurrencyType = (PurchaseType)evt.data;
             }
 
-            if ((PurchaseType)evt.data == PurchaseType.Ammo)
+            if ((PurchaseType)evt.data == PurchaseType.Bullet)
             {
                 // RemoveAll is false, so the shop opens on top of the current screens instead of
                 // replacing them.

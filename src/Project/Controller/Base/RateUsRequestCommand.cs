@@ -1,7 +1,6 @@
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Core.View.Confirm;
 using Assets.Scripts.Project.Enums;
-using Assets.Scripts.Project.Model.Player.Vo;
 using Assets.Scripts.Project.Utils;
 using Newtonsoft.Json;
 using strange.extensions.command.impl;

@@ -3,7 +3,6 @@ using Assets.Scripts.Core.View.Confirm;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Service.Localization;
-using Assets.Scripts.Service.Log;
 using Assets.Scripts.Project.Services;
 using Assets.Scripts.Project.Services.Vo;
 using Assets.Scripts.Project.Services.Vo.Request;

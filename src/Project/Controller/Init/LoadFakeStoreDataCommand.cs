@@ -1,4 +1,5 @@
 using Assets.Scripts.Project.Model.Purchase;
+using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Service.Purchase;
 using strange.extensions.command.impl;
 using System.Collections.Generic;

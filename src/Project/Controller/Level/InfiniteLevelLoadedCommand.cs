@@ -43,7 +43,7 @@ namespace Assets.Scripts.Project.Controller.Level
             ScoreFlyer.Pool(15);
             Bubble.Pool(3);
             Rocket.Pool(10);
-            CivilSpawner.PoolCivil.Pool(20);
+            Entity.Civil.CivilSpawner.PoolCivil.Pool(20);
 
             Enemy.Pool(30);
 

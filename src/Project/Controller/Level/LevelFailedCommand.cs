@@ -1,5 +1,6 @@
 using Assets.Scripts.Core.Events;
 using Assets.Scripts.Core.Manager.Screen;
+using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Manager;
 using Assets.Scripts.Project.Model;
@@ -33,6 +34,13 @@ namespace Assets.Scripts.Project.Controller.Level
             // Ignored once the level has finished, so a late fail cannot override a result.
             if (gameModel.IsFinished)
             {
+                return;
+            }
+
+            // An endless run ends through its finish chain instead of the fail screen.
+            if (gameModel.GameType == GameType.Infinite)
+            {
+                dispatcher.Dispatch(GamePlayEvent.InfiniteLevelFinish);
                 return;
             }
 

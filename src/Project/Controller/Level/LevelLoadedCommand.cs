@@ -45,7 +45,7 @@ namespace Assets.Scripts.Project.Controller.Level
             }
             ScoreFlyer.Pool(15);
             // Story missions pool 15 civilians, endless mode 20.
-            CivilSpawner.PoolCivil.Pool(15);
+            Entity.Civil.CivilSpawner.PoolCivil.Pool(15);
             Bubble.Pool(3);
             Rocket.Pool(10);
             dispatcher.Dispatch(GamePlayEvent.SetTimescale, 1);

@@ -37,6 +37,7 @@ namespace Assets.Scripts.Project.Controller.Level
             commandBinder.Bind(ServerEvent.CollectGrenade).To<CollectGrenadeCommand>();
             commandBinder.Bind(GamePlayEvent.Pause).To<Game.PauseCommand>();
             commandBinder.Bind(ServerEvent.BuyGrenade).To<BuyGrenadeCommand>();
+            commandBinder.Unbind(GamePlayEvent.TutorialFinished);
         }
     }
 }

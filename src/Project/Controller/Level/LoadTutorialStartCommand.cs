@@ -66,6 +66,8 @@ namespace Assets.Scripts.Project.Controller.Level
             commandBinder.Unbind(ServerEvent.CollectGrenade);
             commandBinder.Unbind(GamePlayEvent.Pause);
             commandBinder.Unbind(ServerEvent.BuyGrenade);
+            // Levels dispatch TutorialFinished too; only the tutorial run ends in a restart.
+            commandBinder.Bind(GamePlayEvent.TutorialFinished).To<TutorialFinishedCommand>();
             dispatcher.Dispatch(ScreenEvent.OpenPanel, new PanelVo {Name = "LoadingScreen"});
             // Each model is reset before loading so data from an earlier session does not mix with
             // the fresh load.

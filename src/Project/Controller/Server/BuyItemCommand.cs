@@ -1,4 +1,5 @@
 using Assets.Scripts.Core.Manager.Screen;
+using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model.Inventory;
 using Assets.Scripts.Project.Model.Item;
@@ -8,7 +9,6 @@ using Assets.Scripts.Project.Services.Enum;
 using Assets.Scripts.Project.Services.Vo;
 using Assets.Scripts.Project.Services.Vo.Response;
 using Assets.Scripts.Project.Utils;
-using Assets.Scripts.Project.View.TeamPrepare;
 using Assets.Scripts.Service.Tracking;
 using Newtonsoft.Json;
 using strange.extensions.command.impl;

@@ -8,7 +8,6 @@ using Assets.Scripts.Project.Services.Vo;
 using Assets.Scripts.Project.Services.Vo.Request;
 using Assets.Scripts.Project.Services.Vo.Response;
 using Assets.Scripts.Project.Utils;
-using Assets.Scripts.Project.View.Mission;
 using Newtonsoft.Json;
 using strange.extensions.command.impl;
 using System;

@@ -18,7 +18,6 @@ using Assets.Scripts.Service.Localization;
 using Assets.Scripts.Service.Tracking;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Services.Vo.Request;
-using Assets.Scripts.Project.Services.Model.Enum;
 using Assets.Scripts.Project.Utils;
 using Assets.Scripts.Service.Notification;
 using Assets.Scripts.Project.Model.Item;
@@ -141,7 +140,7 @@ namespace Assets.Scripts.Project.Controller.Server
                     // A Conflict response returns without tracking, without reporting and without
                     // dispatching DailyRewardResponse, so anything waiting on that response gets
                     // no reply.
-                    if (vo.Response.responseCode == (int)HTTPStatusCodes.Conflict)
+                    if (vo.Response.responseCode == ResponseCodes.DailyRewardAlreadyCollected)
                         return;
 
                     // The data came from the same response as the failure, so a null body throws

@@ -1,4 +1,3 @@
-using Assets.Scripts.Project.Controller.Event;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.Team;
@@ -13,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Project.Services.Vo.Request;
-using Assets.Scripts.Project.Audio;
 
 namespace Assets.Scripts.Project.Controller.Server
 {

@@ -1,7 +1,6 @@
 using Assets.Scripts.Core.Events;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Events;
-using Assets.Scripts.Project.Fsm.Enums;
 using Assets.Scripts.Project.Model.Purchase;
 using Assets.Scripts.Project.Model.Shop;
 using Assets.Scripts.Project.Model.Team;

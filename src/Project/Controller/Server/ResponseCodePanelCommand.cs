@@ -3,7 +3,6 @@ using Assets.Scripts.Core.View.Confirm;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.View.Trooper;
-using Assets.Scripts.Service.Analytics;
 using Assets.Scripts.Service.Authentication;
 using Assets.Scripts.Service.Localization;
 using Assets.Scripts.Service.Tracking;

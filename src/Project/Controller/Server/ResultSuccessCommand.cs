@@ -1,5 +1,4 @@
 using Assets.Scripts.Project.Events;
-using Assets.Scripts.Project.Model.Level;
 using Assets.Scripts.Project.Model.Result;
 using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Vo;

@@ -1,6 +1,5 @@
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
-using Assets.Scripts.Project.Model.Level;
 using Assets.Scripts.Project.Model.InfiniteLevel;
 using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Wallet;

@@ -1,6 +1,6 @@
+using Assets.Scripts.Core.Events;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
-using Assets.Scripts.Project.Model.Level;
 using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.Services;

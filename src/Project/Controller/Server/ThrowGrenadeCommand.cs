@@ -5,7 +5,6 @@ using Assets.Scripts.Project.Services.Vo;
 using strange.extensions.command.impl;
 using UnityEngine;
 using Newtonsoft.Json;
-using Assets.Scripts.Project.Model.Weapon;
 using Assets.Scripts.Project.Utils;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;

@@ -8,7 +8,6 @@ using Assets.Scripts.Project.Enums;
 using UnityEngine;
 using Newtonsoft.Json;
 using Assets.Scripts.Project.Utils;
-using Assets.Scripts.Project.Signal;
 using Assets.Scripts.Project.Model.Result;
 
 namespace Assets.Scripts.Project.Controller.Server

@@ -1,7 +1,6 @@
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model.TopList;
-using Assets.Scripts.Project.View.Menu;
 using Newtonsoft.Json;
 using System;
 using Assets.Scripts.Project.Model.InfiniteLevel;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model.Team;
-using Assets.Scripts.Project.View.Menu;
 using Assets.Scripts.Project.View.Trooper;
 using Newtonsoft.Json;
 using System;

@@ -1,12 +1,9 @@
-using Assets.Scripts.Project.Controller.MissionLevel;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.InfiniteLevel;
 using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Team;
-using Assets.Scripts.Project.Signals;
-using Assets.Scripts.Project.Signals.Interface;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;
 using UnityEngine;

@@ -58,7 +58,7 @@ namespace Assets.Scripts.Project.Entity.DestoryObject
                 {
                     // Destructible pieces are kinematic until blown, so they must be released
                     // before the force can move them.
-                    if (rigidBody.gameObject.layer == (int)Enums.GameObjectLayer.Destructible)
+                    if (rigidBody.gameObject.layer == LayerMask.NameToLayer(Enums.GameLayer.Destructible))
                     {
                         rigidBody.isKinematic = false;
                     }

@@ -143,11 +143,11 @@ namespace Assets.Scripts.Project.Entity.Drone
                 {
                     // Destructible bodies are only released here and get no push; troopers get no
                     // push at all.
-                    if (rigidBody.gameObject.layer == (int) Enums.GameObjectLayer.Destructible)
+                    if (rigidBody.gameObject.layer == LayerMask.NameToLayer(Enums.GameLayer.Destructible))
                     {
                         rigidBody.isKinematic = false;
                     }
-                    else if (rigidBody.gameObject.layer != (int) Enums.GameObjectLayer.Trooper)
+                    else if (rigidBody.gameObject.layer != LayerMask.NameToLayer(Enums.GameLayer.Trooper))
                     {
                         rigidBody.AddExplosionForce(300, transform.position, 10.0f, 3.0f);
                     }

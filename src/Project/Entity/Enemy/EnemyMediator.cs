@@ -62,9 +62,9 @@ namespace Assets.Scripts.Project.Entity.Enemy
 
         private void OnDropItem()
         {
-            // With CollectibleType.None nothing is sent; drops therefore depend on DropItemType
+            // With CollectibleType.Empty nothing is sent; drops therefore depend on DropItemType
             // being set first.
-            if (view.DropItemType != CollectibleType.None)
+            if (view.DropItemType != CollectibleType.Empty)
             {
                 dispatcher.Dispatch(Events.GamePlayEvent.SendCollectible, new CollectItemData
                 {

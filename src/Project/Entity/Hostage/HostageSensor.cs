@@ -136,7 +136,7 @@ namespace Assets.Scripts.Project.Entity.Hostage
         [UsedImplicitly]
         private void OnTriggerEnter(Collider other)
         {
-            if (other.tag == MonoEntityTag.Trooper)
+            if (other.tag == Enums.GameTag.Trooper)
             {
                 // Objects with the trooper tag that also carry a Hostage component are not
                 // followed.

@@ -20,7 +20,7 @@ namespace Assets.Scripts.Project.Entity.Level
         {
             // Any object with the trooper tag counts; the mediator decides what happens after the
             // first one.
-            if (other.tag == MonoEntityTag.Trooper)
+            if (other.tag == Enums.GameTag.Trooper)
                 dispatcher.Dispatch(ArrivedAtLocationTriggerEvent.EnteredTrooper);
         }
 

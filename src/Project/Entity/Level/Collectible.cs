@@ -34,7 +34,7 @@ namespace Assets.Scripts.Project.Entity.Level
         {
             // _isCollect keeps a second trigger in the same frame from collecting twice before
             // Destroy takes effect.
-            if (other.tag == MonoEntityTag.Trooper && !_isCollect)
+            if (other.tag == GameTag.Trooper && !_isCollect)
             {
                 _isCollect = true;
                 dispatcher.Dispatch(CollectibleEvent.Collected, Type);

@@ -1,5 +1,4 @@
 using Assets.Scripts.Core.Manager.Audio;
-using Assets.Scripts.Project.Entity.UI.Trip;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.Mission;

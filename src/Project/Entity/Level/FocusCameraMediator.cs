@@ -61,7 +61,7 @@ namespace Assets.Scripts.Project.Entity.Level
                     dialog.DialogKey = localizationService.GetText(dialog.DialogKey);
                 }
 
-                if (dialog.Char != Manager.Quest.DialogChar.None)
+                if (dialog.Char != Enums.CharEnum.None)
                 {
                     // The trooper key is built from the enum's hash code, which for an enum is its
                     // underlying integer, so a character with value 3 looks up "char03".

@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.Dialog;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Behaviour;
 using Assets.Scripts.Project.Events;

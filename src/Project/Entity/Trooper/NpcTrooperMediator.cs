@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Core.Dialog;
 using Assets.Scripts.Project.Behaviour;
 using Assets.Scripts.Project.Entity.Level;
 using Assets.Scripts.Project.Events;

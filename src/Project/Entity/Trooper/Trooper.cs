@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.Behaviour;
 using Assets.Scripts.Project.Behaviour;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Model.Inventory;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Manager;
 using Assets.Scripts.Project.Enums;
 using UnityEngine;
 

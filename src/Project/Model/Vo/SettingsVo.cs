@@ -1,5 +1,4 @@
 using Assets.Scripts.Core.Model.Vo;
-using Assets.Scripts.Service.App;
 using System;
 
 namespace Assets.Scripts.Project.Model.Vo

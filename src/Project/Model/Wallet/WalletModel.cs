@@ -1,10 +1,7 @@
 using Assets.Scripts.Core.Model;
-using Assets.Scripts.Project.Entity.Player;
-using Assets.Scripts.Project.Entity.Player.Enums;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Model.Vo;
-using Assets.Scripts.Service.App;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using System.Collections.Generic;

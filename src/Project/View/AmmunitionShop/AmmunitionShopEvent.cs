@@ -1,10 +1,11 @@
 namespace Assets.Scripts.Project.View.AmmunitionShop
 {
     /// <summary>
-    /// Buy action on the ammunition shop.
+    /// Buy and close actions on the ammunition shop.
     /// </summary>
     public enum AmmunitionShopEvent
     {
         Buy,
+        Back,
     }
 }

@@ -1,6 +1,5 @@
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
-using Assets.Scripts.Project.Model.Story;
 using DG.Tweening;
 using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Utils;

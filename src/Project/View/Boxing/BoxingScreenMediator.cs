@@ -16,7 +16,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Core.Manager.Audio;
-using Assets.Scripts.Project.Analytics;
 using Assets.Scripts.Project.Utils;
 using UnityEngine.UI;
 

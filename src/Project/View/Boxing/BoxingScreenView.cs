@@ -10,7 +10,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using Assets.Scripts.Project.Analytics;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

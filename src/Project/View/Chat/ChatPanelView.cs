@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Project.Model.View;
 using Assets.Scripts.Service.Chat;
 using Assets.Scripts.Service.Chat.Vo;
+using Command = Assets.Scripts.Service.Chat.Command;
 using DG.Tweening;
 using Service.Room;
 using strange.extensions.dispatcher.eventdispatcher.api;

@@ -1,8 +1,6 @@
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Model.View;
-using Assets.Scripts.Project.View.Hostage;
-using Assets.Scripts.ViewModel.Tutorial.Interfaces;
 using System;
 using Assets.Scripts.Service.Ad.Interfaces;
 using Assets.Scripts.Service.Localization;

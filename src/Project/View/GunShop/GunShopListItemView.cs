@@ -1,9 +1,7 @@
 using Assets.Scripts.Core.Manager.Audio;
 using Assets.Scripts.Project.Model.Item;
 using Assets.Scripts.Project.Model.Player;
-using Assets.Scripts.Project.Model.Trooper.Vo;
 using Assets.Scripts.Project.Model.View;
-using Assets.Scripts.Service.ItemInventory;
 using Assets.Scripts.Service.Localization;
 using strange.extensions.mediation.impl;
 using SmartLocalization;

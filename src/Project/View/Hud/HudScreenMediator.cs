@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Project.Components;
 using Assets.Scripts.Project.Entity.Level;
 using Assets.Scripts.Project.Entity.Trooper;
-using Assets.Scripts.Project.Helpers;
 using Assets.Scripts.Project.Manager.Quest;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
@@ -13,9 +11,7 @@ using Assets.Scripts.Project.Model.Inventory;
 using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Result;
 using Assets.Scripts.Project.Model.Item;
-using Assets.Scripts.Project.Model.Level;
 using Assets.Scripts.Project.Model.Team;
-using Assets.Scripts.Service.Billing.Enums;
 using Assets.Scripts.Service.Localization;
 using UnityEngine;
 using UnityEngine.UI;
@@ -121,7 +117,7 @@ namespace Assets.Scripts.Project.View.Hud
         void OnUpdateTrooperSkill(IEvent payload)
         {
             var trooperObj = (GameObject)payload.data;
-            var skillType=trooperObj.GetComponent<Trooper>().GetSkillType();
+            var skillType=trooperObj.GetComponent<Entity.Trooper.Trooper>().GetSkillType();
             view.UpdataSkillType(skillType);
         }
         void UpdateMedelCount()

@@ -6,7 +6,6 @@ using Assets.Scripts.Project.Manager;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Team;
-using Assets.Scripts.Project.View.Upgrade;
 using DG.Tweening;
 using JetBrains.Annotations;
 using TMPro;

@@ -11,6 +11,7 @@ using Assets.Scripts.Project.Model.InfiniteLevel;
 using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.View.Combo;
 using strange.extensions.mediation.impl;
+using strange.extensions.dispatcher.eventdispatcher.api;
 using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.View.Hud;
 using Assets.Scripts.Service.Localization;

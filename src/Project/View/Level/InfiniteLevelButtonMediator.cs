@@ -6,8 +6,6 @@ using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.InfiniteLevel;
 using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Result;
-using Assets.Scripts.Project.Services.Http;
-using Assets.Scripts.Project.View.Main;
 using DG.Tweening;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;

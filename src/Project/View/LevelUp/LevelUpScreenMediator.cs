@@ -1,11 +1,9 @@
 using Assets.Scripts.Core.Manager.Audio;
 using Assets.Scripts.Project.Events;
-using Assets.Scripts.Project.Model.Analytic;
 using Assets.Scripts.Project.Model.Item;
 using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Model.Trooper;
 using Assets.Scripts.Project.View.TopBar;
-using Assets.Scripts.Service.Analytic;
 using Assets.Scripts.Service.Localization;
 using Facebook.Unity;
 using strange.extensions.dispatcher.eventdispatcher.api;

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Project.Enums;
-using Assets.Scripts.Project.Model.Skill;
 using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.View;
 using Assets.Scripts.Project.View.Map;

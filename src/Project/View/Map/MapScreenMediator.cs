@@ -1,5 +1,6 @@
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Entity.Level;
+using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model.InfiniteLevel;
 using Assets.Scripts.Project.Model.Item;

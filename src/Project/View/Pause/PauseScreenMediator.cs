@@ -1,4 +1,5 @@
 using Assets.Scripts.Core.Manager.Screen;
+using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.View.TopBar;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.Manager.Goodies;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Model.View;
 using DG.Tweening;

@@ -6,8 +6,6 @@ using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Model.Vo;
-using Assets.Scripts.Project.View.Blocker;
-using Assets.Scripts.Project.View.Debug;
 using Assets.Scripts.Project.View.Lobby;
 using Assets.Scripts.Project.View.TopBar;
 using strange.extensions.dispatcher.eventdispatcher.api;

@@ -1,8 +1,6 @@
 using System.Collections;
 using Assets.Scripts.Core.Manager.Audio;
 using Assets.Scripts.Core.Manager.Screen;
-using Assets.Scripts.Core.View.Notify;
-using Assets.Scripts.Project.Commands.Quit;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model;
@@ -11,7 +9,6 @@ using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Service.Ad;
 using Assets.Scripts.Service.Ad.Enums;
 using Assets.Scripts.Service.Ad.Interfaces;
-using Assets.Scripts.Service.Sensor;
 using Assets.Scripts.Service.Tracking;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;

@@ -83,7 +83,7 @@ namespace Assets.Scripts.Project.View.Team
         /// </summary>
         public override void OnRegister()
         {
-            view.model.ChangeTopBar(TopBarElements.Bullet, TopBarElements.Settings, TopBarElements.Coin);
+            view.model.ChangeTopBar(new[] { TopBarElements.Bullet, TopBarElements.Settings, TopBarElements.Coin });
             view.dispatcher.AddListener(TeamScreenEvent.StartMission, OnStartGame);
             view.dispatcher.AddListener(TeamScreenEvent.Disband, OnDisband);
             view.dispatcher.AddListener(TeamScreenEvent.SellectTrooper, OnSellectTrooper);

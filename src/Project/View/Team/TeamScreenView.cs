@@ -55,7 +55,7 @@ namespace Assets.Scripts.Project.View.Team
                 else
                 {
                     // show take mission cost label
-                    TotalCostLabel.text = model.GetText("MissionCost", value);
+                    TotalCostLabel.text = model.GetText("MissionCost", new object[] { value });
                 }
             }
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Project.Events;
+using Assets.Scripts.Project.Enums;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 using Assets.Scripts.Project.Model.Inventory;
@@ -176,7 +177,7 @@ namespace Assets.Scripts.Project.View.Team
                 List<PlayerTrooperVo> list = teamModel.SortBySkillLevel();
                 // The limit comes from the mission level in the main game and from the infinite
                 // level otherwise.
-                int max = gameModel.GameType == GameType.MainGame ? missionModel.CurrentLevel.MaxTrooper : infiniteLevelModel.CurrentLevel.MaxTrooper;
+                int max = gameModel.GameType == GameType.Normal ? missionModel.CurrentLevel.MaxTrooper : infiniteLevelModel.CurrentLevel.MaxTrooper;
                 for (int i = 0; i < max; i++)
                 {
                     // With fewer troopers than the limit, only the available ones are assigned and

@@ -1,12 +1,10 @@
 using strange.extensions.mediation.impl;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
-using Assets.Scripts.Project.Extentions;
 using Assets.Scripts.Project.Model.Config;
 using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Model.Wallet;
 using UnityEngine;
-using Assets.Scripts.Project.Model.Level;
 using Assets.Scripts.Core.Manager.Screen;
 
 namespace Assets.Scripts.Project.View.TopBar

@@ -6,7 +6,6 @@ using TMPro;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.View.CoinShop;
 using Assets.Scripts.Project.Model.View;
-using Assets.Scripts.Project.Model.Level;
 using System.Linq;
 
 
@@ -90,7 +89,7 @@ namespace Assets.Scripts.Project.View.TopBar
         public void SetCurrency(CurrencyType type, int amount, float time = 2f, float delayTime = 1.5f)
         {
 
-            if (type == CurrencyType.Soft)
+            if (type == CurrencyType.Coin)
             {
                 // The label's current text is the starting value, so it must always hold a plain
                 // integer or int.Parse throws.

@@ -107,7 +107,7 @@ namespace Assets.Scripts.Project.View.Trooper
 
                 skillType.SkillType = WeaponVo.SkillType;
 
-                // Frame sprites map Blue to index 0, Green to 1 and Purple to 2. Any other skill
+                // Frame sprites map Blue to index 0, Green to 1 and Red to 2. Any other skill
                 // type keeps the frame sprite already on the slot.
                 if (skillType.SkillType == SkillType.Blue)
                 {
@@ -118,7 +118,7 @@ namespace Assets.Scripts.Project.View.Trooper
                 {
                     _skillFrame.sprite = view.SkillSprites[1];
                 }
-                if (skillType.SkillType == SkillType.Purple)
+                if (skillType.SkillType == SkillType.Red)
                 {
                     _skillFrame.sprite = view.SkillSprites[2];
                 }

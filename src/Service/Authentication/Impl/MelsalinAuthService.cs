@@ -8,8 +8,6 @@ using Assets.Scripts.Project.Services.Enum;
 using Assets.Scripts.Project.Services.Vo;
 using Assets.Scripts.Project.Services.Vo.Request;
 using Assets.Scripts.Project.Services.Vo.Response;
-using Assets.Scripts.Service.Analytics;
-using Assets.Scripts.Service.Analytics.Events;
 using Assets.Scripts.Service.Authentication.Events;
 using Assets.Scripts.Service.Localization;
 using Newtonsoft.Json;

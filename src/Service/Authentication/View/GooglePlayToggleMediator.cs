@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.Log;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Service.Authentication.Events;
 using Assets.Scripts.Service.Authentication.Providers;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Project.Entity.Bullet;
 using Assets.Scripts.Project.Events;
 using System;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Project.Behaviour;
-using Assets.Scripts.Project.Controller.MissionLevel;
 using Assets.Scripts.Project.Controller.Server;
 using Assets.Scripts.Project.Entity.Trooper;
 using Assets.Scripts.Project.Enums;

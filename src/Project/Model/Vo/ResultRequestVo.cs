@@ -3,7 +3,7 @@ using System;
 namespace Assets.Scripts.Project.Model.Vo
 {
 	[Serializable]
-	public class InfiniteResultVo
+	public class ResultRequestVo
 	{
 		public int LevelId;
 		public string MedalIndexList;
@@ -11,7 +11,11 @@ namespace Assets.Scripts.Project.Model.Vo
 		public int DeadEnemy;
 		public int CompletedQuest;
 
-		public InfiniteResultVo(int levelId, string medalIndexList, int deadCivil, int deadEnemy, int completedQuest)
+		public ResultRequestVo()
+		{
+		}
+
+		public ResultRequestVo(int levelId, string medalIndexList, int deadCivil, int deadEnemy, int completedQuest)
 		{
 			LevelId = levelId;
 			MedalIndexList = medalIndexList;

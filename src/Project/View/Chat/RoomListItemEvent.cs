@@ -1,0 +1,7 @@
+namespace Project.View.Chat
+{
+	public enum RoomListItemEvent
+	{
+		Clicked
+	}
+}
