@@ -19,6 +19,7 @@ public static class Program
     public static void Main(string[] args)
     {
         Console.WriteLine("game server: " + GameBoot.StartServer());
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Debug.Log("Scene loaded: " + scene.name);
         GameBoot.Boot();
         EngineLoop.RunUntilIdle();
 

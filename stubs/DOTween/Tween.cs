@@ -146,8 +146,8 @@ namespace DG.Tweening
 		{
 			isComplete = true;
 			isPlaying = false;
-			onComplete?.Invoke();
-			if (autoKill && !inSequence) DoKill();
+			try { onComplete?.Invoke(); }
+			finally { if (autoKill && !inSequence) DoKill(); }
 		}
 
 		/// <summary>Jumps to the end and fires OnComplete; no effect on infinite loops.</summary>
@@ -428,7 +428,9 @@ namespace DG.Tweening
 					_tweens.Remove(t);
 					continue;
 				}
-				t.Advance(t.isIndependentUpdate ? unscaled : scaled);
+				// As DOTween's safe mode: an exception in a callback is logged and the other tweens still run.
+				try { t.Advance(t.isIndependentUpdate ? unscaled : scaled); }
+				catch (Exception e) { Debug.LogException(e); }
 			}
 		}
 

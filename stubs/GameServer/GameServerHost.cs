@@ -41,6 +41,7 @@ namespace GameServer
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.Logging.ClearProviders();
             builder.WebHost.UseKestrel(options => options.Listen(IPAddress.Loopback, port));
+            builder.WebHost.UseShutdownTimeout(TimeSpan.FromMilliseconds(200));
             var app = builder.Build();
             app.UseWebSockets();
             app.Map("/chat", chat => chat.Run(async context =>

@@ -65,7 +65,7 @@ namespace GooglePlayGames
 			if (_instance == null) _instance = new PlayGamesPlatform(configuration);
 		}
 
-		/// <summary>Makes this platform Unity's Social.Active and returns it.</summary>
+		/// <summary>Returns the platform instance (created on first use).</summary>
 		public static PlayGamesPlatform Activate()
 		{
 			return Instance;

@@ -54,7 +54,7 @@ namespace Assets.Scripts.Service.Ad
 
         public List<AdServiceVo> GetAdServiceList()
         {
-            return _data == null ? null : _data.AdServiceList;
+            return _data == null ? null : _data.List;
         }
 
         /// <summary>

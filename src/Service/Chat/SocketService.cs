@@ -49,6 +49,9 @@ namespace Assets.Scripts.Service.Chat
         private readonly Dictionary<string, Action<JToken>> _listeners = new Dictionary<string, Action<JToken>>();
         private readonly Dictionary<string, Queue<Action<JToken>>> _replyListeners = new Dictionary<string, Queue<Action<JToken>>>();
         private bool _connecting;
+        private SocketServiceBehaviour _behaviour;
+        private readonly ManualResetEventSlim _activity = new ManualResetEventSlim(false);
+        private volatile bool _awaitingReply;
 
         public bool Connected
         {
@@ -60,11 +63,13 @@ namespace Assets.Scripts.Service.Chat
             if (_connecting || Connected) return;
             _connecting = true;
 
-            if (contextView.GetComponentInChildren<SocketServiceBehaviour>() == null)
+            if (_behaviour == null)
             {
                 var root = new GameObject("SocketService");
                 root.transform.SetParent(contextView.transform);
-                root.AddComponent<SocketServiceBehaviour>().Service = this;
+                _behaviour = root.AddComponent<SocketServiceBehaviour>();
+                _behaviour.Service = this;
+                EngineLoop.AddBusyCheck(IsBusy);
             }
 
             var auth = new AuthVo
@@ -106,6 +111,7 @@ namespace Assets.Scripts.Service.Chat
                     _connecting = false;
                     dispatcher.Dispatch(MelsalinSocketEvent.Connected);
                 });
+                _activity.Set();
                 await Receive(socket);
             }
             catch (Exception e)
@@ -118,6 +124,7 @@ namespace Assets.Scripts.Service.Chat
                 _connecting = false;
                 dispatcher.Dispatch(MelsalinSocketEvent.Disconnected);
             });
+            _activity.Set();
         }
 
         private async Task Receive(ClientWebSocket socket)
@@ -137,6 +144,7 @@ namespace Assets.Scripts.Service.Chat
                 var command = (string) frame["command"];
                 var data = frame["data"] ?? JValue.CreateNull();
                 _mainThreadQueue.Enqueue(() => Route(command, data));
+                _activity.Set();
             }
         }
 
@@ -180,6 +188,7 @@ namespace Assets.Scripts.Service.Chat
             }
 
             var socket = _socket;
+            _awaitingReply = true;
             Task.Run(async () =>
             {
                 try
@@ -191,6 +200,23 @@ namespace Assets.Scripts.Service.Chat
                     Debug.LogWarning("Chat socket send: " + e.Message);
                 }
             });
+        }
+
+        /// <summary>
+        /// For the headless frame loop: busy while connecting, while received frames wait for
+        /// the next frame, and for up to a tenth of a second after a send, until an answer comes.
+        /// </summary>
+        private bool IsBusy()
+        {
+            if (_behaviour == null) return false;
+            if (_connecting || _awaitingReply)
+            {
+                _activity.Wait(100);
+                _activity.Reset();
+                _awaitingReply = false;
+            }
+
+            return _connecting || !_mainThreadQueue.IsEmpty;
         }
 
         public void Send<T>(MelsalinSocketMessage message, SocketListener<T> listener)

@@ -1,5 +1,6 @@
 // Stand-in machinery behind UnityEngine.Object.Instantiate (no Unity counterpart by this name): deep-clones a
 // GameObject hierarchy with its components, copying serialized fields and remapping references inside the copy.
+#pragma warning disable SYSLIB0050 // Type.IsSerializable / FieldInfo.IsNotSerialized: Unity's own serialization rules
 using System;
 using System.Collections;
 using System.Collections.Generic;

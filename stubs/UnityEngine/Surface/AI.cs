@@ -75,9 +75,10 @@ namespace UnityEngine.AI
 
 	public class NavMeshAgent : Behaviour
 	{
-		Vector3 _destination;
-		NavMeshPath _path = new NavMeshPath();
-		bool _hasPath;
+		// The path is run-time state: a copy of the agent starts without one.
+		[NonSerialized] Vector3 _destination;
+		[NonSerialized] NavMeshPath _path = new NavMeshPath();
+		[NonSerialized] bool _hasPath;
 
 		public float speed { get; set; } = 3.5f;
 		public float angularSpeed { get; set; } = 120f;

@@ -33,8 +33,9 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<int, object> _params = new Dictionary<int, object>();
-		readonly Dictionary<int, AnimatorStateInfo> _states = new Dictionary<int, AnimatorStateInfo>();
+		// Parameters and states are run-time state: a copy starts from the defaults, as in Unity.
+		[NonSerialized] readonly Dictionary<int, object> _params = new Dictionary<int, object>();
+		[NonSerialized] readonly Dictionary<int, AnimatorStateInfo> _states = new Dictionary<int, AnimatorStateInfo>();
 
 		public float speed { get; set; } = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -208,6 +209,7 @@ namespace UnityEngine
 		public void Simulate(float t) { }
 		public bool IsAlive() => _playing || _particleCount > 0;
 
+		[Serializable]
 		public class MainModule
 		{
 			public float duration { get; set; } = 5f;
@@ -222,6 +224,7 @@ namespace UnityEngine
 			public int maxParticles { get; set; } = 1000;
 		}
 
+		[Serializable]
 		public class EmissionModule
 		{
 			public bool enabled { get; set; } = true;

@@ -94,9 +94,9 @@ namespace UnityEngine.Audio
 		/// <summary>The asset's snapshot names.</summary>
 		public string[] SnapshotNames = { "Snapshot" };
 
-		readonly Dictionary<string, float> _values = new Dictionary<string, float>();
-		List<AudioMixerGroup> _groups;
-		List<AudioMixerSnapshot> _snapshots;
+		[NonSerialized] readonly Dictionary<string, float> _values = new Dictionary<string, float>();
+		[NonSerialized] List<AudioMixerGroup> _groups;
+		[NonSerialized] List<AudioMixerSnapshot> _snapshots;
 
 		public AudioMixer() { }
 

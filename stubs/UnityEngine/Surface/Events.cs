@@ -13,7 +13,9 @@ namespace UnityEngine.Events
 	[Serializable]
 	public abstract class UnityEventBase
 	{
-		struct PersistentCall
+		// A class, so that a copy of the event (Instantiate) points its calls at the copied objects.
+		[Serializable]
+		class PersistentCall
 		{
 			public Object Target;
 			public string MethodName;
@@ -69,7 +71,7 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		readonly List<UnityAction> _calls = new List<UnityAction>();
+		[NonSerialized] readonly List<UnityAction> _calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { _calls.Add(call); }
 		public void RemoveListener(UnityAction call) { _calls.Remove(call); }
@@ -85,7 +87,7 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
+		[NonSerialized] readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) { _calls.Add(call); }
 		public void RemoveListener(UnityAction<T0> call) { _calls.Remove(call); }
@@ -101,7 +103,7 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent<T0, T1> : UnityEventBase
 	{
-		readonly List<UnityAction<T0, T1>> _calls = new List<UnityAction<T0, T1>>();
+		[NonSerialized] readonly List<UnityAction<T0, T1>> _calls = new List<UnityAction<T0, T1>>();
 
 		public void AddListener(UnityAction<T0, T1> call) { _calls.Add(call); }
 		public void RemoveListener(UnityAction<T0, T1> call) { _calls.Remove(call); }

@@ -106,7 +106,7 @@ namespace UnityEngine
 			deg %= 360f;
 			if (deg < 0f) deg += 360f;
 			if (deg >= 360f - 1E-04f) deg = 0f;
-			return deg;
+			return deg + 0f;
 		}
 
 		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);

@@ -111,7 +111,7 @@ namespace UnityEngine
 	{
 		bool _enabled = true;
 		Material[] _shared = new Material[0];
-		bool _instanced;
+		[NonSerialized] bool _instanced;
 
 		public bool enabled { get => _enabled; set => _enabled = value; }
 		public int sortingOrder { get; set; }
@@ -259,9 +259,31 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-		readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
+		[Serializable]
+		struct Prop<T>
+		{
+			public string Name;
+			public T Value;
+		}
+
+		// Plain lists of values, so that copies of the material (Instantiate) get their own properties.
+		List<Prop<Color>> _colors = new List<Prop<Color>>();
+		List<Prop<float>> _floats = new List<Prop<float>>();
+		List<Prop<Texture>> _textures = new List<Prop<Texture>>();
+
+		static void Put<T>(List<Prop<T>> list, string name, T value)
+		{
+			int i = list.FindIndex(p => p.Name == name);
+			if (i >= 0) list[i] = new Prop<T> { Name = name, Value = value };
+			else list.Add(new Prop<T> { Name = name, Value = value });
+		}
+
+		static bool Find<T>(List<Prop<T>> list, string name, out T value)
+		{
+			int i = list.FindIndex(p => p.Name == name);
+			value = i >= 0 ? list[i].Value : default;
+			return i >= 0;
+		}
 
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; } = -1;
@@ -275,23 +297,23 @@ namespace UnityEngine
 			name = source.name;
 			shader = source.shader;
 			renderQueue = source.renderQueue;
-			foreach (var kv in source._colors) _colors[kv.Key] = kv.Value;
-			foreach (var kv in source._floats) _floats[kv.Key] = kv.Value;
-			foreach (var kv in source._textures) _textures[kv.Key] = kv.Value;
+			_colors = new List<Prop<Color>>(source._colors);
+			_floats = new List<Prop<float>>(source._floats);
+			_textures = new List<Prop<Texture>>(source._textures);
 		}
 
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
-		public void SetColor(string name, Color value) { _colors[name] = value; }
-		public Color GetColor(string name) => _colors.TryGetValue(name, out Color c) ? c : Color.white;
-		public void SetFloat(string name, float value) { _floats[name] = value; }
-		public float GetFloat(string name) => _floats.TryGetValue(name, out float f) ? f : 0f;
-		public void SetInt(string name, int value) { _floats[name] = value; }
+		public void SetColor(string name, Color value) { Put(_colors, name, value); }
+		public Color GetColor(string name) => Find(_colors, name, out Color c) ? c : Color.white;
+		public void SetFloat(string name, float value) { Put(_floats, name, value); }
+		public float GetFloat(string name) => Find(_floats, name, out float f) ? f : 0f;
+		public void SetInt(string name, int value) { Put(_floats, name, (float)value); }
 		public int GetInt(string name) => (int)GetFloat(name);
-		public void SetTexture(string name, Texture value) { _textures[name] = value; }
-		public Texture GetTexture(string name) => _textures.TryGetValue(name, out Texture t) ? t : null;
-		public bool HasProperty(string name) => _colors.ContainsKey(name) || _floats.ContainsKey(name) || _textures.ContainsKey(name);
+		public void SetTexture(string name, Texture value) { Put(_textures, name, value); }
+		public Texture GetTexture(string name) => Find(_textures, name, out Texture t) ? t : null;
+		public bool HasProperty(string name) => Find(_colors, name, out _) || Find(_floats, name, out _) || Find(_textures, name, out _);
 		public void EnableKeyword(string keyword) { }
 		public void DisableKeyword(string keyword) { }
 	}
@@ -319,7 +341,7 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		Mesh _mesh;
-		bool _instanced;
+		[NonSerialized] bool _instanced;
 
 		public Mesh sharedMesh
 		{

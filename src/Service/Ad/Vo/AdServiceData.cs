@@ -9,6 +9,6 @@ namespace Assets.Scripts.Service.Ad.Vo
     [Serializable]
     public class AdServiceData
     {
-        public List<AdServiceVo> AdServiceList;
+        public List<AdServiceVo> List;
     }
 }
