@@ -65,6 +65,9 @@ public static class GameBoot
         serverLoading.Loading.SetActive(false);
         serverLoading.Blocker.SetActive(false);
 
+        // The top bar stays over the lobby and the levels.
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("TopBar"), canvas.transform, false);
+
         root.SetActive(true);
         return root;
     }

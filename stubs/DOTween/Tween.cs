@@ -53,6 +53,8 @@ namespace DG.Tweening
 		internal float position;
 		internal int completedLoops;
 		internal bool inSequence;
+		/// <summary>The tween whose OnComplete created this one (a pulse that restarts itself).</summary>
+		internal Tween createdOnCompleteOf;
 
 		/// <summary>Length of one loop.</summary>
 		internal abstract float Duration { get; }
@@ -78,6 +80,7 @@ namespace DG.Tweening
 				startupDone = true;
 				Startup();
 			}
+			if (!active) return;
 			if (!onStartCalled)
 			{
 				onStartCalled = true;
@@ -146,8 +149,10 @@ namespace DG.Tweening
 		{
 			isComplete = true;
 			isPlaying = false;
+			var outer = DOTween.completing;
+			DOTween.completing = this;
 			try { onComplete?.Invoke(); }
-			finally { if (autoKill && !inSequence) DoKill(); }
+			finally { DOTween.completing = outer; if (autoKill && !inSequence) DoKill(); }
 		}
 
 		/// <summary>Jumps to the end and fires OnComplete; no effect on infinite loops.</summary>
@@ -209,7 +214,12 @@ namespace DG.Tweening
 
 		internal override float Duration => duration;
 
-		internal override void Startup() { startup?.Invoke(); }
+		/// <summary>As DOTween's safe mode: a tween whose getter fails at startup (a null target) is killed.</summary>
+		internal override void Startup()
+		{
+			try { startup?.Invoke(); }
+			catch (Exception) { DoKill(); }
+		}
 
 		internal override void ApplyTime(float t, int loopIndex)
 		{
@@ -286,10 +296,11 @@ namespace DG.Tweening
 				var local = t - item.start - tw.delay;
 				if (local < 0f)
 				{
-					if (tw.startupDone) tw.ApplyLoop(0f, 0);
+					if (tw.startupDone && tw.active) tw.ApplyLoop(0f, 0);
 					continue;
 				}
 				tw.EnsureStarted();
+				if (!tw.active) continue;
 				var d = tw.Duration;
 				var n = Math.Max(1, tw.loops);
 				if (d <= 0f || local >= d * n)
@@ -393,9 +404,13 @@ namespace DG.Tweening
 			_tweens.Clear();
 		}
 
+		/// <summary>The tween whose OnComplete is running.</summary>
+		internal static Tween completing;
+
 		internal static void Add(Tween t)
 		{
 			Hook();
+			t.createdOnCompleteOf = completing;
 			_tweens.Add(t);
 		}
 
@@ -409,6 +424,8 @@ namespace DG.Tweening
 			foreach (var t in _tweens)
 			{
 				if (!t.active || !t.isPlaying || t.isComplete || t.loops < 0) continue;
+				// A tween its own target's OnComplete started again loops for ever, like an infinite loop.
+				if (t.createdOnCompleteOf != null && Equals(t.createdOnCompleteOf.target, t.target)) continue;
 				if (!t.isIndependentUpdate && Time.timeScale <= 0f) continue;
 				return true;
 			}

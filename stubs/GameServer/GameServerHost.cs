@@ -36,6 +36,7 @@ namespace GameServer
         {
             await StopAsync();
             Accounts = new AccountStore();
+            ChatHub.Reset();
             Backend = new Backend(Accounts, new Catalogue(cataloguePath ?? Catalogue.DefaultPath));
 
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });

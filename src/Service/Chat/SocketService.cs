@@ -188,6 +188,7 @@ namespace Assets.Scripts.Service.Chat
             }
 
             var socket = _socket;
+            _activity.Reset();
             _awaitingReply = true;
             Task.Run(async () =>
             {

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement (SceneManager, Scene, LoadSceneMode): engine scenes are not written,
-// so loading one gives an empty loaded scene, completing over a couple of frames as an AsyncOperation.
+// so loading one gives an empty loaded scene (or the objects of Resources/Scenes/<name>.json where that file is
+// written), completing over a couple of frames as an AsyncOperation.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -148,6 +149,9 @@ namespace UnityEngine.SceneManagement
                 var d = NewScene(name, buildIndex);
                 if (path != null) d.Path = path;
                 d.Loaded = true;
+                // The scene's objects, where written: Resources/Scenes/<name>.json, a prefab built into the scene.
+                var content = Resources.Load<GameObject>("Scenes/" + name);
+                if (content != null) ((GameObject)Object.Instantiate(content)).MoveToScene(d);
                 if (mode == LoadSceneMode.Single) SetActiveScene(new Scene(d));
                 var h = sceneLoaded;
                 if (h != null) h(new Scene(d), mode);

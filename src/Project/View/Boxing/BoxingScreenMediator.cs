@@ -55,7 +55,7 @@ namespace Assets.Scripts.Project.View.Boxing
             view.SetPunchCounter(playerModel.Settings.DailyRewardTime, dailyRewardModel.GetSpinDuration());
             // The price button shows only while the free punch is unavailable.
             view.PriceButton.SetActive(!dailyRewardModel.GetDailyRewardState());
-            view.PriceButton.GetComponentInChildren<TextMeshProUGUI>().text = dailyRewardModel.GetSpinPrice() + "<sprite name=coin_yellow>";
+            view.PriceButton.GetComponentInChildren<TextMeshProUGUI>(true).text = dailyRewardModel.GetSpinPrice() + "<sprite name=coin_yellow>";
             dispatcher.Dispatch(GamePlayEvent.BoxingState);
         }
 

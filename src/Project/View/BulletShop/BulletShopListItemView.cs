@@ -1,4 +1,5 @@
 using Assets.Scripts.Project.Model.Purchase;
+using strange.extensions.mediation.impl;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,7 +9,7 @@ namespace Assets.Scripts.Project.View.BulletShop
     /// <summary>
     /// One bullet pack in the bullet shop; its buy button goes through the screen view.
     /// </summary>
-    public class BulletShopListItemView : MonoBehaviour
+    public class BulletShopListItemView : EventView
     {
         public TextMeshProUGUI Name;
         public TextMeshProUGUI Price;

@@ -1,0 +1,47 @@
+using System.Linq;
+using Assets.Scripts.Core.View.Confirm;
+using Assets.Scripts.Project.Enums;
+using Assets.Scripts.Project.Model.Team;
+using Assets.Scripts.Project.Model.Wallet;
+using Assets.Scripts.Project.View.Lobby;
+using Assets.Scripts.Project.View.Trooper;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ShopTests : GameTest
+	{
+		/// <summary>
+		/// The lobby scene's camera (engine scenes load empty here): a tap on a trooper dispatches
+		/// ClickedTrooperInfo with the trooper, as LobbyCameraView.ClickTrooper does.
+		/// </summary>
+		private static void TapLobbyTrooper(PlayerTrooperVo trooper)
+		{
+			var go = new GameObject("LobbyCamera");
+			go.AddComponent<Camera>();
+			go.SetActive(false);
+			var camera = go.AddComponent<LobbyCameraView>();
+			camera.ObjectToFollow = new GameObject("Follow").transform;
+			camera.ObjectToLook = new GameObject("Look").transform;
+			go.SetActive(true);
+			Idle();
+			camera.dispatcher.Dispatch(LobbyCameraEvent.ClickedTrooperInfo, trooper);
+			Idle();
+		}
+
+		[Fact]
+		public void TrooperUpgradeTakesMedalsAfterTheServerUpgrades()
+		{
+			var trooper = Get<ITeamModel>().List[0];
+			TapLobbyTrooper(trooper);
+			View<TrooperScreenView>().OnTrainClick((int) SkillValueType.Health);
+			View<ConfirmPanelView>().OnConfirmClick();
+
+			Assert.Equal(2, trooper.GetSkillLevel(SkillValueType.Health));
+			Assert.Equal(40, Get<IWalletModel>().GetBalance(CurrencyType.Medal));
+			Assert.Equal(40, Account.Player.Wallet.Balance((int) CurrencyType.Medal));
+			Assert.Equal(2, Account.Trooper(trooper.TrooperKey).Levels.First(l => l.SkillValueType == 0).Value);
+		}
+	}
+}
