@@ -218,8 +218,7 @@ namespace GameServer
 
         private static async Task Chat(Client client, string room, string message)
         {
-            message = message == null ? string.Empty : message.Trim();
-            if (message.Length == 0 || Rooms.All(r => r[0] != room)) return;
+            if (Rooms.All(r => r[0] != room)) return;
 
             var now = DateTime.UtcNow;
             int count;

@@ -3,9 +3,11 @@ using System.Linq;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Core.View;
 using Assets.Scripts.Core.View.Confirm;
+using Assets.Scripts.Core.View.Info;
 using Assets.Scripts.Core.View.Volume;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
+using Assets.Scripts.Project.Info;
 using Assets.Scripts.Project.Model.Inventory;
 using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Model.Wallet;
@@ -73,10 +75,10 @@ namespace Game.Tests
 			Assert.Null(View<SettingsPanelView>());
 
 			Tap(View<TopBarView>().OnSettingsClicked);
+			Tap(View<SettingsPanelView>().OnSendMailClick);
 			Tap(View<VolumeControlView>().OnMuteClick);
 			Tap(View<LanguageSelectorView>().OnClick);
 			Tap(() => View<QualitySelectorView>().OnBarClick(0));
-			Tap(View<SettingsPanelView>().OnSendMailClick);
 			Tap(View<SettingsPanelView>().OnBackClick);
 
 			var settings = Get<IPlayerModel>().Settings;
@@ -188,6 +190,28 @@ namespace Game.Tests
 			Assert.Equal((int) ErrorCode.UserError, (int) Newtonsoft.Json.Linq.JObject.Parse(report.Body)["Error"]);
 			Tap(View<ConfirmPanelView>().OnConfirmClick);
 			Assert.True(Application.QuitRequested);
+		}
+
+		[Fact]
+		public void InfoPanelStepsThroughItsSpotsWithTheGamePaused()
+		{
+			// An info button's InfoManager, as a screen holds one.
+			var go = new GameObject("InfoManager");
+			go.SetActive(false);
+			var info = go.AddComponent<InfoManager>();
+			info.InfoObjects = new[] {new InfoObjects {Description = "Move"}, new InfoObjects {Description = "Shoot"}};
+			go.SetActive(true);
+			Idle();
+
+			Tap(info.ShowInfo);
+			var panel = View<InfoPanelView>();
+			Assert.Equal("Move", panel.DescriptionText.text);
+			Assert.Equal(0f, Time.timeScale);
+			Tap(panel.OnNextClick);
+			Assert.Equal("Shoot", panel.DescriptionText.text);
+			Tap(panel.OnNextClick);
+			Assert.Null(View<InfoPanelView>());
+			Assert.Equal(1f, Time.timeScale);
 		}
 
 		[Fact]

@@ -12,21 +12,10 @@ namespace Game.Tests
 {
 	public class ShopTests : GameTest
 	{
-		/// <summary>
-		/// The lobby scene's camera (engine scenes load empty here): a tap on a trooper dispatches
-		/// ClickedTrooperInfo with the trooper, as LobbyCameraView.ClickTrooper does.
-		/// </summary>
+		/// <summary>A tap on a lobby trooper: the lobby camera dispatches ClickedTrooperInfo, as its ClickTrooper does.</summary>
 		private static void TapLobbyTrooper(PlayerTrooperVo trooper)
 		{
-			var go = new GameObject("LobbyCamera");
-			go.AddComponent<Camera>();
-			go.SetActive(false);
-			var camera = go.AddComponent<LobbyCameraView>();
-			camera.ObjectToFollow = new GameObject("Follow").transform;
-			camera.ObjectToLook = new GameObject("Look").transform;
-			go.SetActive(true);
-			Idle();
-			camera.dispatcher.Dispatch(LobbyCameraEvent.ClickedTrooperInfo, trooper);
+			View<LobbyCameraView>().dispatcher.Dispatch(LobbyCameraEvent.ClickedTrooperInfo, trooper);
 			Idle();
 		}
 

@@ -196,6 +196,7 @@ namespace Assets.Scripts.Project.Context
             commandBinder.Bind(SystemEvent.ReportError).To<ReportErrorCommand>();
             commandBinder.Bind(SystemEvent.SendMail).To<SendMailCommand>();
             commandBinder.Bind(SystemEvent.ResetUser).To<ResetUserCommand>();
+            commandBinder.Bind(LanguageSelectorEvent.Update).To<ChangeLanguageCommand>();
             commandBinder.Bind(BaseGameEvent.SaveGame).To<SaveCommand>();
             commandBinder.Bind(WalletEvent.NotEnough).To<OpenPurchaseCommand>();
 

@@ -49,9 +49,8 @@ namespace Assets.Scripts.Service.Chat
         private readonly Dictionary<string, Action<JToken>> _listeners = new Dictionary<string, Action<JToken>>();
         private readonly Dictionary<string, Queue<Action<JToken>>> _replyListeners = new Dictionary<string, Queue<Action<JToken>>>();
         private bool _connecting;
+        private Task _sending = Task.CompletedTask;
         private SocketServiceBehaviour _behaviour;
-        private readonly ManualResetEventSlim _activity = new ManualResetEventSlim(false);
-        private volatile bool _awaitingReply;
 
         public bool Connected
         {
@@ -69,7 +68,6 @@ namespace Assets.Scripts.Service.Chat
                 root.transform.SetParent(contextView.transform);
                 _behaviour = root.AddComponent<SocketServiceBehaviour>();
                 _behaviour.Service = this;
-                EngineLoop.AddBusyCheck(IsBusy);
             }
 
             var auth = new AuthVo
@@ -111,7 +109,6 @@ namespace Assets.Scripts.Service.Chat
                     _connecting = false;
                     dispatcher.Dispatch(MelsalinSocketEvent.Connected);
                 });
-                _activity.Set();
                 await Receive(socket);
             }
             catch (Exception e)
@@ -124,7 +121,6 @@ namespace Assets.Scripts.Service.Chat
                 _connecting = false;
                 dispatcher.Dispatch(MelsalinSocketEvent.Disconnected);
             });
-            _activity.Set();
         }
 
         private async Task Receive(ClientWebSocket socket)
@@ -144,7 +140,6 @@ namespace Assets.Scripts.Service.Chat
                 var command = (string) frame["command"];
                 var data = frame["data"] ?? JValue.CreateNull();
                 _mainThreadQueue.Enqueue(() => Route(command, data));
-                _activity.Set();
             }
         }
 
@@ -187,37 +182,21 @@ namespace Assets.Scripts.Service.Chat
                 return;
             }
 
-            var socket = _socket;
-            _activity.Reset();
-            _awaitingReply = true;
-            Task.Run(async () =>
-            {
-                try
-                {
-                    await SendAsync(socket, message);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogWarning("Chat socket send: " + e.Message);
-                }
-            });
+            // Each send waits for the one before, so frames go out in the order they were made.
+            _sending = SendAfter(_sending, _socket, message);
         }
 
-        /// <summary>
-        /// For the headless frame loop: busy while connecting, while received frames wait for
-        /// the next frame, and for up to a tenth of a second after a send, until an answer comes.
-        /// </summary>
-        private bool IsBusy()
+        private async Task SendAfter(Task previous, ClientWebSocket socket, MelsalinSocketMessage message)
         {
-            if (_behaviour == null) return false;
-            if (_connecting || _awaitingReply)
+            await previous;
+            try
             {
-                _activity.Wait(100);
-                _activity.Reset();
-                _awaitingReply = false;
+                await SendAsync(socket, message);
             }
-
-            return _connecting || !_mainThreadQueue.IsEmpty;
+            catch (Exception e)
+            {
+                Debug.LogWarning("Chat socket send: " + e.Message);
+            }
         }
 
         public void Send<T>(MelsalinSocketMessage message, SocketListener<T> listener)

@@ -117,6 +117,8 @@ namespace UnityEngine
             LastOpenedURL = null;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             targetFrameRate = -1;
+            logMessageReceived = null;
+            logMessageReceivedThreaded = null;
         }
     }
 }
