@@ -1,50 +1,171 @@
 using System.Linq;
-using Assets.Scripts.Core.Manager.Screen;
+using Assets.Scripts.Core.View.Confirm;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Wallet;
+using Assets.Scripts.Project.Manager.Quest;
+using Assets.Scripts.Project.View.Fail;
+using Assets.Scripts.Project.View.Hud;
+using Assets.Scripts.Project.View.HudJK;
 using Assets.Scripts.Project.View.Level;
 using Assets.Scripts.Project.View.Lobby;
+using Assets.Scripts.Project.View.Pause;
+using Assets.Scripts.Project.View.Success;
 using Assets.Scripts.Project.View.Team;
+using Assets.Scripts.Project.View.InfiniteFinish;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
 	public class LevelTests : GameTest
 	{
-		private readonly ITestOutputHelper _out;
-		public LevelTests(ITestOutputHelper o) { _out = o; }
+		// Wallet currencies as the server counts them.
+		private const int Coin = 0, Bullet = 1, Grenade = 3, Missile = 4;
 
-		private void Views(string when)
+		private int Balance(int currency)
 		{
-			_out.WriteLine(when + ": " + string.Join(", ", Object.FindObjectsOfType<strange.extensions.mediation.impl.View>().Where(v => v.isActiveAndEnabled).Select(v => v.GetType().Name)));
+			return Account.Player.Wallet.GroupList.Single(g => g.CurrencyType == currency).Amount;
 		}
 
-		[Fact]
-		public void Explore()
+		/// <summary>
+		/// Lobby start, a tap on the level button (twice for the endless one), then the team screen's start.
+		/// The team's idle animations loop on timers while the team screen is up, so that wait is by frames.
+		/// </summary>
+		private static void StartFromTeamScreen(bool infinite = false)
 		{
 			View<LobbyScreenView>().OnGameStartClicked();
 			Idle();
-			Views("after lobby start");
-			var b = View<LevelButtonView>();
-			_out.WriteLine("btn " + b.Id + " sel " + b.Selected + " scale " + b.transform.localScale.x + " locked " + b.Locked);
-			Context.dispatcher.AddListener(GamePlayEvent.GoSelectTeamScreen, () => _out.WriteLine("GoSelectTeamScreen"));
-			Context.dispatcher.AddListener(ScreenEvent.OpenPanel, e => _out.WriteLine("open " + ((IPanelVo)((strange.extensions.dispatcher.eventdispatcher.api.IEvent)e).data).Name));
-			b.OnClick();
+			if (infinite)
+			{
+				View<InfiniteLevelButtonView>().OnClick();
+				Idle();
+				View<InfiniteLevelButtonView>().OnClick();
+			}
+			else
+			{
+				View<LevelButtonView>().OnClick();
+			}
+			for (var i = 0; i < 300 && View<TeamScreenView>() == null; i++) EngineLoop.RunFrame();
+			View<TeamScreenView>().OnStartGameClick();
 			Idle();
-			Views("after level button");
- 			foreach (var g in Object.FindObjectsOfType<TeamScreenView>()) _out.WriteLine("team view " + g.gameObject.activeInHierarchy + " self " + g.gameObject.activeSelf + " parent " + (g.transform.parent == null ? "-" : g.transform.parent.name + " " + g.transform.parent.gameObject.activeInHierarchy));
- 			try { Context.dispatcher.Dispatch(ScreenEvent.OpenPanel, new PanelVo { Name = "TeamScreen" }); } catch (System.Exception e) { _out.WriteLine(e.ToString()); }
-			Views("after open");
-			var pf = Resources.Load<GameObject>("Screens/TeamScreen");
-			_out.WriteLine("prefab " + (pf == null ? "null" : string.Join(",", pf.GetComponents<Component>().Select(c => c.GetType().Name))));
-			foreach (var l in Object.FindObjectsOfType<Assets.Scripts.Core.Manager.Screen.ScreenManager>()) foreach (var t in l.Layers) foreach (Transform ch in t) _out.WriteLine("layer child " + ch.name + " " + ch.gameObject.activeSelf + " " + ch.gameObject.activeInHierarchy + " " + string.Join(",", ch.GetComponents<Component>().Select(c => c.GetType().Name)) + " layer active " + t.gameObject.activeInHierarchy);
-			_out.WriteLine("assigned " + Get<ITeamModel>().AssignedList.Count);
+		}
+
+		[Fact]
+		public void StoryLevelIsPaidPlayedToTheExtractionPointAndRewarded()
+		{
+			StartFromTeamScreen();
+			Assert.NotNull(View<HudScreenView>());
+			Assert.Equal(450, Balance(Bullet));
+			Assert.Equal(450, Get<IWalletModel>().GetBalance(CurrencyType.Bullet));
+
+			// Six kills and the quest as the level's enemies and quests report them: 1100 points, three stars.
+			for (var i = 0; i < 6; i++) Dispatch(TrooperEvent.EnemyDied);
+			Dispatch(QuestEvent.Completed);
+			Dispatch(GamePlayEvent.ReachedToExtractionPoint);
+
+			Assert.NotNull(View<SuccessScreenView>());
+			Assert.Equal(1100, Balance(Coin));
+			Assert.Equal(1100, Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+			Assert.Equal(470, Get<IWalletModel>().GetBalance(CurrencyType.Bullet));
+			Assert.Equal(3, Account.Result(1).Star);
+			// Three stars open the second mission.
+			Assert.Equal(3, Get<IMissionModel>().CurrentLevel.Id);
+
+			View<SuccessScreenView>().OnConfirmClick();
+			Idle();
+			Assert.NotNull(View<LobbyScreenView>());
+			Assert.Null(View<SuccessScreenView>());
+		}
+
+		[Fact]
+		public void FailedLevelIsRetriedAtItsCostWithTheSameTeam()
+		{
+			StartFromTeamScreen();
+			Dispatch(GamePlayEvent.Failed);
+			View<FailScreenView>().OnTryAgainClick();
+			Idle();
+			View<ConfirmPanelView>().OnConfirmClick();
+			Idle();
+
+			Assert.NotNull(View<HudScreenView>());
+			Assert.Equal(400, Balance(Bullet));
+			Assert.Equal(3, Get<ITeamModel>().AssignedList.Count);
+			Assert.Equal(1, Account.CurrentLevelId);
+		}
+
+		[Fact]
+		public void PauseResumesAndQuitsTheLevelAsFailed()
+		{
+			StartFromTeamScreen();
+			View<HudScreenView>().OnPauseClick();
+			Idle();
+			Assert.NotNull(View<PauseScreenView>());
+			Assert.Equal(0f, Time.timeScale);
+
+			View<PauseScreenView>().OnResumeClick();
+			Idle();
+			Assert.Null(View<PauseScreenView>());
+			Assert.Equal(1f, Time.timeScale);
+
+			View<HudScreenView>().OnPauseClick();
+			Idle();
+			View<PauseScreenView>().OnQuitGameClick();
+			Idle();
+			Assert.NotNull(View<LobbyScreenView>());
+			Assert.Equal(0, Account.CurrentLevelId);
+		}
+
+		[Fact]
+		public void GrenadeAndMissileThrowsAreSpentOnTheServer()
+		{
+			StartFromTeamScreen();
+			Dispatch(TrooperEvent.ThrowGrenade, Vector3.zero);
+			Dispatch(GamePlayEvent.AirStrike, Vector3.zero);
+
+			Assert.Equal(0, (int)Get<IGameModel>().GrenadeCount);
+			Assert.Equal(0, Balance(Grenade));
+			Assert.Equal(0, Balance(Missile));
+		}
+
+		[Fact]
+		public void InfiniteLevelSendsCheckpointsAndEndsOnItsFinishScreen()
+		{
+			StartFromTeamScreen(true);
+			Assert.NotNull(View<HudScreenJKView>());
+			Assert.Equal(1, Account.CurrentInfiniteLevelId);
+
+			EngineLoop.RunFrames((int)(16 / EngineLoop.FrameTime));
+			Idle();
+			Assert.NotNull(Account.LastCheckpoint);
+
+			Dispatch(GamePlayEvent.Failed);
+			Assert.NotNull(View<InfiniteFinishScreenView>());
+			Assert.Equal(0, Account.CurrentInfiniteLevelId);
+			Assert.True(Account.InfiniteScores.ContainsKey(1));
+		}
+		[Fact]
+		public void TutorialSpendsNothingAndItsEndRebindsTheServerThrows()
+		{
+			View<LobbyScreenView>().OnGameStartClicked();
+			Idle();
+			View<LevelButtonView>().PlayIntro();
+			Idle();
+			Assert.NotNull(View<HudScreenView>());
+			Assert.Equal(1000, Get<IMissionModel>().CurrentLevel.Id);
+			Assert.Equal(4, Get<ITeamModel>().AssignedList.Count);
+			Dispatch(TrooperEvent.ThrowGrenade, Vector3.zero);
+			Dispatch(GamePlayEvent.Pause);
+			Assert.Equal(1, Balance(Grenade));
+			Assert.Null(View<PauseScreenView>());
+
+			// The tutorial's end (after its 3 s) binds pause and the server throws again.
+			Dispatch(GamePlayEvent.TutorialFinished);
+			Dispatch(GamePlayEvent.Pause);
+			Assert.NotNull(View<PauseScreenView>());
 		}
 	}
 }

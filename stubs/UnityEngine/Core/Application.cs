@@ -94,11 +94,15 @@ namespace UnityEngine
 
         public static void Quit(int exitCode) { Quit(); }
 
+        [ThreadStatic] private static bool s_InLogHandler;
+
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             var h = logMessageReceived;
             var ht = logMessageReceivedThreaded;
-            if (h == null && ht == null) return;
+            // A log made by a log handler is not handed to the handlers again (no endless recursion).
+            if ((h == null && ht == null) || s_InLogHandler) return;
+            s_InLogHandler = true;
             try
             {
                 // As in Unity, logMessageReceived is raised only for logs made on the main (frame loop) thread.
@@ -109,6 +113,7 @@ namespace UnityEngine
             {
                 Console.WriteLine("[Exception in log handler] " + e);
             }
+            finally { s_InLogHandler = false; }
         }
 
         internal static void ResetState()

@@ -2,6 +2,7 @@
 // real HTTP through one shared HttpClient, started by SendWebRequest and collected by the frame loop. With the
 // setting GAME_SERVER (e.g. http://127.0.0.1:5080), requests for hosts ending in ".game-backend.example" go there,
 // path and query kept. A DownloadHandlerAssetBundle download gives an empty bundle (engine bundles are not written).
+// While Application.internetReachability is NotReachable (the device offline) a request ends in a network error.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -194,6 +195,8 @@ namespace UnityEngine.Networking
         private Task<Reply> Send()
         {
             Uri target;
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+                return Task.FromResult(new Reply { Error = "Cannot resolve destination host (no connection)" });
             if (!Uri.TryCreate(url, UriKind.Absolute, out target))
                 return Task.FromResult(new Reply { Error = "Cannot resolve destination host" });
             target = Redirect(target);

@@ -35,7 +35,9 @@ namespace Assets.Scripts.Project.Controller.Level
 
             trackingService.Event("Infinite", "Start", infiniteLevelModel.CurrentLevel.Id.ToString());
             // Scene name is "infinite" plus the level id, e.g. id 3 loads "infinite3".
-            sceneModel.LoadScene("infinite" + infiniteLevelModel.CurrentLevel.Id, SceneLayer.Background, true);
+            // The sequence waits for the scene, so InfiniteLevelLoadedCommand runs once the level is in.
+            Retain();
+            sceneModel.LoadScene("infinite" + infiniteLevelModel.CurrentLevel.Id, SceneLayer.Background, layer => Release(), true);
 
             // Wallet balances are cast to int, so any fractional part is dropped.
             gameModel.GrenadeCount = (int)walletModel.GetBalance(CurrencyType.Grenade);

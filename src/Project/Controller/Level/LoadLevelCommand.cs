@@ -35,7 +35,9 @@ namespace Assets.Scripts.Project.Controller.Level
 
             trackingService.Event("Level", "Start", missionModel.CurrentLevel.Id.ToString());
             // Scene name is "level" plus the id, e.g. id 7 loads "level7".
-            sceneModel.LoadScene("level" + missionModel.CurrentLevel.Id, SceneLayer.Background, true);
+            // The sequence waits for the scene, so LevelLoadedCommand runs once the level is in.
+            Retain();
+            sceneModel.LoadScene("level" + missionModel.CurrentLevel.Id, SceneLayer.Background, layer => Release(), true);
 
             // Wallet balances are truncated to int for the in-game counts.
             gameModel.GrenadeCount = (int)walletModel.GetBalance(CurrencyType.Grenade);

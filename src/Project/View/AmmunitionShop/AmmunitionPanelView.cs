@@ -41,7 +41,7 @@ namespace Assets.Scripts.Project.View.AmmunitionShop
                 Items[i].SetActive(show);
                 if (!show) continue;
                 _packs[i] = packs[i];
-                Names[i].text = packs[i].Reward.Amount + " " + model.GetText(packs[i].Reward.CurrencyType.ToString());
+                Names[i].text = packs[i].Reward.Amount + " " + model.GetText(packs[i].MetaKey);
                 Prices[i].text = packs[i].Price.ToString();
                 Icons[i].sprite = packs[i].Thumbnail;
             }

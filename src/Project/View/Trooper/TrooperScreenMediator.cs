@@ -64,7 +64,7 @@ namespace Assets.Scripts.Project.View.Trooper
             }
         }
         
-        private int _page = 1;
+        private int _page = 0;
         private int _listNumber = 0;
 
         public override void OnRegister()

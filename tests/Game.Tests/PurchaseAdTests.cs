@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Project.Enums;
+using Assets.Scripts.Project.Events;
+using Assets.Scripts.Project.View.Lobby;
+using Assets.Scripts.Project.View.Success;
+using Assets.Scripts.Service.Ad.Enums;
+using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Project.Model.Wallet;
+using Assets.Scripts.Project.View.CoinShop;
+using Assets.Scripts.Project.View.TopBar;
+using Assets.Scripts.Service.Purchase;
+using strange.extensions.dispatcher.eventdispatcher.api;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class PurchaseAdTests : GameTest
+	{
+		private static List<object> Record(object evt)
+		{
+			var seen = new List<object>();
+			Context.dispatcher.AddListener(evt, e => seen.Add(((IEvent) e).data));
+			return seen;
+		}
+
+		/// <summary>Opens the coin shop from the top bar and taps the offer's buy button.</summary>
+		private static void BuyInTheCoinShop(string productId)
+		{
+			View<TopBarView>().OnCoinClick();
+			Idle();
+			View<CoinShopScreenView>().GetComponentsInChildren<CoinShopListItemView>().Single(i => i.Vo != null && i.Vo.MetaKey == productId).OnPurchaseItem();
+			Idle();
+		}
+
+		[Fact]
+		public void ACoinPackTheStoreRefusesCreditsNothing()
+		{
+			var failed = Record(PurchaseEvent.Failed);
+			var coins = Get<IWalletModel>().GetBalance(CurrencyType.Coin);
+
+			BuyInTheCoinShop("coin_pack_1");
+
+			Assert.Equal("coin_pack_1", ((Product) failed.Single()).definition.id);
+			Assert.Equal("PaymentDeclined", Get<IPurchaseService>().Error);
+			Assert.NotNull(View<CoinShopScreenView>());
+			Assert.Equal(coins, Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+			Assert.Equal(coins, Account.Player.Wallet.Balance((int) CurrencyType.Coin));
+			Assert.False(Get<IPlayerModel>().Settings.RemoveAds);
+		}
+
+		[Fact]
+		public void ACoinPackTheStorePaysIsCreditedFromTheServersCheckOnce()
+		{
+			var coins = Get<IWalletModel>().GetBalance(CurrencyType.Coin);
+			StandInStore.PayNext = true;
+
+			BuyInTheCoinShop("coin_pack_1");
+
+			Assert.Equal(coins + 1000, Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+			Assert.Equal(coins + 1000, Account.Player.Wallet.Balance((int) CurrencyType.Coin));
+			Assert.True(Get<IPlayerModel>().Settings.RemoveAds);
+			Assert.True(Account.Settings.RemoveAds);
+
+			// A receipt the server has seen credits nothing again.
+			var product = Get<IPurchaseService>().GetPurchasedProduct();
+			Dispatch(PurchaseEvent.Completed, product);
+			Assert.Equal(coins + 1000, Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+			Assert.Equal(coins + 1000, Account.Player.Wallet.Balance((int) CurrencyType.Coin));
+		}
+
+		/// <summary>Starts level 1 on the server and finishes it as the level's quests do.</summary>
+		private static void WinALevel()
+		{
+			Dispatch(ServerEvent.StartLevel);
+			Dispatch(GamePlayEvent.LevelCompleted);
+		}
+
+		[Fact]
+		public void TheSuccessScreensConfirmShowsAnInterstitialUnlessAdsAreRemoved()
+		{
+			var closed = Record(AdEvent.AdClosed);
+			Get<IPlayerModel>().Settings.RemoveAds = true;
+			WinALevel();
+			Assert.Null(View<Lobby>());
+			View<SuccessScreenView>().OnConfirmClick();
+			Idle();
+			Assert.Empty(closed);
+			Assert.NotNull(View<Lobby>());
+			Assert.Null(View<SuccessScreenView>());
+
+			Get<IPlayerModel>().Settings.RemoveAds = false;
+			WinALevel();
+			View<SuccessScreenView>().OnConfirmClick();
+			Idle();
+			Assert.Equal(new object[] { "Intersititial" }, closed);
+			Assert.NotNull(View<Lobby>());
+			Assert.Null(View<SuccessScreenView>());
+		}
+	}
+}
