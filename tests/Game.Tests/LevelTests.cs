@@ -12,6 +12,7 @@ using Assets.Scripts.Project.View.Hud;
 using Assets.Scripts.Project.View.HudJK;
 using Assets.Scripts.Project.View.Level;
 using Assets.Scripts.Project.View.Lobby;
+using Assets.Scripts.Project.View.Map;
 using Assets.Scripts.Project.View.Pause;
 using Assets.Scripts.Project.View.Success;
 using Assets.Scripts.Project.View.Team;
@@ -31,10 +32,7 @@ namespace Game.Tests
 			return Account.Player.Wallet.GroupList.Single(g => g.CurrencyType == currency).Amount;
 		}
 
-		/// <summary>
-		/// Lobby start, a tap on the level button (twice for the endless one), then the team screen's start.
-		/// The team's idle animations loop on timers while the team screen is up, so that wait is by frames.
-		/// </summary>
+		/// <summary>Lobby start, a tap on the level button (twice for the endless one), then the team screen's start.</summary>
 		private static void StartFromTeamScreen(bool infinite = false)
 		{
 			View<LobbyScreenView>().OnGameStartClicked();
@@ -49,7 +47,7 @@ namespace Game.Tests
 			{
 				View<LevelButtonView>().OnClick();
 			}
-			for (var i = 0; i < 300 && View<TeamScreenView>() == null; i++) EngineLoop.RunFrame();
+			Idle();
 			View<TeamScreenView>().OnStartGameClick();
 			Idle();
 		}
@@ -98,7 +96,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PauseResumesAndQuitsTheLevelAsFailed()
+		public void PauseAndMapResumeAndPauseQuitsTheLevelAsFailed()
 		{
 			StartFromTeamScreen();
 			View<HudScreenView>().OnPauseClick();
@@ -109,6 +107,14 @@ namespace Game.Tests
 			View<PauseScreenView>().OnResumeClick();
 			Idle();
 			Assert.Null(View<PauseScreenView>());
+			Assert.Equal(1f, Time.timeScale);
+
+			View<HudScreenView>().OnMapClick();
+			Idle();
+			Assert.NotNull(View<MapScreenView>());
+			View<MapScreenView>().OnBackClick();
+			Idle();
+			Assert.Null(View<MapScreenView>());
 			Assert.Equal(1f, Time.timeScale);
 
 			View<HudScreenView>().OnPauseClick();
@@ -148,7 +154,7 @@ namespace Game.Tests
 			Assert.True(Account.InfiniteScores.ContainsKey(1));
 		}
 		[Fact]
-		public void TutorialSpendsNothingAndItsEndRebindsTheServerThrows()
+		public void TutorialSpendsNothingAndItsEndBindsPauseAgain()
 		{
 			View<LobbyScreenView>().OnGameStartClicked();
 			Idle();
@@ -162,7 +168,7 @@ namespace Game.Tests
 			Assert.Equal(1, Balance(Grenade));
 			Assert.Null(View<PauseScreenView>());
 
-			// The tutorial's end (after its 3 s) binds pause and the server throws again.
+			// The tutorial's end (after its 3 s) binds pause (and the server throws) again.
 			Dispatch(GamePlayEvent.TutorialFinished);
 			Dispatch(GamePlayEvent.Pause);
 			Assert.NotNull(View<PauseScreenView>());

@@ -21,6 +21,7 @@ namespace UnityEngine
         internal object m_Wait;             // what the coroutine yielded last
         internal int m_WaitFrame;           // frame in which it yielded
         internal float m_WaitUntil;         // scaled time for WaitForSeconds
+        internal bool m_Loop;               // restarted by its own routine with the same arguments: never ends, never waited for
 
         internal Coroutine() { }
 

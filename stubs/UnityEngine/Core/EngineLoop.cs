@@ -99,7 +99,7 @@ namespace UnityEngine
             if (s_PendingDestroy.Count > 0) return true;
             foreach (var co in s_Coroutines)
             {
-                if (co.m_Done) continue;
+                if (co.m_Done || co.m_Loop) continue;
                 if (co.m_InvokeName != null) return true;
                 if (co.m_Wait is WaitForSeconds && Time.timeScale > 0f) return true;
                 if (co.m_Wait is AsyncOperation && !((AsyncOperation)co.m_Wait).isDone) return true;
@@ -377,6 +377,7 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string invokeName)
         {
             var co = new Coroutine { m_Owner = owner, m_Root = routine, m_InvokeName = invokeName };
+            co.m_Loop = s_Stepping != null && s_Stepping.m_Owner == owner && SameCall(s_Stepping.m_Root, routine);
             co.m_Stack.Push(routine);
             owner.m_Coroutines.Add(co);
             s_Coroutines.Add(co);
@@ -413,6 +414,20 @@ namespace UnityEngine
             return true;
         }
 
+        private static Coroutine s_Stepping;
+
+        /// <summary>
+        /// The same iterator method with the same arguments (its parameter fields; compiler-made fields start
+        /// with '<'): a routine that starts itself this way is an endless loop (e.g. an idle animation timer).
+        /// </summary>
+        private static bool SameCall(IEnumerator running, IEnumerator started)
+        {
+            if (running.GetType() != started.GetType()) return false;
+            foreach (var f in started.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.Name.StartsWith("<") && !Equals(f.GetValue(running), f.GetValue(started))) return false;
+            return true;
+        }
+
         private static void Step(Coroutine co)
         {
             while (!co.m_Done)
@@ -424,6 +439,8 @@ namespace UnityEngine
                 }
                 var top = co.m_Stack.Peek();
                 bool moved;
+                var outer = s_Stepping;
+                s_Stepping = co;
                 try { moved = top.MoveNext(); }
                 catch (Exception e)
                 {
@@ -431,6 +448,7 @@ namespace UnityEngine
                     co.Stop();
                     return;
                 }
+                finally { s_Stepping = outer; }
                 if (co.m_Done) return;
                 if (!moved)
                 {
