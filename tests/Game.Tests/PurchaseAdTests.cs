@@ -1,6 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.Project.Behaviour;
+using Assets.Scripts.Project.Entity.Trooper;
 using Assets.Scripts.Project.Enums;
+using Assets.Scripts.Project.Model;
+using Assets.Scripts.Project.Model.Team;
+using Assets.Scripts.Project.View.CountDown;
+using Assets.Scripts.Project.View.Level;
+using Assets.Scripts.Project.View.Team;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.View.Lobby;
 using Assets.Scripts.Project.View.Success;
@@ -11,6 +18,7 @@ using Assets.Scripts.Project.View.CoinShop;
 using Assets.Scripts.Project.View.TopBar;
 using Assets.Scripts.Service.Purchase;
 using strange.extensions.dispatcher.eventdispatcher.api;
+using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -97,6 +105,56 @@ namespace Game.Tests
 			Assert.Equal(new object[] { "Intersititial" }, closed);
 			Assert.NotNull(View<Lobby>());
 			Assert.Null(View<SuccessScreenView>());
+		}
+
+		/// <summary>
+		/// Lobby start, the level button, the team screen's start; then the level's trooper spawner (engine scenes
+		/// load empty here) with the trooper prefab, and the team created as the intro vehicle does. Live troopers
+		/// keep their sensors thinking, so frames are run by count from here on.
+		/// </summary>
+		private static void EnterALevelWithItsTeam()
+		{
+			View<LobbyScreenView>().OnGameStartClicked();
+			Idle();
+			View<LevelButtonView>().OnClick();
+			Idle();
+			View<TeamScreenView>().OnStartGameClick();
+			Idle();
+			if (View<TrooperSpawner>() == null)
+			{
+				var spawner = new GameObject("TrooperSpawner");
+				spawner.SetActive(false);
+				var view = spawner.AddComponent<TrooperSpawner>();
+				view.TrooperTemplate = Resources.Load<GameObject>("Trooper");
+				view.InputManager = new GameObject("InputManager");
+				spawner.SetActive(true);
+				Idle();
+			}
+			Context.dispatcher.Dispatch(TrooperEvent.CreateTeam);
+			EngineLoop.RunFrames(30);
+		}
+
+		[Fact]
+		public void TheLastTrooperRevivedByAnAdStandsUpAfterTheAdCloses()
+		{
+			var closed = Record(AdEvent.AdClosed);
+			EnterALevelWithItsTeam();
+			foreach (var trooper in Get<ITeamModel>().AssignedList)
+				trooper.TrooperObject.GetComponent<DamageTaker>().Damage(100000);
+			// The countdown screen comes two seconds after the whole team is down.
+			EngineLoop.RunFrames(75);
+			var last = Get<IGameModel>().LastDeadTrooperVo;
+			Assert.True(last.IsDead);
+
+			View<CountDownScreenView>().OnClickReviveByAd();
+			EngineLoop.RunFrames(10);
+
+			Assert.Equal(new object[] { "Rewarded" }, closed);
+			Assert.False(last.IsDead);
+			Assert.Equal(1, (int) Get<IGameModel>().TeamCount);
+			Assert.True(Get<IGameModel>().ReviveUsed);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Null(View<CountDownScreenView>());
 		}
 	}
 }
