@@ -1,5 +1,5 @@
 // Stand-in bookkeeping (no outside counterpart): puts the outside-library stand-ins with state of their own
-// (tweens, Facebook and Google Play sign-in, the store's PayNext, the rewarded-video ad) back to their start,
+// (tweens, Facebook and Google Play sign-in, the store's PayNext, the rewarded-video ads) back to their start,
 // for test isolation. UnityEngine.EngineLoop.Reset() calls it.
 public static class StandInLibraries
 {
@@ -10,5 +10,6 @@ public static class StandInLibraries
 		GooglePlayGames.PlayGamesPlatform.ResetStandIn();
 		GoogleMobileAds.Api.RewardBasedVideoAd.ResetStandIn();
 		UnityEngine.Purchasing.StandInStore.PayNext = false;
+		UnityEngine.Advertisements.Advertisement.Reset();
 	}
 }

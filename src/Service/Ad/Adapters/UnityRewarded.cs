@@ -1,30 +1,28 @@
+using UnityEngine.Advertisements;
+
 namespace Assets.Scripts.Service.Ad.Adapters
 {
     /// <summary>
-    /// Unity Ads rewarded video for GameId and placement ZoneId. The Unity Ads SDK is not part
-    /// of this build, so this adapter is a plain stand-in for it: the ad is ready once loaded,
-    /// plays at once and counts as watched.
+    /// Unity Ads rewarded video for GameId and placement ZoneId. The ad counts as watched when it
+    /// finishes.
     /// </summary>
     public class UnityRewarded : AdAdapter
     {
-        private bool _loaded;
-
         public string GameId { get; set; }
 
         public override bool IsLoaded
         {
-            get { return _loaded; }
+            get { return Advertisement.IsReady(ZoneId); }
         }
 
         public override void Load()
         {
-            _loaded = !string.IsNullOrEmpty(GameId);
+            if (!Advertisement.isInitialized) Advertisement.Initialize(GameId);
         }
 
         protected override void ShowAd()
         {
-            _loaded = false;
-            OnAdClosed(true);
+            Advertisement.Show(ZoneId, new ShowOptions {resultCallback = result => OnAdClosed(result == ShowResult.Finished)});
         }
     }
 }
