@@ -1,5 +1,6 @@
 using System.Linq;
 using Assets.Scripts.Core.View.Confirm;
+using Assets.Scripts.Project.Behaviour;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model;
@@ -7,6 +8,8 @@ using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.Manager.Quest;
+using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Project.View.CountDown;
 using Assets.Scripts.Project.View.Fail;
 using Assets.Scripts.Project.View.Hud;
 using Assets.Scripts.Project.View.HudJK;
@@ -172,6 +175,42 @@ namespace Game.Tests
 			Dispatch(GamePlayEvent.TutorialFinished);
 			Dispatch(GamePlayEvent.Pause);
 			Assert.NotNull(View<PauseScreenView>());
+		}
+
+		/// <summary>
+		/// Frames until done() holds (at most 10 s); live troopers keep their sensors thinking, so the game never goes
+		/// idle once the team is in the level.
+		/// </summary>
+		private static void RunUntil(System.Func<bool> done)
+		{
+			for (var i = 0; i < 300 && !done(); i++) EngineLoop.RunFrame();
+			Assert.True(done());
+		}
+
+		[Fact]
+		public void TheLastTrooperRevivedByCoinStandsUpAndTheServerTakesTheCost()
+		{
+			Account.Player.Wallet.GroupList.Single(g => g.CurrencyType == Coin).Amount = 50;
+			Get<IPlayerModel>().Player.Wallet.GroupList.Single(g => g.CurrencyType == CurrencyType.Coin).Amount = 50;
+			StartFromTeamScreen();
+			// The squad gets off the intro vehicle when the cinematic is skipped.
+			View<HudScreenView>().OnSkipClick();
+			EngineLoop.RunFrames(30);
+			foreach (var trooper in Get<ITeamModel>().AssignedList)
+				trooper.TrooperObject.GetComponent<DamageTaker>().Damage(100000);
+			// The countdown screen comes two seconds after the whole team is down.
+			RunUntil(() => View<CountDownScreenView>() != null);
+			var last = Get<IGameModel>().LastDeadTrooperVo;
+			Assert.True(View<CountDownScreenView>().CoinButton.activeSelf);
+
+			View<CountDownScreenView>().OnClickReviveByCoin();
+			RunUntil(() => !last.IsDead);
+
+			Assert.Equal(1, (int)Get<IGameModel>().TeamCount);
+			Assert.Equal(0, Balance(Coin));
+			Assert.Equal(0, Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+			Assert.Equal(100, Get<IGameModel>().NextReviveCost);
+			Assert.Null(View<CountDownScreenView>());
 		}
 	}
 }

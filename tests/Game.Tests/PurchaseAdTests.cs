@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Project.Behaviour;
-using Assets.Scripts.Project.Entity.Trooper;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.View.CountDown;
+using Assets.Scripts.Project.View.Hud;
 using Assets.Scripts.Project.View.Level;
 using Assets.Scripts.Project.View.Team;
 using Assets.Scripts.Project.Events;
@@ -108,9 +108,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Lobby start, the level button, the team screen's start; then the level's trooper spawner (engine scenes
-		/// load empty here) with the trooper prefab, and the team created as the intro vehicle does. Live troopers
-		/// keep their sensors thinking, so frames are run by count from here on.
+		/// Lobby start, the level button, the team screen's start; then the cinematic skipped, so the team gets off the
+		/// intro vehicle. Live troopers keep their sensors thinking, so frames are run by count from here on.
 		/// </summary>
 		private static void EnterALevelWithItsTeam()
 		{
@@ -120,17 +119,7 @@ namespace Game.Tests
 			Idle();
 			View<TeamScreenView>().OnStartGameClick();
 			Idle();
-			if (View<TrooperSpawner>() == null)
-			{
-				var spawner = new GameObject("TrooperSpawner");
-				spawner.SetActive(false);
-				var view = spawner.AddComponent<TrooperSpawner>();
-				view.TrooperTemplate = Resources.Load<GameObject>("Trooper");
-				view.InputManager = new GameObject("InputManager");
-				spawner.SetActive(true);
-				Idle();
-			}
-			Context.dispatcher.Dispatch(TrooperEvent.CreateTeam);
+			View<HudScreenView>().OnSkipClick();
 			EngineLoop.RunFrames(30);
 		}
 
