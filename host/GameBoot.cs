@@ -26,6 +26,9 @@ public static class GameBoot
 
         var url = GameServer.GameServerHost.StartAsync(0).GetAwaiter().GetResult();
         Environment.SetEnvironmentVariable(ServerVariable, url);
+        // A fresh server knows no account, so the device starts fresh too, unless a data folder is set.
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_DATA_PATH")))
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", System.IO.Directory.CreateTempSubdirectory("game-").FullName);
         return url;
     }
 
