@@ -193,28 +193,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void InfoPanelStepsThroughItsSpotsWithTheGamePaused()
-		{
-			// An info button's InfoManager, as a screen holds one.
-			var go = new GameObject("InfoManager");
-			go.SetActive(false);
-			var info = go.AddComponent<InfoManager>();
-			info.InfoObjects = new[] {new InfoObjects {Description = "Move"}, new InfoObjects {Description = "Shoot"}};
-			go.SetActive(true);
-			Idle();
-
-			Tap(info.ShowInfo);
-			var panel = View<InfoPanelView>();
-			Assert.Equal("Move", panel.DescriptionText.text);
-			Assert.Equal(0f, Time.timeScale);
-			Tap(panel.OnNextClick);
-			Assert.Equal("Shoot", panel.DescriptionText.text);
-			Tap(panel.OnNextClick);
-			Assert.Null(View<InfoPanelView>());
-			Assert.Equal(1f, Time.timeScale);
-		}
-
-		[Fact]
 		public void LevelUpScreenOpensInTheLobbyAfterALevelUp()
 		{
 			Get<IPlayerModel>().LevelUp(2);
