@@ -11,8 +11,12 @@ using UnityEngine;
 ///   views                      the active views and the public methods a button on each can call
 ///   tap VIEW METHOD [ARG]      call one, then run frames until idle
 ///   type VIEW FIELD TEXT       set the text of the view's input field, then run frames until idle
+///   objects                    the active objects with a collider and a tag: what a finger can touch in the 3D scene
+///   touch OBJECT               the finger down on one frame and up on the next over the named object, then until idle
+///   key NAME                   the key (a KeyCode name, e.g. Escape: the back key) down for one frame, then until idle
 ///   frames N | idle | quit
-/// With no more input it runs until idle and exits. Debug.Log goes to standard output.
+/// With no more input it runs until idle and exits. Debug.Log goes to standard output. The tests touch and press keys
+/// through TouchObject and PressKey.
 /// </summary>
 public static class Program
 {
@@ -43,6 +47,19 @@ public static class Program
                         TypeText(parts[1], parts[2], parts.Length > 3 ? parts[3] : "");
                         EngineLoop.RunUntilIdle();
                         break;
+                    case "objects":
+                        foreach (var c in Touchable()) Console.WriteLine(c.gameObject.name + " [" + c.tag + "]");
+                        break;
+                    case "touch":
+                        var target = Touchable().FirstOrDefault(c => string.Equals(c.gameObject.name, parts[1], StringComparison.OrdinalIgnoreCase));
+                        if (target == null) throw new ArgumentException("no touchable object " + parts[1]);
+                        TouchObject(target.gameObject);
+                        EngineLoop.RunUntilIdle();
+                        break;
+                    case "key":
+                        PressKey((KeyCode) Enum.Parse(typeof(KeyCode), parts[1], true));
+                        EngineLoop.RunUntilIdle();
+                        break;
                     case "frames":
                         EngineLoop.RunFrames(int.Parse(parts[1]));
                         break;
@@ -52,7 +69,7 @@ public static class Program
                     case "quit":
                         return;
                     default:
-                        Console.WriteLine("commands: views | tap VIEW METHOD [ARG] | type VIEW FIELD TEXT | frames N | idle | quit");
+                        Console.WriteLine("commands: views | tap VIEW METHOD [ARG] | type VIEW FIELD TEXT | objects | touch OBJECT | key NAME | frames N | idle | quit");
                         break;
                 }
             }
@@ -91,6 +108,42 @@ public static class Program
     private static bool IsPlain(Type t)
     {
         return t.IsPrimitive || t.IsEnum || t == typeof(string);
+    }
+
+    private static IEnumerable<Collider> Touchable()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !c.CompareTag("Untagged"));
+    }
+
+    /// <summary>
+    /// A quick tap of the finger at the middle of the screen with the object (its collider) under it: the mouse button
+    /// goes down on one frame and comes up on the next, and a camera ray through the finger in those frames hits it.
+    /// </summary>
+    public static void TouchObject(GameObject target)
+    {
+        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        Physics.UnderPointer = target.GetComponent<Collider>();
+        try
+        {
+            Input.MouseDown = true;
+            EngineLoop.RunFrame();
+            Input.MouseDown = false;
+            Input.MouseUp = true;
+            EngineLoop.RunFrame();
+        }
+        finally
+        {
+            Input.MouseDown = Input.MouseUp = false;
+            Physics.UnderPointer = null;
+        }
+    }
+
+    /// <summary>The key (Escape: the Android back key) down for one frame.</summary>
+    public static void PressKey(KeyCode key)
+    {
+        Input.KeyPressed = key;
+        try { EngineLoop.RunFrame(); }
+        finally { Input.KeyPressed = KeyCode.None; }
     }
 
     private static void ListViews()

@@ -130,8 +130,7 @@ namespace Game.Tests
 		{
 			Account.InfiniteScores[1] = 500;
 			Account.InfiniteScores[2] = 300;
-			// A tap on the lobby's top list board.
-			Tap(() => View<LobbyCameraView>().dispatcher.Dispatch(LobbyCameraEvent.TopList));
+			Tap(() => Program.TouchObject(GameObject.Find("TopList")));
 
 			var screen = View<TopScoreScreenView>();
 			var first = screen.TopScoreContain.GetChild(0).GetComponent<TopListItemView>().ToplistItemData;
@@ -168,13 +167,12 @@ namespace Game.Tests
 		[Fact]
 		public void QuitAsksFirst()
 		{
-			var lobby = View<LobbyScreenView>();
-			Tap(() => lobby.dispatcher.Dispatch(LoobyScreenEvent.Quit));
+			Tap(() => Program.PressKey(KeyCode.Escape));
 			Tap(View<ConfirmPanelView>().OnCancelClick);
 			Assert.False(Application.QuitRequested);
 			Assert.NotEqual(CameraState.Blocked, View<LobbyCameraView>().CurrentState);
 
-			Tap(() => lobby.dispatcher.Dispatch(LoobyScreenEvent.Quit));
+			Tap(() => Program.PressKey(KeyCode.Escape));
 			Tap(View<ConfirmPanelView>().OnConfirmClick);
 			Assert.True(Application.QuitRequested);
 		}

@@ -28,10 +28,10 @@ namespace Game.Tests
 	{
 		private static PlayerTrooperVo FirstTrooper { get { return Get<ITeamModel>().List[0]; } }
 
-		/// <summary>A tap on a lobby trooper: the lobby camera dispatches ClickedTrooperInfo, as its ClickTrooper does.</summary>
+		/// <summary>A tap on the first trooper in the lobby.</summary>
 		private static TrooperScreenView OpenTrooperScreen()
 		{
-			View<LobbyCameraView>().dispatcher.Dispatch(LobbyCameraEvent.ClickedTrooperInfo, FirstTrooper);
+			Program.TouchObject(UnityEngine.Object.FindObjectsOfType<LobbyTrooperView>().Single(t => t.Vo == FirstTrooper).gameObject);
 			Idle();
 			return View<TrooperScreenView>();
 		}

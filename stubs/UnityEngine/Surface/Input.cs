@@ -1,5 +1,7 @@
 // Stands in for UnityEngine.Input, KeyCode, Touch, TouchPhase and TouchScreenKeyboard.
-// Headless: no keys, no mouse buttons, no touches; the pointer rests at the origin.
+// Headless: no touches; keys and the mouse's left button (the finger) are pressed only where a host sets them for a
+// frame (KeyPressed, MouseDown/MouseHeld/MouseUp at mousePosition); otherwise nothing is pressed and the pointer rests
+// at the origin.
 using System;
 
 namespace UnityEngine
@@ -43,9 +45,14 @@ namespace UnityEngine
 	{
 		static readonly Touch[] NoTouches = new Touch[0];
 
-		public static Vector3 mousePosition => Vector3.zero;
-		public static bool anyKey => false;
-		public static bool anyKeyDown => false;
+		/// <summary>Set by a host around one frame: the key that goes down in it (None: no key).</summary>
+		public static KeyCode KeyPressed;
+		/// <summary>Set by a host around one frame: the left button (the finger) goes down, stays down, or comes up in it.</summary>
+		public static bool MouseDown, MouseHeld, MouseUp;
+
+		public static Vector3 mousePosition { get; set; }
+		public static bool anyKey => KeyPressed != KeyCode.None || MouseDown || MouseHeld;
+		public static bool anyKeyDown => KeyPressed != KeyCode.None || MouseDown;
 		public static int touchCount => 0;
 		public static Touch[] touches => NoTouches;
 		public static bool touchSupported => false;
@@ -56,12 +63,12 @@ namespace UnityEngine
 			throw new ArgumentException("Index out of bounds.");
 		}
 
-		public static bool GetKey(KeyCode key) => false;
-		public static bool GetKeyDown(KeyCode key) => false;
+		public static bool GetKey(KeyCode key) => key != KeyCode.None && key == KeyPressed;
+		public static bool GetKeyDown(KeyCode key) => key != KeyCode.None && key == KeyPressed;
 		public static bool GetKeyUp(KeyCode key) => false;
-		public static bool GetMouseButton(int button) => false;
-		public static bool GetMouseButtonDown(int button) => false;
-		public static bool GetMouseButtonUp(int button) => false;
+		public static bool GetMouseButton(int button) => button == 0 && (MouseDown || MouseHeld);
+		public static bool GetMouseButtonDown(int button) => button == 0 && MouseDown;
+		public static bool GetMouseButtonUp(int button) => button == 0 && MouseUp;
 		public static float GetAxis(string axisName) => 0f;
 		public static float GetAxisRaw(string axisName) => 0f;
 		public static bool GetButton(string buttonName) => false;

@@ -1,5 +1,7 @@
 // Stands in for UnityEngine's physics: Physics, Rigidbody, Collider (+Box/Sphere/Capsule/Mesh), Collider2D, Collision.
-// Headless: the world has no physical contacts; queries report no hits and bodies only hold their state.
+// Headless: the world has no physical contacts; queries report no hits and bodies only hold their state, except that a
+// host may name the collider under the finger for a frame (Physics.UnderPointer): a Raycast along an active camera's
+// ray through Input.mousePosition then hits it, where its layer is in the mask.
 using System;
 
 namespace UnityEngine
@@ -28,13 +30,34 @@ namespace UnityEngine
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 		public static bool queriesHitTriggers { get; set; } = true;
 
-		public static bool Raycast(Ray ray) => false;
-		public static bool Raycast(Ray ray, float maxDistance) => false;
-		public static bool Raycast(Ray ray, float maxDistance, int layerMask) => false;
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { hitInfo = default; return false; }
+		/// <summary>Set by a host around one frame: the collider under the finger (null: none).</summary>
+		public static Collider UnderPointer;
+
+		/// <summary>Hits UnderPointer when it is enabled and active, its layer is in the mask and the ray is a camera's
+		/// ray through the pointer.</summary>
+		static bool HitUnderPointer(Ray ray, int layerMask, out RaycastHit hitInfo)
+		{
+			hitInfo = default;
+			Collider c = UnderPointer;
+			if (c == null || !c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) return false;
+			foreach (Camera cam in Camera.allCameras)
+			{
+				Ray pointer = cam.ScreenPointToRay(Input.mousePosition);
+				if (pointer.origin != ray.origin || pointer.direction != ray.direction) continue;
+				Vector3 point = c.bounds.center;
+				hitInfo = new RaycastHit { collider = c, point = point, normal = -ray.direction, distance = Vector3.Distance(ray.origin, point) };
+				return true;
+			}
+			return false;
+		}
+
+		public static bool Raycast(Ray ray) => HitUnderPointer(ray, DefaultRaycastLayers, out _);
+		public static bool Raycast(Ray ray, float maxDistance) => HitUnderPointer(ray, DefaultRaycastLayers, out _);
+		public static bool Raycast(Ray ray, float maxDistance, int layerMask) => HitUnderPointer(ray, layerMask, out _);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => HitUnderPointer(ray, DefaultRaycastLayers, out hitInfo);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => HitUnderPointer(ray, DefaultRaycastLayers, out hitInfo);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => HitUnderPointer(ray, layerMask, out hitInfo);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) => HitUnderPointer(ray, layerMask, out hitInfo);
 		public static bool Raycast(Vector3 origin, Vector3 direction) => false;
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
