@@ -119,14 +119,6 @@ namespace Game.Tests
 			return reached;
 		}
 
-		/// <summary>The data of every dispatch of evt on the context bus from now on.</summary>
-		private static List<object> Heard(object evt)
-		{
-			var heard = new List<object>();
-			Context.dispatcher.AddListener(evt, (IEvent e) => heard.Add(e.data));
-			return heard;
-		}
-
 		private static int FreePort()
 		{
 			var probe = new TcpListener(IPAddress.Loopback, 0);

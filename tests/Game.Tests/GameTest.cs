@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GameServer;
@@ -39,6 +40,21 @@ namespace Game.Tests
 		}
 
 		protected static void Idle() { Assert.True(EngineLoop.RunUntilIdle(), "the game never went idle"); }
+
+		/// <summary>A tap on a view's button: its method, then frames until idle.</summary>
+		protected static void Tap(Action tap)
+		{
+			tap();
+			Idle();
+		}
+
+		/// <summary>The data of every dispatch of evt on the context bus from now on.</summary>
+		protected static List<object> Heard(object evt)
+		{
+			var heard = new List<object>();
+			Context.dispatcher.AddListener(evt, (IEvent e) => heard.Add(e.data));
+			return heard;
+		}
 
 		/// <summary>The active view of type T (a panel or a scene object).</summary>
 		protected static T View<T>() where T : Component

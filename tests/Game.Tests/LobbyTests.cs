@@ -40,12 +40,6 @@ namespace Game.Tests
 				Assert.Equal(Account.Player.Wallet.Balance((int) type), Get<IWalletModel>().GetBalance(type));
 		}
 
-		private static void Tap(Action tap)
-		{
-			tap();
-			Idle();
-		}
-
 		[Fact]
 		public void ProfileShowsTheServerNameAndChangesIt()
 		{

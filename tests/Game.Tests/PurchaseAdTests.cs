@@ -26,13 +26,6 @@ namespace Game.Tests
 {
 	public class PurchaseAdTests : GameTest
 	{
-		private static List<object> Record(object evt)
-		{
-			var seen = new List<object>();
-			Context.dispatcher.AddListener(evt, e => seen.Add(((IEvent) e).data));
-			return seen;
-		}
-
 		/// <summary>Opens the coin shop from the top bar and taps the offer's buy button.</summary>
 		private static void BuyInTheCoinShop(string productId)
 		{
@@ -45,7 +38,7 @@ namespace Game.Tests
 		[Fact]
 		public void ACoinPackTheStoreRefusesCreditsNothing()
 		{
-			var failed = Record(PurchaseEvent.Failed);
+			var failed = Heard(PurchaseEvent.Failed);
 			var coins = Get<IWalletModel>().GetBalance(CurrencyType.Coin);
 
 			BuyInTheCoinShop("coin_pack_1");
@@ -88,7 +81,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheSuccessScreensConfirmShowsAnInterstitialUnlessAdsAreRemoved()
 		{
-			var closed = Record(AdEvent.AdClosed);
+			var closed = Heard(AdEvent.AdClosed);
 			Get<IPlayerModel>().Settings.RemoveAds = true;
 			WinALevel();
 			Assert.Null(View<Lobby>());
@@ -126,7 +119,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheLastTrooperRevivedByAnAdStandsUpAfterTheAdCloses()
 		{
-			var closed = Record(AdEvent.AdClosed);
+			var closed = Heard(AdEvent.AdClosed);
 			EnterALevelWithItsTeam();
 			foreach (var trooper in Get<ITeamModel>().AssignedList)
 				trooper.TrooperObject.GetComponent<DamageTaker>().Damage(100000);

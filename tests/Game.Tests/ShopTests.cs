@@ -36,12 +36,6 @@ namespace Game.Tests
 			return View<TrooperScreenView>();
 		}
 
-		private static void Tap(System.Action tap)
-		{
-			tap();
-			Idle();
-		}
-
 		/// <summary>
 		/// The gun shop's carousel turned until the weapon's tile is in front (a drag ends in
 		/// Throw, which sets the slot the carousel stops at; physics gives no hits here).
