@@ -156,6 +156,20 @@ namespace Game.Tests
 			Assert.Equal(0, Account.CurrentInfiniteLevelId);
 			Assert.True(Account.InfiniteScores.ContainsKey(1));
 		}
+
+		[Fact]
+		public void InfiniteQuitFromPauseSendsNoCheckpointAfterIt()
+		{
+			StartFromTeamScreen(true);
+			Tap(View<HudScreenJKView>().OnPauseClick);
+			Tap(View<PauseScreenView>().OnQuitGameClick);
+			Assert.NotNull(View<InfiniteFinishScreenView>());
+
+			var checkpoints = Heard(ServerEvent.InfiniteLevel);
+			EngineLoop.RunFrames((int)(16 / EngineLoop.FrameTime));
+			Idle();
+			Assert.Empty(checkpoints);
+		}
 		[Fact]
 		public void TutorialSpendsNothingAndItsEndBindsPauseAgain()
 		{

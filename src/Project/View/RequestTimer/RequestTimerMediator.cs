@@ -13,14 +13,15 @@ namespace Assets.Scripts.Project.View.RequestTimer
         #endregion
 
         /// <summary>
-        /// Each End asks the server for endless-level data. Failing pauses the cycle and cancelling
-        /// the fail resumes it.
+        /// Each End asks the server for endless-level data. Failing or quitting pauses the cycle and
+        /// cancelling the fail resumes it.
         /// </summary>
         public override void OnRegister()
         {
             view.dispatcher.AddListener(RequestTimerEvent.End, OnEnd);
             dispatcher.AddListener(GamePlayEvent.CancelFail, OnResume);
             dispatcher.AddListener(GamePlayEvent.Failed, OnFail);
+            dispatcher.AddListener(GamePlayEvent.QuitLevel, OnFail);
         }
 
         void OnResume()
@@ -45,6 +46,7 @@ namespace Assets.Scripts.Project.View.RequestTimer
             view.dispatcher.RemoveListener(RequestTimerEvent.End, OnEnd);
             dispatcher.RemoveListener(GamePlayEvent.CancelFail, OnResume);
             dispatcher.RemoveListener(GamePlayEvent.Failed, OnFail);
+            dispatcher.RemoveListener(GamePlayEvent.QuitLevel, OnFail);
         }
     }
 }
