@@ -170,6 +170,21 @@ namespace Game.Tests
 			Idle();
 			Assert.Empty(checkpoints);
 		}
+
+		[Fact]
+		public void PauseTryAgainInAnInfiniteLevelStartsTheSameEndlessLevel()
+		{
+			StartFromTeamScreen(true);
+			var loads = Heard(GamePlayEvent.LoadInfiniteLevel);
+			Tap(View<HudScreenJKView>().OnPauseClick);
+			Tap(View<PauseScreenView>().OnTryAgainClick);
+
+			Assert.Single(loads);
+			Assert.NotNull(View<HudScreenJKView>());
+			Assert.Equal(1, Account.CurrentInfiniteLevelId);
+			Assert.Equal(0, Account.CurrentLevelId);
+			Assert.Equal(500, Balance(Bullet));
+		}
 		[Fact]
 		public void TutorialSpendsNothingAndItsEndBindsPauseAgain()
 		{

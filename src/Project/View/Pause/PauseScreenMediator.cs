@@ -55,9 +55,9 @@ namespace Assets.Scripts.Project.View.Pause {
 
 		private void OnTryAgain(IEvent payload) {
 			// The game is marked finished before the retry so that anything reacting to TryAgain
-			// sees the current run as ended.
+			// sees the current run as ended. An endless run restarts as its finish screen does.
 			gameModel.IsFinished = true;
-			dispatcher.Dispatch(GamePlayEvent.TryAgain);
+			dispatcher.Dispatch(gameModel.GameType == GameType.Normal ? GamePlayEvent.TryAgain : GamePlayEvent.Restart);
 		}
 		
 		public override void OnRemove() {
