@@ -200,8 +200,14 @@ namespace Game.Tests
 			Assert.Equal(1, Balance(Grenade));
 			Assert.Null(View<PauseScreenView>());
 
-			// The tutorial's end (after its 3 s) binds pause (and the server throws) again.
+			// The tutorial's end (after its 3 s) starts the game again from init: the lobby with the server's team and
+			// level; pause (and the server throws) are bound again.
 			Dispatch(GamePlayEvent.TutorialFinished);
+			Assert.NotNull(View<LobbyScreenView>());
+			Assert.Null(View<HudScreenView>());
+			Assert.Equal(1, Get<IMissionModel>().CurrentLevel.Id);
+			Assert.Null(Get<ITeamModel>().GetByKey("char04"));
+			Assert.Equal(1, Get<ITeamModel>().GetByKey("char03").GetSkillLevel(SkillValueType.Health));
 			Dispatch(GamePlayEvent.Pause);
 			Assert.NotNull(View<PauseScreenView>());
 		}

@@ -264,7 +264,8 @@ namespace Assets.Scripts.Project.Context
                 .To<StartInfiniteLevelCommand>();
 
             // The tutorial builds its level locally, then loads it like a story level;
-            // TutorialFinished is bound only while it runs.
+            // TutorialFinished is bound only while it runs. RestartApp starts the game again from
+            // its user data: init downloaded again, then the lobby.
             commandBinder.Bind(GamePlayEvent.LoadTutorial).InSequence()
                 .To<LoadTutorialStartCommand>()
                 .To<LoadEnvSetCommand>()
@@ -272,7 +273,7 @@ namespace Assets.Scripts.Project.Context
                 .To<LoadTerrainCommand>()
                 .To<LoadLevelCommand>()
                 .To<LevelLoadedCommand>();
-            commandBinder.Bind(GamePlayEvent.RestartApp).To<LoadTutorialEndCommand>();
+            commandBinder.Bind(GamePlayEvent.RestartApp).To<LoadTutorialEndCommand>().To<DownloadUserDataCommand>();
         }
 
         private void MapMediators()
