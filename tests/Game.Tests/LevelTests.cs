@@ -222,11 +222,9 @@ namespace Game.Tests
 			Assert.True(done());
 		}
 
-		[Fact]
-		public void TheLastTrooperRevivedByCoinStandsUpAndTheServerTakesTheCost()
+		/// <summary>A story level whose whole squad falls once off the intro vehicle, up to the countdown screen.</summary>
+		private static void FallToTheCountDown()
 		{
-			Account.Player.Wallet.GroupList.Single(g => g.CurrencyType == Coin).Amount = 50;
-			Get<IPlayerModel>().Player.Wallet.GroupList.Single(g => g.CurrencyType == CurrencyType.Coin).Amount = 50;
 			StartFromTeamScreen();
 			// The squad gets off the intro vehicle when the cinematic is skipped.
 			View<HudScreenView>().OnSkipClick();
@@ -235,6 +233,14 @@ namespace Game.Tests
 				trooper.TrooperObject.GetComponent<DamageTaker>().Damage(100000);
 			// The countdown screen comes two seconds after the whole team is down.
 			RunUntil(() => View<CountDownScreenView>() != null);
+		}
+
+		[Fact]
+		public void TheLastTrooperRevivedByCoinStandsUpAndTheServerTakesTheCost()
+		{
+			Account.Player.Wallet.GroupList.Single(g => g.CurrencyType == Coin).Amount = 50;
+			Get<IPlayerModel>().Player.Wallet.GroupList.Single(g => g.CurrencyType == CurrencyType.Coin).Amount = 50;
+			FallToTheCountDown();
 			var last = Get<IGameModel>().LastDeadTrooperVo;
 			Assert.True(View<CountDownScreenView>().CoinButton.activeSelf);
 
@@ -245,6 +251,14 @@ namespace Game.Tests
 			Assert.Equal(0, Balance(Coin));
 			Assert.Equal(0, Get<IWalletModel>().GetBalance(CurrencyType.Coin));
 			Assert.Equal(100, Get<IGameModel>().NextReviveCost);
+			Assert.Null(View<CountDownScreenView>());
+		}
+
+		[Fact]
+		public void TheCountDownRunsOutIntoTheFailScreen()
+		{
+			FallToTheCountDown();
+			RunUntil(() => View<FailScreenView>() != null);
 			Assert.Null(View<CountDownScreenView>());
 		}
 	}
