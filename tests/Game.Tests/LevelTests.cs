@@ -5,6 +5,8 @@ using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.Mission;
+using Assets.Scripts.Project.Model.Result;
+using Assets.Scripts.Project.Model.Vo;
 using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.Manager.Quest;
@@ -260,6 +262,16 @@ namespace Game.Tests
 			FallToTheCountDown();
 			RunUntil(() => View<FailScreenView>() != null);
 			Assert.Null(View<CountDownScreenView>());
+		}
+
+		[Fact]
+		public void TheLevelScreenOffersTheLastLevelWhenItIsTheFirstWithNoStars()
+		{
+			// Levels 1 to 3 starred and the last, 4, open at no stars.
+			foreach (var id in new[] {1, 2, 3, 4})
+				Get<IResultModel>().Add(new ResultVo {LevelId = id, Level = Get<IMissionModel>().GetLevelById(id), Score = 1000, Star = id < 4 ? 3 : 0});
+			Tap(View<LobbyScreenView>().OnGameStartClicked);
+			Assert.Equal(4, Get<IMissionModel>().CurrentLevel.Id);
 		}
 	}
 }

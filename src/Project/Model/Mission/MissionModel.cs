@@ -283,12 +283,12 @@ namespace Assets.Scripts.Project.Model.Mission
         }
 
         /// <summary>
-        /// Scans result ids 1 to LevelCount - 1 and returns the first level with zero stars. Null
+        /// Scans result ids 1 to LevelCount and returns the first level with zero stars. Null
         /// means none was found.
         /// </summary>
         public LevelVo GetFirstlockLevel()
         {
-            for (int i = 1; i < LevelList.Count; i++)
+            for (int i = 1; i <= LevelList.Count; i++)
             {
                 ResultVo levelVo = resultModel.GetById(i);
                 if (levelVo == null)
