@@ -14,6 +14,8 @@ using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.Services;
 using Assets.Scripts.Project.View.Base;
 using Assets.Scripts.Project.View.Boxing;
+using Assets.Scripts.Project.View.CoinShop;
+using Assets.Scripts.Project.View.Level;
 using Assets.Scripts.Project.View.LevelUp;
 using Assets.Scripts.Project.View.Lobby;
 using Assets.Scripts.Project.View.Profile;
@@ -21,6 +23,7 @@ using Assets.Scripts.Project.View.Reward;
 using Assets.Scripts.Project.View.Settings;
 using Assets.Scripts.Project.View.TopBar;
 using Assets.Scripts.Project.View.TopScore;
+using Assets.Scripts.Project.View.Trooper;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -169,6 +172,22 @@ namespace Game.Tests
 			Tap(() => Program.PressKey(KeyCode.Escape));
 			Tap(View<ConfirmPanelView>().OnConfirmClick);
 			Assert.True(Application.QuitRequested);
+		}
+
+		[Fact]
+		public void TheLobbyAnswersATouchAfterAShopClosesAndTheTeamScreenKeepsItsCamera()
+		{
+			Tap(View<TopBarView>().OnCoinClick);
+			Tap(View<CoinShopScreenView>().OnBackClick);
+			Tap(() => Program.TouchObject(GameObject.Find("LobbyTrooper0")));
+			Assert.NotNull(View<TrooperScreenView>());
+
+			Tap(View<TrooperScreenView>().OnBackClick);
+			Tap(View<LobbyScreenView>().OnGameStartClicked);
+			Tap(View<LevelButtonView>().OnClick);
+			Tap(View<TopBarView>().OnCoinClick);
+			Tap(View<CoinShopScreenView>().OnBackClick);
+			Assert.Equal(CameraState.LookingMission, View<LobbyCameraView>().CurrentState);
 		}
 
 		[Fact]

@@ -50,6 +50,11 @@ namespace Assets.Scripts.Project.View.Lobby {
             get;set;
         }
 
+        [Inject]
+        public IScreenModel screenModel {
+            get;set;
+        }
+
         [Inject(ServiceType.Facebook)]
         public IAuthenticationProvider facebookProvider { get; set; }
 
@@ -76,6 +81,7 @@ namespace Assets.Scripts.Project.View.Lobby {
             dispatcher.AddListener(GamePlayEvent.BlockLobby, OnBlockLobby);
             dispatcher.AddListener(GamePlayEvent.ChangeCameraState, ChangeCameraStateByPayload);
             dispatcher.AddListener(ScreenEvent.OpenPanel, OnOpenPanel);
+            dispatcher.AddListener(ScreenEvent.Back, OnBack);
 
             // Registers the view in the shared view model so other code can reach the lobby
             // camera.
@@ -127,7 +133,20 @@ namespace Assets.Scripts.Project.View.Lobby {
 
         private void OnOpenPanel(IEvent payload)
         {
-            IPanelVo vo = (IPanelVo)payload.data;
+            SetPanelState((IPanelVo)payload.data);
+        }
+
+        private void OnBack()
+        {
+            // A panel opened over the screen (a shop, the profile) closes without a new OpenPanel, so
+            // the camera takes the state of the panel left on top (the screen manager, listening
+            // since the main scene, has already taken the closed one off the history).
+            var history = screenModel.History;
+            if (history.Count > 0) SetPanelState(history[history.Count - 1]);
+        }
+
+        private void SetPanelState(IPanelVo vo)
+        {
             // Panels not listed here leave the camera state and the saved state unchanged.
             switch(vo.Name) {
                 case nameof(ScreenType.BulletShopScreen):
@@ -245,6 +264,7 @@ namespace Assets.Scripts.Project.View.Lobby {
             dispatcher.RemoveListener(GamePlayEvent.GoBackLobbyScreen, OnGoBackLobbyScreen);
             dispatcher.RemoveListener(GamePlayEvent.GoBackMission, OnGoBackMission);
             dispatcher.RemoveListener(ScreenEvent.OpenPanel, OnOpenPanel);
+            dispatcher.RemoveListener(ScreenEvent.Back, OnBack);
             dispatcher.RemoveListener(GamePlayEvent.BlockLobby, OnBlockLobby);
             dispatcher.RemoveListener(GamePlayEvent.ChangeCameraState, ChangeCameraStateByPayload);
 
