@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): FB.Init / login / Graph API / logout over a
-// stand-in account. Not logged in at start; a login the player asks for succeeds with the stand-in account,
-// and FB.API answers Graph paths from that account.
+// stand-in account. Not logged in at start; a login the player asks for succeeds with the stand-in account
+// (one access token per stand-in user, the same on every login), and FB.API answers Graph paths from that account.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -92,7 +92,7 @@ namespace Facebook.Unity
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
 			RequireInit();
-			var token = new AccessToken(Guid.NewGuid().ToString("N"), StandInUserId, DateTime.UtcNow.AddDays(60), permissions);
+			var token = new AccessToken(TokenOf(StandInUserId), StandInUserId, DateTime.UtcNow.AddDays(60), permissions);
 			AccessToken.CurrentAccessToken = token;
 			var result = new Result { AccessToken = token };
 			result.ResultDictionary["access_token"] = token.TokenString;
@@ -174,6 +174,13 @@ namespace Facebook.Unity
 			IsInitialized = false;
 			AppId = null;
 			AccessToken.CurrentAccessToken = null;
+		}
+
+		/// <summary>The user's access token: the game's server knows a Facebook user by it, so a user keeps one.</summary>
+		private static string TokenOf(string userId)
+		{
+			var hash = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes("fb-token:" + userId));
+			return Convert.ToHexString(hash, 0, 16).ToLowerInvariant();
 		}
 
 		private static void RequireInit()

@@ -32,7 +32,9 @@ namespace GameServer
         const int Coin = 0, Medal = 2, Grenade = 3, Missile = 4;
         const int Attack = 2, Accuracy = 4, Range = 3, SkillValueTypeCount = 5;
         const int CivilDead = 0, EnemyDead = 1, QuestCompleted = 2;
-        const int DeviceLogin = 0, ReviveByCoin = 0;
+        const int DeviceLogin = 0, FacebookLogin = 2, ReviveByCoin = 0;
+        // The coin shop's offer for linking a Facebook account.
+        const int FacebookLinkCoins = 500;
 
         public readonly AccountStore Store;
         public readonly Catalogue Catalogue;
@@ -230,6 +232,13 @@ namespace GameServer
                     account.Player.PhotoUrl = S(body, "PhotoUrl");
                 if (!string.IsNullOrEmpty(S(body, "Email")))
                     account.Email = S(body, "Email");
+                // An account links one Facebook account once: its first link gives the offer's coins,
+                // and the settings keep it connected, so init answers ConnectedFb from then on.
+                if (type == FacebookLogin)
+                {
+                    account.Player.Wallet.Add(Coin, FacebookLinkCoins);
+                    account.Settings.ConnectedFb = true;
+                }
                 code = SuccessfullyLinked;
             }
             return Ok(new { LinkType = type, ResponseCode = code });

@@ -4,8 +4,10 @@ using System.Text;
 using Assets.Scripts.Core.View.Confirm;
 using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Services.Enum;
+using Assets.Scripts.Project.View.CoinShop;
 using Assets.Scripts.Project.View.Lobby;
 using Assets.Scripts.Project.View.Profile;
+using Assets.Scripts.Project.View.ServerLoading;
 using Assets.Scripts.Project.View.Settings;
 using Assets.Scripts.Project.View.TopBar;
 using Assets.Scripts.Service.Authentication.View;
@@ -69,6 +71,31 @@ namespace Game.Tests
 			Assert.NotEqual(first.UserId, registered.UserId);
 			Assert.Equal(Google, registered.LoginType);
 			Assert.Equal(registered.UserId, UserId);
+		}
+
+		[Fact]
+		public void TheCoinShopsFacebookItemLinksFacebookForItsCoinsOnce()
+		{
+			Tap(View<TopBarView>().OnCoinClick);
+			Tap(View<CoinShopListItemView>().OnPurchaseItem);
+			Assert.Equal(1500, Account.Player.Wallet.Balance(0));
+			Assert.Equal("1500", View<TopBarView>().SoftLabel.text);
+			Assert.Single(Object.FindObjectsOfType<CoinShopListItemView>());
+			Assert.False(View<LobbyScreenView>().FacebookButton.gameObject.activeSelf);
+
+			// Out and in again from the profile's toggle: the same account, no spinner left.
+			Tap(View<CoinShopScreenView>().OnBackClick);
+			Tap(View<TopBarView>().OnProfileClick);
+			Tap(View<FacebookToggleView>().OnButtonClick);
+			Tap(View<FacebookToggleView>().OnButtonClick);
+			Assert.Equal(1500, Account.Player.Wallet.Balance(0));
+			Assert.False(View<ServerLoadingView>().Loading.activeSelf);
+
+			EngineLoop.Reset();
+			GameBoot.Boot();
+			Idle();
+			Assert.True(Get<IPlayerModel>().Settings.ConnectedFb);
+			Assert.False(View<LobbyScreenView>().FacebookButton.gameObject.activeSelf);
 		}
 
 		[Fact]

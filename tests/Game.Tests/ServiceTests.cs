@@ -27,9 +27,12 @@ namespace Game.Tests
 		[Fact]
 		public void TheSettingsLanguageSelectorSwitchesTheTextsAndAMissingKeyShowsTheKey()
 		{
-			View<TopBarView>().OnSettingsClicked();
+			// The Facebook toggle's label, on the profile under the settings panel.
+			View<TopBarView>().OnProfileClick();
 			Idle();
 			Assert.Equal("Login", FacebookLabel());
+			View<TopBarView>().OnSettingsClicked();
+			Idle();
 
 			View<LanguageSelectorView>().OnClick();
 			Idle();

@@ -176,7 +176,7 @@ namespace Assets.Scripts.Project.Context
                 .To<ClearLobbyCommand>()
                 .Once();
             commandBinder.Bind(AuthenticationEvent.LoggedIn).To<DownloadUserDataCommand>();
-            commandBinder.Bind(AuthenticationEvent.Linked).To<LoadUserPictureLocalCommand>();
+            commandBinder.Bind(AuthenticationEvent.Linked).To<LoadUserPictureLocalCommand>().To<FacebookLinkedCommand>();
             commandBinder.Bind(SystemEvent.StartGame)
                 .To<InitAdServiceCommand>()
                 .To<InitSocketCommand>()
