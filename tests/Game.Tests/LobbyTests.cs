@@ -63,6 +63,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void XpBarsShowTheShareOfTheLevelsXp()
+		{
+			Account.Player.Xp = 60;
+			EngineLoop.Reset();
+			GameBoot.Boot();
+			Idle();
+			Tap(View<TopBarView>().OnProfileClick);
+			Assert.Equal(0.6f, View<TopBarView>().XpBar.normalizedValue, 3);
+			Assert.Equal(0.6f, View<ProfileScreenView>().Xp.normalizedValue, 3);
+		}
+
+		[Fact]
 		public void SettingsAreSentOnBackOnlyWhenChanged()
 		{
 			Account.Settings.Music = 0.5f;
