@@ -120,6 +120,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DailyRewardShowsAnItemPrizeByItsKey()
+		{
+			Tap(View<LobbyCameraView>().GoToBoxing);
+			var prizes = View<BoxingScreenView>().Prizes.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text);
+			Assert.Contains("m60", prizes);
+		}
+
+		[Fact]
 		public void DailyRewardAlreadyCollectedElsewhereGivesNothing()
 		{
 			// Collected on another device: the client still thinks the free punch is ready; the server answers 409.
