@@ -10,6 +10,7 @@ using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Info;
 using Assets.Scripts.Project.Model.Inventory;
 using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.Services;
 using Assets.Scripts.Project.View.Base;
@@ -21,6 +22,7 @@ using Assets.Scripts.Project.View.Lobby;
 using Assets.Scripts.Project.View.Profile;
 using Assets.Scripts.Project.View.Reward;
 using Assets.Scripts.Project.View.Settings;
+using Assets.Scripts.Project.View.Team;
 using Assets.Scripts.Project.View.TopBar;
 using Assets.Scripts.Project.View.TopScore;
 using Assets.Scripts.Project.View.Trooper;
@@ -208,6 +210,27 @@ namespace Game.Tests
 			Tap(View<TopBarView>().OnCoinClick);
 			Tap(View<CoinShopScreenView>().OnBackClick);
 			Assert.Equal(CameraState.LookingMission, View<LobbyCameraView>().CurrentState);
+		}
+
+		[Fact]
+		public void TeamScreenTouchesATrooperShowsItsInfoAndEjectsIt()
+		{
+			Tap(View<LobbyScreenView>().OnGameStartClicked);
+			Tap(View<LevelButtonView>().OnClick);
+			Tap(() => Program.TouchObject(GameObject.Find("TeamTrooper0")));
+			var first = Get<ITeamModel>().Selected;
+			Assert.NotNull(first);
+			Tap(View<TrooperScreenView>().OnBackClick);
+
+			Tap(View<TeamScreenView>().OnInfoClick);
+			Assert.False(View<TrooperScreenView>().SellectTrooperButton.activeSelf);
+			Tap(View<TrooperScreenView>().OnBackClick);
+
+			Tap(View<TeamScreenView>().OnEjectClick);
+			Assert.DoesNotContain(Get<ITeamModel>().AssignedList, a => a.PlayerTrooper == first);
+			Tap(View<TeamScreenView>().OnSellectTrooperClick);
+			Assert.Equal(Get<ITeamModel>().AssignedList[0].PlayerTrooper, Get<ITeamModel>().Selected);
+			Assert.NotNull(View<TrooperScreenView>());
 		}
 
 		[Fact]

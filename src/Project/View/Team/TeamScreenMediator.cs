@@ -87,6 +87,7 @@ namespace Assets.Scripts.Project.View.Team
             view.dispatcher.AddListener(TeamScreenEvent.StartMission, OnStartGame);
             view.dispatcher.AddListener(TeamScreenEvent.Disband, OnDisband);
             view.dispatcher.AddListener(TeamScreenEvent.SellectTrooper, OnSellectTrooper);
+            view.dispatcher.AddListener(TeamScreenEvent.Info, OnInfo);
             dispatcher.AddListener(GamePlayEvent.MissionHover, OnMissionHover);
             dispatcher.AddListener(GamePlayEvent.CloseSelectTeamScreenElements, OnCloseElements);
             dispatcher.AddListener(ServerResponseEvent.TopListSuccess, Init);
@@ -137,6 +138,16 @@ namespace Assets.Scripts.Project.View.Team
         private void OnSellectTrooper()
         {
             dispatcher.Dispatch(GamePlayEvent.RandomSellectTrooper);
+        }
+
+        /// <summary>
+        /// Opens the selected trooper's screen as the lobby's trooper info does, without the
+        /// select button.
+        /// </summary>
+        private void OnInfo()
+        {
+            gameModel.ShowActiveSellectTrooper = false;
+            dispatcher.Dispatch(ScreenEvent.OpenPanel, new PanelVo { Name = "TrooperScreen" });
         }
 
         private void OnCloseElements(IEvent payload)
@@ -288,6 +299,7 @@ namespace Assets.Scripts.Project.View.Team
             dispatcher.RemoveListener(GamePlayEvent.MissionHover, OnMissionHover);
             dispatcher.RemoveListener(ServerResponseEvent.TopListFailed, OnTopListFailed);
             view.dispatcher.RemoveListener(TeamScreenEvent.SellectTrooper, OnSellectTrooper);
+            view.dispatcher.RemoveListener(TeamScreenEvent.Info, OnInfo);
         }
     }
 }

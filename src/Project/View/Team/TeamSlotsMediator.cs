@@ -68,11 +68,11 @@ namespace Assets.Scripts.Project.View.Team
 
         private void OnRandomSellectTrooper()
         {
-            // Picks the first active slot in child order and selects its trooper; inactive slots
-            // hold no trooper and are skipped.
+            // Picks the first active slot in child order that holds a trooper and selects it;
+            // inactive slots and slots emptied by an eject are skipped.
             foreach (Transform item in transform)
             {
-                if (item.gameObject.activeSelf)
+                if (item.gameObject.activeSelf && item.GetComponent<TeamTrooperView>().Vo != null)
                 {
                     // The screen position is sent along so the hover UI can be placed over the
                     // slot in the 3D view.

@@ -30,6 +30,8 @@ namespace Assets.Scripts.Project.View.Team
         private void OnChangeTrooper(strange.extensions.dispatcher.eventdispatcher.api.IEvent payload)
         {
             var trooperVo = (Model.Team.PlayerTrooperVo) payload.data;
+            // An emptied slot reports a null trooper; its view has already shown it empty.
+            if (trooperVo == null) return;
             view.SetWeapon(inventoryModel.GetById(trooperVo.WeaponInventoryId));
             // The suit follows the current mission level's style and not the trooper, so every
             // slot wears the same suit.
