@@ -56,6 +56,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LevelScreenSaysComingSoonPastTheLastMissionAndSurvivalForTheEndlessLevel()
+		{
+			Tap(View<LobbyScreenView>().OnGameStartClicked);
+			var screen = View<LevelScreenView>();
+			Tap(screen.NextMission);
+			Tap(screen.NextMission);
+			Assert.Equal("Coming soon", screen.ComingSoonText.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+
+			Tap(screen.PreviousMission);
+			Tap(View<InfiniteLevelButtonView>().OnClick);
+			Assert.Equal("- Survive as long as you can<br>", screen.ObjectiveList.text);
+		}
+
+		[Fact]
 		public void StoryLevelIsPaidPlayedToTheExtractionPointAndRewarded()
 		{
 			StartFromTeamScreen();

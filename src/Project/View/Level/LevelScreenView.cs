@@ -147,7 +147,8 @@ namespace Assets.Scripts.Project.View.Level
             fileTitle = string.Format(fileTitle, "\n", totalMissionCount + 1, totalMissionCount + 1);
             FileName.text = fileTitle;
 
-            ComingSoonText.GetComponentInChildren<TextMeshProUGUI>().text = model.GetText("ComingSoon");
+            // Read before the object is activated below, so the inactive text is included.
+            ComingSoonText.GetComponentInChildren<TextMeshProUGUI>(true).text = model.GetText("ComingSoon");
             ComingSoonText.transform.DOKill();
             // The object is activated before the scale tween, because HideAll leaves it at scale
             // zero and inactive.
