@@ -18,7 +18,7 @@ namespace Assets.Scripts.Project.View.Lobby {
 
     /// <summary>
     /// Turns lobby camera view events into panel-opening dispatches, and changes camera state when
-    /// panels open or the lobby is blocked.
+    /// panels open or close or the lobby is blocked.
     /// </summary>
     public class LobbyCameraMediator : EventMediator {
         private CameraState _saveCameraState;
