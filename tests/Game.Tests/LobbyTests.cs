@@ -10,17 +10,22 @@ using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Info;
 using Assets.Scripts.Project.Model.Inventory;
 using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.Services;
 using Assets.Scripts.Project.View.Base;
 using Assets.Scripts.Project.View.Boxing;
+using Assets.Scripts.Project.View.CoinShop;
+using Assets.Scripts.Project.View.Level;
 using Assets.Scripts.Project.View.LevelUp;
 using Assets.Scripts.Project.View.Lobby;
 using Assets.Scripts.Project.View.Profile;
 using Assets.Scripts.Project.View.Reward;
 using Assets.Scripts.Project.View.Settings;
+using Assets.Scripts.Project.View.Team;
 using Assets.Scripts.Project.View.TopBar;
 using Assets.Scripts.Project.View.TopScore;
+using Assets.Scripts.Project.View.Trooper;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -57,6 +62,18 @@ namespace Game.Tests
 			Tap(profile.OnEditEnd);
 			Assert.Equal("Bob", Account.Player.Name);
 			Assert.Contains("This name is not allowed.", profile.ResponseText.text);
+		}
+
+		[Fact]
+		public void XpBarsShowTheShareOfTheLevelsXp()
+		{
+			Account.Player.Xp = 60;
+			EngineLoop.Reset();
+			GameBoot.Boot();
+			Idle();
+			Tap(View<TopBarView>().OnProfileClick);
+			Assert.Equal(0.6f, View<TopBarView>().XpBar.normalizedValue, 3);
+			Assert.Equal(0.6f, View<ProfileScreenView>().Xp.normalizedValue, 3);
 		}
 
 		[Fact]
@@ -102,6 +119,14 @@ namespace Game.Tests
 			AssertWalletMatchesServer();
 			Assert.All(Account.Player.Inventory, e => Assert.NotNull(Get<IInventoryModel>().GetById(e.Id)));
 			Assert.Null(View<ConfirmPanelView>());
+		}
+
+		[Fact]
+		public void DailyRewardShowsAnItemPrizeByItsKey()
+		{
+			Tap(View<LobbyCameraView>().GoToBoxing);
+			var prizes = View<BoxingScreenView>().Prizes.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text);
+			Assert.Contains("m60", prizes);
 		}
 
 		[Fact]
@@ -169,6 +194,43 @@ namespace Game.Tests
 			Tap(() => Program.PressKey(KeyCode.Escape));
 			Tap(View<ConfirmPanelView>().OnConfirmClick);
 			Assert.True(Application.QuitRequested);
+		}
+
+		[Fact]
+		public void TheLobbyAnswersATouchAfterAShopClosesAndTheTeamScreenKeepsItsCamera()
+		{
+			Tap(View<TopBarView>().OnCoinClick);
+			Tap(View<CoinShopScreenView>().OnBackClick);
+			Tap(() => Program.TouchObject(GameObject.Find("LobbyTrooper0")));
+			Assert.NotNull(View<TrooperScreenView>());
+
+			Tap(View<TrooperScreenView>().OnBackClick);
+			Tap(View<LobbyScreenView>().OnGameStartClicked);
+			Tap(View<LevelButtonView>().OnClick);
+			Tap(View<TopBarView>().OnCoinClick);
+			Tap(View<CoinShopScreenView>().OnBackClick);
+			Assert.Equal(CameraState.LookingMission, View<LobbyCameraView>().CurrentState);
+		}
+
+		[Fact]
+		public void TeamScreenTouchesATrooperShowsItsInfoAndEjectsIt()
+		{
+			Tap(View<LobbyScreenView>().OnGameStartClicked);
+			Tap(View<LevelButtonView>().OnClick);
+			Tap(() => Program.TouchObject(GameObject.Find("TeamTrooper0")));
+			var first = Get<ITeamModel>().Selected;
+			Assert.NotNull(first);
+			Tap(View<TrooperScreenView>().OnBackClick);
+
+			Tap(View<TeamScreenView>().OnInfoClick);
+			Assert.False(View<TrooperScreenView>().SellectTrooperButton.activeSelf);
+			Tap(View<TrooperScreenView>().OnBackClick);
+
+			Tap(View<TeamScreenView>().OnEjectClick);
+			Assert.DoesNotContain(Get<ITeamModel>().AssignedList, a => a.PlayerTrooper == first);
+			Tap(View<TeamScreenView>().OnSellectTrooperClick);
+			Assert.Equal(Get<ITeamModel>().AssignedList[0].PlayerTrooper, Get<ITeamModel>().Selected);
+			Assert.NotNull(View<TrooperScreenView>());
 		}
 
 		[Fact]
