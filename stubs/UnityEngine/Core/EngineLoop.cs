@@ -1,6 +1,7 @@
 // Stand-in for the Unity player loop (no Unity counterpart by this name): the one registry of live objects,
 // MonoBehaviour message dispatch by name, the coroutine scheduler, deferred Destroy and the frame loop that the
-// host and tests drive (shared contract in COMMON.md).
+// host and tests drive (shared contract in COMMON.md). Each frame: Start, FixedUpdate, the physics step (bodies move,
+// trigger and collision messages), Update, the navigation agents' walk, coroutines, LateUpdate, end of frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,8 +48,10 @@ namespace UnityEngine
             behaviours = s_Behaviours.ToArray();
             foreach (var mb in behaviours)
                 if (Updatable(mb)) CallMessage(mb, "FixedUpdate", null);
+            Physics.Step(Time.deltaTime);
             foreach (var mb in behaviours)
                 if (Updatable(mb)) CallMessage(mb, "Update", null);
+            AI.NavMeshAgent.Step(Time.deltaTime);
 
             RunCoroutines(false);
 
@@ -127,6 +130,8 @@ namespace UnityEngine
             s_Coroutines.Clear();
             s_Operations.Clear();
             s_PendingDestroy.Clear();
+            Physics.ResetWorld();
+            AI.NavMeshAgent.Agents.Clear();
             Time.ResetClock();
             SceneManagement.SceneManager.ResetScenes();
             PlayerPrefs.ResetCache();
@@ -152,6 +157,8 @@ namespace UnityEngine
         {
             var mb = c as MonoBehaviour;
             if (mb != null) s_Behaviours.Add(mb);
+            else if (c is AI.NavMeshAgent) AI.NavMeshAgent.Agents.Add((AI.NavMeshAgent)c);
+            else Physics.Register(c);
         }
 
         internal static IEnumerable<GameObject> LiveObjects()

@@ -1,8 +1,9 @@
 // Stands in for UnityEngine.AI: NavMesh, NavMeshAgent, NavMeshObstacle, NavMeshHit, NavMeshPath.
 // Headless: no navigation mesh is baked, so the whole world counts as one open walkable plane: a sampled point is
-// on the mesh where it is, a path is the straight line, and an agent keeps its destination but walks nowhere by itself
-// (an explicit Move or Warp does move it).
+// on the mesh where it is, a path is the straight line, and each frame (after Update) an agent with a path walks it at
+// its speed, facing its way, until it is within its stopping distance (velocity, remainingDistance and hasPath follow).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine.AI
 {
@@ -96,9 +97,9 @@ namespace UnityEngine.AI
 		public int avoidancePriority { get; set; } = 50;
 		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 
-		/// <summary>No simulation moves the agent, so it never has a velocity of its own.</summary>
+		/// <summary>The agent's own motion in the last step (zero while it stands).</summary>
 		public Vector3 velocity { get; set; }
-		public Vector3 desiredVelocity => Vector3.zero;
+		public Vector3 desiredVelocity => _hasPath && !isStopped && remainingDistance > stoppingDistance ? (_destination - transform.position).normalized * speed : Vector3.zero;
 
 		public bool isOnNavMesh => enabled && gameObject != null && gameObject.activeInHierarchy;
 		public bool pathPending => false;
@@ -146,7 +147,44 @@ namespace UnityEngine.AI
 		public void ResetPath()
 		{
 			_hasPath = false;
+			velocity = Vector3.zero;
 			_path.ClearCorners();
+		}
+
+		// The agents of live objects, as the engine registers them.
+		internal static readonly List<NavMeshAgent> Agents = new List<NavMeshAgent>();
+
+		/// <summary>
+		/// One frame of walking: each enabled agent with a path and not stopped moves along its straight path at its
+		/// speed, no further than its stopping distance from the end, and turns to face its way (where it turns at all);
+		/// an agent that reaches the end itself is done with the path.
+		/// </summary>
+		internal static void Step(float dt)
+		{
+			Agents.RemoveAll(a => a.m_Destroyed);
+			foreach (NavMeshAgent agent in Agents.ToArray())
+			{
+				if (!agent.isActiveAndEnabled) continue;
+				if (!agent._hasPath || agent.isStopped)
+				{
+					agent.velocity = Vector3.zero;
+					continue;
+				}
+				Vector3 to = agent._destination - agent.transform.position;
+				float left = to.magnitude - agent.stoppingDistance;
+				if (left <= 1e-4f)
+				{
+					agent.velocity = Vector3.zero;
+					if (to.magnitude <= 1e-3f) agent.ResetPath();
+					continue;
+				}
+				float step = Math.Min(agent.speed * dt, left);
+				Vector3 way = to / to.magnitude;
+				agent.velocity = dt > 0f ? way * (step / dt) : Vector3.zero;
+				if (agent.updatePosition) agent.transform.position += way * step;
+				Vector3 flat = new Vector3(way.x, 0f, way.z);
+				if (agent.updateRotation && agent.angularSpeed > 0f && flat.sqrMagnitude > 1e-6f) agent.transform.rotation = Quaternion.LookRotation(flat);
+			}
 		}
 
 		/// <summary>Moves the agent by the offset on the open plane.</summary>

@@ -1,8 +1,13 @@
 // Stands in for UnityEngine's physics: Physics, Rigidbody, Collider (+Box/Sphere/Capsule/Mesh), Collider2D, Collision.
-// Headless: the world has no physical contacts; queries report no hits and bodies only hold their state, except that a
-// host may name the collider under the finger for a frame (Physics.UnderPointer): a Raycast along an active camera's
-// ray through Input.mousePosition then hits it, where its layer is in the mask.
+// Plain, no solver: queries (Raycast, RaycastAll, Linecast, SphereCast, OverlapSphere, CheckSphere) test the colliders'
+// bounds (boxes) with their layers and masks; each frame's physics step (after FixedUpdate) moves rigidbodies by their
+// velocity (and gravity where they use it and are not kinematic), and sends OnTriggerEnter/Stay/Exit and
+// OnCollisionEnter/Stay/Exit to the pairs whose bounds meet, by Unity's rule on which pairs get them. Forces are taken
+// and have no effect. A host may name the collider under the finger for a frame (Physics.UnderPointer): a cast along
+// an active camera's ray through Input.mousePosition then hits it first, where its layer is in the mask.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -20,9 +25,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		static readonly Collider[] NoColliders = new Collider[0];
-		static readonly RaycastHit[] NoHits = new RaycastHit[0];
-
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 		public const int IgnoreRaycastLayer = 4;
@@ -33,57 +35,238 @@ namespace UnityEngine
 		/// <summary>Set by a host around one frame: the collider under the finger (null: none).</summary>
 		public static Collider UnderPointer;
 
-		/// <summary>Hits UnderPointer when it is enabled and active, its layer is in the mask and the ray is a camera's
-		/// ray through the pointer.</summary>
-		static bool HitUnderPointer(Ray ray, int layerMask, out RaycastHit hitInfo)
+		// The colliders and bodies of live objects, as the engine registers them.
+		internal static readonly List<Collider> Colliders = new List<Collider>();
+		internal static readonly List<Rigidbody> Bodies = new List<Rigidbody>();
+		// The pairs touching after the last step: true for a trigger pair, false for a collision pair.
+		static readonly Dictionary<(Collider, Collider), bool> s_Contacts = new Dictionary<(Collider, Collider), bool>();
+
+		internal static void Register(Component c)
 		{
-			hitInfo = default;
-			Collider c = UnderPointer;
-			if (c == null || !c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) return false;
+			if (c is Collider col) Colliders.Add(col);
+			else if (c is Rigidbody rb) Bodies.Add(rb);
+		}
+
+		internal static void ResetWorld()
+		{
+			Colliders.Clear();
+			Bodies.Clear();
+			s_Contacts.Clear();
+		}
+
+		static bool Live(Component c) => !c.m_Destroyed && c.gameObject != null && c.gameObject.IsLive && c.gameObject.activeInHierarchy;
+
+		static bool Queryable(Collider c, int layerMask, QueryTriggerInteraction q)
+		{
+			if (!c.enabled || !Live(c) || (layerMask & (1 << c.gameObject.layer)) == 0) return false;
+			if (c.isTrigger && (q == QueryTriggerInteraction.Ignore || (q == QueryTriggerInteraction.UseGlobal && !queriesHitTriggers))) return false;
+			return true;
+		}
+
+		/// <summary>The entry distance of a ray into a box (grown by radius); a ray that starts inside it does not hit it.</summary>
+		internal static bool RayBox(Vector3 origin, Vector3 direction, Bounds b, float radius, float maxDistance, out float distance, out Vector3 normal)
+		{
+			distance = 0f;
+			normal = -direction;
+			Vector3 lo = b.min - Vector3.one * radius, hi = b.max + Vector3.one * radius;
+			if (origin.x >= lo.x && origin.x <= hi.x && origin.y >= lo.y && origin.y <= hi.y && origin.z >= lo.z && origin.z <= hi.z) return false;
+			float tmin = 0f, tmax = maxDistance;
+			int axis = -1;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(direction[i]) < 1e-8f)
+				{
+					if (origin[i] < lo[i] || origin[i] > hi[i]) return false;
+					continue;
+				}
+				float t1 = (lo[i] - origin[i]) / direction[i], t2 = (hi[i] - origin[i]) / direction[i];
+				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+				if (t1 > tmin) { tmin = t1; axis = i; }
+				if (t2 < tmax) tmax = t2;
+				if (tmin > tmax) return false;
+			}
+			if (axis < 0) return false;
+			distance = tmin;
+			Vector3 n = Vector3.zero;
+			n[axis] = direction[axis] > 0f ? -1f : 1f;
+			normal = n;
+			return true;
+		}
+
+		/// <summary>Every collider the ray (or a sphere of the radius along it) enters within the distance, nearest first.
+		/// A camera ray through the pointer hits UnderPointer first (a host's named touch), where its layer is in the mask.</summary>
+		static List<RaycastHit> Cast(Ray ray, float radius, float maxDistance, int layerMask, QueryTriggerInteraction q)
+		{
+			var hits = new List<RaycastHit>();
+			Collider under = UnderPointer;
+			bool pointer = under != null && under.enabled && Live(under) && (layerMask & (1 << under.gameObject.layer)) != 0 && IsPointerRay(ray);
+			if (pointer)
+				hits.Add(new RaycastHit { collider = under, point = under.bounds.center, normal = -ray.direction, distance = Vector3.Distance(ray.origin, under.bounds.center) });
+			foreach (Collider c in Colliders.ToArray())
+			{
+				if ((pointer && c == under) || !Queryable(c, layerMask, q)) continue;
+				if (!RayBox(ray.origin, ray.direction, c.bounds, radius, maxDistance, out float d, out Vector3 n)) continue;
+				hits.Add(new RaycastHit { collider = c, point = ray.origin + ray.direction * d, normal = n, distance = d });
+			}
+			if (pointer) return hits;
+			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return hits;
+		}
+
+		static bool IsPointerRay(Ray ray)
+		{
 			foreach (Camera cam in Camera.allCameras)
 			{
 				Ray pointer = cam.ScreenPointToRay(Input.mousePosition);
-				if (pointer.origin != ray.origin || pointer.direction != ray.direction) continue;
-				Vector3 point = c.bounds.center;
-				hitInfo = new RaycastHit { collider = c, point = point, normal = -ray.direction, distance = Vector3.Distance(ray.origin, point) };
-				return true;
+				if (pointer.origin == ray.origin && pointer.direction == ray.direction) return true;
 			}
 			return false;
 		}
 
-		public static bool Raycast(Ray ray) => HitUnderPointer(ray, DefaultRaycastLayers, out _);
-		public static bool Raycast(Ray ray, float maxDistance) => HitUnderPointer(ray, DefaultRaycastLayers, out _);
-		public static bool Raycast(Ray ray, float maxDistance, int layerMask) => HitUnderPointer(ray, layerMask, out _);
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => HitUnderPointer(ray, DefaultRaycastLayers, out hitInfo);
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => HitUnderPointer(ray, DefaultRaycastLayers, out hitInfo);
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => HitUnderPointer(ray, layerMask, out hitInfo);
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) => HitUnderPointer(ray, layerMask, out hitInfo);
-		public static bool Raycast(Vector3 origin, Vector3 direction) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default; return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
+		static bool First(List<RaycastHit> hits, out RaycastHit hitInfo)
+		{
+			hitInfo = hits.Count > 0 ? hits[0] : default;
+			return hits.Count > 0;
+		}
 
-		public static RaycastHit[] RaycastAll(Ray ray) => NoHits;
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => NoHits;
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => NoHits;
+		static Ray Between(Vector3 start, Vector3 end, out float distance)
+		{
+			distance = Vector3.Distance(start, end);
+			return new Ray(start, end - start);
+		}
 
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-		public static bool Linecast(Vector3 start, Vector3 end) => false;
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { hitInfo = default; return false; }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) => false;
+		public static bool Raycast(Ray ray) => Raycast(ray, out _, float.PositiveInfinity, DefaultRaycastLayers);
+		public static bool Raycast(Ray ray, float maxDistance) => Raycast(ray, out _, maxDistance, DefaultRaycastLayers);
+		public static bool Raycast(Ray ray, float maxDistance, int layerMask) => Raycast(ray, out _, maxDistance, layerMask);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(ray, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) => First(Cast(ray, 0f, maxDistance, layerMask, queryTriggerInteraction), out hitInfo);
+		public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(new Ray(origin, direction));
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(new Ray(origin, direction), maxDistance);
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Raycast(new Ray(origin, direction), maxDistance, layerMask);
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(new Ray(origin, direction), out hitInfo);
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius) => NoColliders;
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) => NoColliders;
-		public static bool CheckSphere(Vector3 position, float radius) => false;
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask) => false;
+		public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers);
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => RaycastAll(ray, maxDistance, DefaultRaycastLayers);
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => Cast(ray, 0f, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal).ToArray();
+
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance) => SphereCast(ray, radius, out hitInfo, maxDistance, DefaultRaycastLayers);
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) => First(Cast(ray, radius, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal), out hitInfo);
+		public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _, DefaultRaycastLayers);
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) => Linecast(start, end, out hitInfo, DefaultRaycastLayers);
+		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) => Linecast(start, end, out _, layerMask);
+		static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) => Raycast(Between(start, end, out float d), out hitInfo, d, layerMask);
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, AllLayers);
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+		{
+			var found = new List<Collider>();
+			foreach (Collider c in Colliders.ToArray())
+				if (Queryable(c, layerMask, QueryTriggerInteraction.UseGlobal) && (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius)
+					found.Add(c);
+			return found.ToArray();
+		}
+		public static bool CheckSphere(Vector3 position, float radius) => OverlapSphere(position, radius).Length > 0;
+		public static bool CheckSphere(Vector3 position, float radius, int layerMask) => OverlapSphere(position, radius, layerMask).Length > 0;
 
 		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
 		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
 		public static void IgnoreLayerCollision(int layer1, int layer2) { }
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
+
+		/// <summary>
+		/// One physics step (the engine runs it after FixedUpdate): bodies move by their velocity (gravity added where
+		/// they use it and are not kinematic), then the pairs whose bounds meet get their messages by Unity's rule: a
+		/// trigger pair (either collider a trigger) needs a rigidbody on one side and gets OnTriggerEnter/Stay/Exit; a
+		/// collision pair (neither a trigger) needs a non-kinematic rigidbody and gets OnCollisionEnter/Stay/Exit.
+		/// Colliders of one rigidbody never meet each other. Messages go to both colliders' objects and to their
+		/// rigidbody's object where that is another one.
+		/// </summary>
+		internal static void Step(float dt)
+		{
+			Bodies.RemoveAll(b => b.m_Destroyed);
+			Colliders.RemoveAll(c => c.m_Destroyed);
+			foreach (Rigidbody rb in Bodies.ToArray())
+			{
+				if (!Live(rb) || rb.isKinematic) continue;
+				if (rb.useGravity) rb.velocity += gravity * dt;
+				if (rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * dt;
+			}
+
+			var active = new List<Collider>();
+			var bounds = new List<Bounds>();
+			foreach (Collider c in Colliders)
+			{
+				if (!c.enabled || !Live(c)) continue;
+				active.Add(c);
+				bounds.Add(c.bounds);
+			}
+			var now = new Dictionary<(Collider, Collider), bool>();
+			for (int i = 0; i < active.Count; i++)
+			{
+				Collider a = active[i];
+				Rigidbody ra = a.attachedRigidbody;
+				for (int j = i + 1; j < active.Count; j++)
+				{
+					Collider b = active[j];
+					Rigidbody rb = b.attachedRigidbody;
+					if (ra == null && rb == null) continue;
+					if (ra != null && ra == rb) continue;
+					bool trigger = a.isTrigger || b.isTrigger;
+					if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
+					if (!bounds[i].Intersects(bounds[j])) continue;
+					now[a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a)] = trigger;
+				}
+			}
+
+			var previous = new Dictionary<(Collider, Collider), bool>(s_Contacts);
+			s_Contacts.Clear();
+			foreach (var pair in now) s_Contacts[pair.Key] = pair.Value;
+			foreach (var pair in now)
+			{
+				bool was = previous.TryGetValue(pair.Key, out bool wasTrigger) && wasTrigger == pair.Value;
+				Send(pair.Key.Item1, pair.Key.Item2, pair.Value, was ? "Stay" : "Enter");
+			}
+			foreach (var pair in previous)
+			{
+				if (now.ContainsKey(pair.Key)) continue;
+				Collider a = pair.Key.Item1, b = pair.Key.Item2;
+				// A collider that was switched off or went away leaves its pairs without a message.
+				if (a.enabled && b.enabled && Live(a) && Live(b)) Send(a, b, pair.Value, "Exit");
+			}
+		}
+
+		static void Send(Collider a, Collider b, bool trigger, string phase)
+		{
+			Deliver(a, b, trigger, phase);
+			Deliver(b, a, trigger, phase);
+		}
+
+		static void Deliver(Collider self, Collider other, bool trigger, string phase)
+		{
+			if (!Live(self) || !Live(other)) return;
+			string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
+			object arg = other;
+			if (!trigger)
+			{
+				Vector3 point = other.ClosestPoint(self.bounds.center);
+				Rigidbody mine = self.attachedRigidbody, theirs = other.attachedRigidbody;
+				arg = new Collision(other)
+				{
+					relativeVelocity = (theirs != null ? theirs.velocity : Vector3.zero) - (mine != null ? mine.velocity : Vector3.zero),
+					contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - point).normalized } },
+				};
+			}
+			var targets = new List<GameObject> { self.gameObject };
+			Rigidbody body = self.attachedRigidbody;
+			if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
+			foreach (GameObject go in targets)
+				foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+					if (!mb.m_Destroyed && mb.m_Awoken && go.IsLive && go.activeInHierarchy) EngineLoop.CallMessage(mb, message, arg);
+		}
 	}
 
 	public class Rigidbody : Component
@@ -134,7 +317,13 @@ namespace UnityEngine
 		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 		public virtual Bounds bounds => new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero);
 
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = default;
+			if (!enabled || !Physics.RayBox(ray.origin, ray.direction, bounds, 0f, maxDistance, out float d, out Vector3 n)) return false;
+			hitInfo = new RaycastHit { collider = this, point = ray.origin + ray.direction * d, normal = n, distance = d };
+			return true;
+		}
 		public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
 	}
 
@@ -158,12 +347,27 @@ namespace UnityEngine
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
 		public int direction { get; set; } = 1;
+
+		/// <summary>The box round the capsule: its height along its axis, its diameter across, scaled.</summary>
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 size = Vector3.one * (radius * 2f);
+				size[direction] = Math.Max(height, radius * 2f);
+				return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
+			}
+		}
 	}
 
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
 		public bool convex { get; set; }
+
+		public override Bounds bounds => sharedMesh != null
+			? new Bounds(transform.TransformPoint(sharedMesh.bounds.center), Vector3.Scale(sharedMesh.bounds.size, transform.lossyScale))
+			: base.bounds;
 	}
 
 	public class Collider2D : Behaviour
