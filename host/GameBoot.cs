@@ -9,7 +9,7 @@ using UnityEngine.Audio;
 /// <summary>
 /// Plays Unity's part at start-up: the stand-in game server, then the main scene (the root object
 /// with MainContextView, the screen manager with its layers and loading indicator, the server
-/// loading overlay). The host and the tests boot the game through here.
+/// loading overlay, the UI's event system). The host and the tests boot the game through here.
 /// </summary>
 public static class GameBoot
 {
@@ -67,6 +67,9 @@ public static class GameBoot
         serverLoading.Blocker.transform.SetParent(overlay.transform, false);
         serverLoading.Loading.SetActive(false);
         serverLoading.Blocker.SetActive(false);
+
+        // The UI's event system (the input managers ask it whether the finger is over UI).
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().transform.SetParent(root.transform, false);
 
         // The top bar stays over the lobby and the levels.
         UnityEngine.Object.Instantiate(Resources.Load<GameObject>("TopBar"), canvas.transform, false);

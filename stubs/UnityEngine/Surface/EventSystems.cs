@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.EventSystems: UIBehaviour, EventSystem, the event data types, RaycastResult and the
-// pointer/drag handler interfaces. Headless: no pointer ever hovers UI, so RaycastAll finds nothing.
+// pointer/drag handler interfaces. Headless: UI has no layout, so the pointer hovers a UI object only where a host names
+// it for a frame (EventSystem.UnderPointer); RaycastAll finds that one or nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -52,14 +53,19 @@ namespace UnityEngine.EventSystems
 		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }
 
-		/// <summary>Nothing is under any pointer headless: the list is left as it was cleared.</summary>
+		/// <summary>Set by a host around the frames of a press: the UI object under the finger (null: none).</summary>
+		public static GameObject UnderPointer;
+
+		/// <summary>The UI object a host names under the pointer, where it is active; otherwise none.</summary>
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
 		{
 			raycastResults.Clear();
+			if (UnderPointer != null && UnderPointer.activeInHierarchy)
+				raycastResults.Add(new RaycastResult { gameObject = UnderPointer, screenPosition = eventData.position });
 		}
 
-		public bool IsPointerOverGameObject() => false;
-		public bool IsPointerOverGameObject(int pointerId) => false;
+		public bool IsPointerOverGameObject() => UnderPointer != null && UnderPointer.activeInHierarchy;
+		public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
 	}
 
 	public abstract class AbstractEventData

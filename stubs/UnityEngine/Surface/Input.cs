@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.Input, KeyCode, Touch, TouchPhase and TouchScreenKeyboard.
-// Headless: no touches; keys and the mouse's left button (the finger) are pressed only where a host sets them for a
-// frame (KeyPressed, MouseDown/MouseHeld/MouseUp at mousePosition); otherwise nothing is pressed and the pointer rests
-// at the origin.
+// Headless: keys and the mouse's left button (the finger) are pressed only where a host sets them for a frame
+// (KeyPressed, MouseDown/MouseHeld/MouseUp at mousePosition); the finger is also the one touch, as Unity mirrors the
+// first touch to the mouse (Began, Moved, Ended). Otherwise nothing is pressed and the pointer rests at the origin.
 using System;
 
 namespace UnityEngine
@@ -53,14 +53,23 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static bool anyKey => KeyPressed != KeyCode.None || MouseDown || MouseHeld;
 		public static bool anyKeyDown => KeyPressed != KeyCode.None || MouseDown;
-		public static int touchCount => 0;
-		public static Touch[] touches => NoTouches;
+		public static int touchCount => MouseDown || MouseHeld || MouseUp ? 1 : 0;
+		public static Touch[] touches => touchCount == 0 ? NoTouches : new[] { Finger };
+
+		static Touch Finger => new Touch
+		{
+			position = mousePosition,
+			deltaTime = Time.deltaTime,
+			tapCount = 1,
+			phase = MouseDown ? TouchPhase.Began : MouseUp ? TouchPhase.Ended : TouchPhase.Moved,
+		};
 		public static bool touchSupported => false;
 		public static bool multiTouchEnabled { get; set; } = true;
 
 		public static Touch GetTouch(int index)
 		{
-			throw new ArgumentException("Index out of bounds.");
+			if (index < 0 || index >= touchCount) throw new ArgumentException("Index out of bounds.");
+			return Finger;
 		}
 
 		public static bool GetKey(KeyCode key) => key != KeyCode.None && key == KeyPressed;

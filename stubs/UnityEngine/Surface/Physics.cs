@@ -338,7 +338,15 @@ namespace UnityEngine
 	{
 		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
-		public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * (radius * 2f));
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 scale = transform.lossyScale;
+				float r = radius * Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
+				return new Bounds(transform.TransformPoint(center), Vector3.one * (r * 2f));
+			}
+		}
 	}
 
 	public class CapsuleCollider : Collider
