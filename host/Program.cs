@@ -3,20 +3,28 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using Assets.Scripts.Project.Entity.Level;
 using strange.extensions.mediation.impl;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// Starts the game headless against the stand-in server and reads typed taps from standard input:
 ///   views                      the active views and the public methods a button on each can call
-///   tap VIEW METHOD [ARG]      call one, then run frames until idle
-///   type VIEW FIELD TEXT       set the text of the view's input field, then run frames until idle
+///   tap VIEW METHOD [ARG]      call one
+///   type VIEW FIELD TEXT       set the text of the view's input field
 ///   objects                    the active objects with a collider and a tag: what a finger can touch in the 3D scene
-///   touch OBJECT               the finger down on one frame and up on the next over the named object, then until idle
-///   key NAME                   the key (a KeyCode name, e.g. Escape: the back key) down for one frame, then until idle
+///   touch OBJECT               the finger down on one frame and up on the next over the named object
+///   touch X Z                  the same at the point (X, 0, Z) of the ground, as the main camera shows it
+///   drag FROM X Z | drag FROM TO   press on FROM (a HUD slot or a touchable object), move the finger over frames to
+///                              the ground point or the object TO, hold there a moment, release
+///   joystick NAME X Y          hold the named on-screen stick at (X, Y) (each -1..1; 0 0 lets it go)
+///   key NAME                   the key (a KeyCode name, e.g. Escape: the back key) down for one frame
 ///   frames N | idle | quit
-/// With no more input it runs until idle and exits. Debug.Log goes to standard output. The tests touch and press keys
-/// through TouchObject and PressKey.
+/// After each command the game runs until idle; in a level (where the squad's sensors never let it go idle) it runs at
+/// most LevelSeconds of game time; `frames N` runs more. With no more input it runs until idle and exits. Debug.Log
+/// goes to standard output. The tests give the same input through TouchObject, TouchGround, Drag, HoldJoystick,
+/// PressKey and Settle.
 /// </summary>
 public static class Program
 {
@@ -32,6 +40,7 @@ public static class Program
         {
             var parts = line.Trim().Split(new[] {' '}, 4, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0) continue;
+            var words = line.Trim().Split(new[] {' '}, StringSplitOptions.RemoveEmptyEntries);
             try
             {
                 switch (parts[0])
@@ -41,24 +50,32 @@ public static class Program
                         break;
                     case "tap":
                         Tap(parts[1], parts[2], parts.Length > 3 ? parts[3] : null);
-                        EngineLoop.RunUntilIdle();
+                        Settle();
                         break;
                     case "type":
                         TypeText(parts[1], parts[2], parts.Length > 3 ? parts[3] : "");
-                        EngineLoop.RunUntilIdle();
+                        Settle();
                         break;
                     case "objects":
                         foreach (var c in Touchable()) Console.WriteLine(c.gameObject.name + " [" + c.tag + "]");
                         break;
                     case "touch":
-                        var target = Touchable().FirstOrDefault(c => string.Equals(c.gameObject.name, parts[1], StringComparison.OrdinalIgnoreCase));
-                        if (target == null) throw new ArgumentException("no touchable object " + parts[1]);
-                        TouchObject(target.gameObject);
-                        EngineLoop.RunUntilIdle();
+                        if (words.Length > 2) TouchGround(Number(words[1]), Number(words[2]));
+                        else TouchObject(FindTouchable(words[1]).gameObject);
+                        Settle();
+                        break;
+                    case "drag":
+                        if (words.Length > 3) Drag(FindObject(words[1]), new Vector3(Number(words[2]), 0f, Number(words[3])));
+                        else Drag(FindObject(words[1]), FindTouchable(words[2]));
+                        Settle();
+                        break;
+                    case "joystick":
+                        HoldJoystick(words[1], Number(words[2]), Number(words[3]));
+                        Settle();
                         break;
                     case "key":
                         PressKey((KeyCode) Enum.Parse(typeof(KeyCode), parts[1], true));
-                        EngineLoop.RunUntilIdle();
+                        Settle();
                         break;
                     case "frames":
                         EngineLoop.RunFrames(int.Parse(parts[1]));
@@ -69,7 +86,7 @@ public static class Program
                     case "quit":
                         return;
                     default:
-                        Console.WriteLine("commands: views | tap VIEW METHOD [ARG] | type VIEW FIELD TEXT | objects | touch OBJECT | key NAME | frames N | idle | quit");
+                        Console.WriteLine("commands: views | tap VIEW METHOD [ARG] | type VIEW FIELD TEXT | objects | touch OBJECT | touch X Z | drag FROM X Z | drag FROM TO | joystick NAME X Y | key NAME | frames N | idle | quit");
                         break;
                 }
             }
@@ -115,14 +132,58 @@ public static class Program
         return UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => c.enabled && !c.CompareTag("Untagged"));
     }
 
-    /// <summary>
-    /// A quick tap of the finger at the middle of the screen with the object (its collider) under it: the mouse button
-    /// goes down on one frame and comes up on the next, and a camera ray through the finger in those frames hits it.
-    /// </summary>
-    public static void TouchObject(GameObject target)
+    /// <summary>Game time that a command runs at most in a level, where the squad's sensors never let the game go idle.</summary>
+    public static float LevelSeconds = 3f;
+
+    /// <summary>Frames in which a dragging finger travels, and then rests on its target before it lifts.</summary>
+    public const int DragFrames = 10, DragRestFrames = 6;
+
+    private static bool InLevel()
     {
-        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-        Physics.UnderPointer = target.GetComponent<Collider>();
+        return LevelCamera.main != null && LevelCamera.main.isActiveAndEnabled;
+    }
+
+    /// <summary>Runs frames until nothing waits; in a level at most LevelSeconds of game time.</summary>
+    public static bool Settle()
+    {
+        return EngineLoop.RunUntilIdle(InLevel() ? (int) Math.Ceiling(LevelSeconds / EngineLoop.FrameTime) : 3000);
+    }
+
+    private static float Number(string text)
+    {
+        return float.Parse(text, CultureInfo.InvariantCulture);
+    }
+
+    private static Collider FindTouchable(string name)
+    {
+        var target = Touchable().FirstOrDefault(c => string.Equals(c.gameObject.name, name, StringComparison.OrdinalIgnoreCase));
+        if (target == null) throw new ArgumentException("no touchable object " + name);
+        return target;
+    }
+
+    /// <summary>A touchable object, or an active object that takes pointer events (a HUD slot), by name.</summary>
+    private static GameObject FindObject(string name)
+    {
+        var touchable = Touchable().FirstOrDefault(c => string.Equals(c.gameObject.name, name, StringComparison.OrdinalIgnoreCase));
+        if (touchable != null) return touchable.gameObject;
+        var handler = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
+            .FirstOrDefault(b => b is IEventSystemHandler && b.isActiveAndEnabled && string.Equals(b.gameObject.name, name, StringComparison.OrdinalIgnoreCase));
+        if (handler == null) throw new ArgumentException("no object " + name + " to press");
+        return handler.gameObject;
+    }
+
+    /// <summary>Where the main camera shows a point of the world on the screen.</summary>
+    private static Vector3 ScreenPoint(Vector3 world)
+    {
+        var camera = Camera.main;
+        if (camera == null) throw new InvalidOperationException("no camera shows the world");
+        var p = camera.WorldToScreenPoint(world);
+        return new Vector3(p.x, p.y, 0f);
+    }
+
+    /// <summary>The finger down on one frame and up on the next at the current pointer position.</summary>
+    private static void QuickTap()
+    {
         try
         {
             Input.MouseDown = true;
@@ -134,8 +195,117 @@ public static class Program
         finally
         {
             Input.MouseDown = Input.MouseUp = false;
+        }
+    }
+
+    /// <summary>
+    /// A quick tap of the finger with the object (its collider) under it: the mouse button goes down on one frame and
+    /// comes up on the next, and a camera ray through the finger in those frames hits it. In a level the finger is
+    /// where the camera shows the object; elsewhere at the middle of the screen.
+    /// </summary>
+    public static void TouchObject(GameObject target)
+    {
+        var collider = target.GetComponent<Collider>();
+        Input.mousePosition = InLevel() ? ScreenPoint(collider.bounds.center) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        Physics.UnderPointer = collider;
+        try { QuickTap(); }
+        finally { Physics.UnderPointer = null; }
+    }
+
+    /// <summary>A quick tap of the finger where the main camera shows the ground point (x, 0, z).</summary>
+    public static void TouchGround(float x, float z)
+    {
+        Input.mousePosition = ScreenPoint(new Vector3(x, 0f, z));
+        QuickTap();
+    }
+
+    /// <summary>A drag from the object onto the ground point (x, 0, z).</summary>
+    public static void Drag(GameObject from, Vector3 groundPoint)
+    {
+        Drag(from, ScreenPoint(groundPoint), null);
+    }
+
+    /// <summary>A drag from the object onto another touchable object.</summary>
+    public static void Drag(GameObject from, Collider to)
+    {
+        Drag(from, Camera.main != null ? ScreenPoint(to.bounds.center) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), to);
+    }
+
+    /// <summary>
+    /// The finger presses on the object (a HUD slot takes the pointer events the event system would send it: down,
+    /// begin drag, drag, end drag, up; a 3D object is under the camera's ray), travels over DragFrames frames to the
+    /// end point, rests there DragRestFrames frames and lifts. Over the first half of the way the finger is over the
+    /// object it pressed, then over the target object (if any) or whatever the camera's ray meets.
+    /// </summary>
+    private static void Drag(GameObject from, Vector3 end, Collider to)
+    {
+        var handlers = from.GetComponents<MonoBehaviour>().OfType<IEventSystemHandler>().ToArray();
+        var ui = handlers.Length > 0;
+        var pressed = ui ? null : from.GetComponent<Collider>();
+        var start = ui ? new Vector3(from.transform.position.x, from.transform.position.y, 0f)
+            : Camera.main != null ? ScreenPoint(pressed.bounds.center) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        var data = new PointerEventData(EventSystem.current)
+        {
+            position = start, pressPosition = start, button = PointerEventData.InputButton.Left, pointerPress = from, pointerDrag = from
+        };
+        try
+        {
+            Input.mousePosition = start;
+            EventSystem.UnderPointer = ui ? from : null;
+            Physics.UnderPointer = pressed;
+            Input.MouseDown = true;
+            Send<IPointerDownHandler>(handlers, h => h.OnPointerDown(data));
+            EngineLoop.RunFrame();
+            Input.MouseDown = false;
+            Input.MouseHeld = true;
+            for (var i = 1; i <= DragFrames + DragRestFrames; i++)
+            {
+                var k = Math.Min(1f, i / (float) DragFrames);
+                var position = Vector3.Lerp(start, end, k);
+                data.delta = position - Input.mousePosition;
+                data.position = Input.mousePosition = position;
+                EventSystem.UnderPointer = null;
+                Physics.UnderPointer = k < 0.5f ? pressed : to;
+                if (i == 1)
+                {
+                    data.dragging = true;
+                    Send<IBeginDragHandler>(handlers, h => h.OnBeginDrag(data));
+                }
+                Send<IDragHandler>(handlers, h => h.OnDrag(data));
+                EngineLoop.RunFrame();
+            }
+            Input.MouseHeld = false;
+            Input.MouseUp = true;
+            data.dragging = false;
+            Send<IEndDragHandler>(handlers, h => h.OnEndDrag(data));
+            Send<IPointerUpHandler>(handlers, h => h.OnPointerUp(data));
+            EngineLoop.RunFrame();
+        }
+        finally
+        {
+            Input.MouseDown = Input.MouseHeld = Input.MouseUp = false;
+            EventSystem.UnderPointer = null;
             Physics.UnderPointer = null;
         }
+    }
+
+    /// <summary>An event to each handler of its kind, as the event system sends it: an exception is logged.</summary>
+    private static void Send<T>(IEnumerable<IEventSystemHandler> handlers, Action<T> call) where T : IEventSystemHandler
+    {
+        foreach (var handler in handlers.OfType<T>())
+        {
+            try { call(handler); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+    }
+
+    /// <summary>Holds the on-screen stick (by its object's name or one of its axis names) at (x, y); 0, 0 lets it go.</summary>
+    public static void HoldJoystick(string name, float x, float y)
+    {
+        var stick = UnityEngine.Object.FindObjectsOfType<ETCJoystick>().FirstOrDefault(j => j.isActiveAndEnabled &&
+            (string.Equals(j.gameObject.name, name, StringComparison.OrdinalIgnoreCase) || j.axisNameX == name || j.axisNameY == name));
+        if (stick == null) throw new ArgumentException("no joystick " + name);
+        stick.axisValue = new Vector2(x, y);
     }
 
     /// <summary>The key (Escape: the Android back key) down for one frame.</summary>

@@ -1,5 +1,5 @@
-// Stand-in for EasyTouch Controls (global namespace): ETCInput, ETCBase, ETCJoystick. Headless there is no
-// touch, so every joystick rests at its centre and every axis reads 0.
+// Stand-in for EasyTouch Controls (global namespace): ETCInput, ETCBase, ETCJoystick. Headless a stick rests at its
+// centre (its axes read 0) unless a host holds it somewhere (axisValue).
 using UnityEngine;
 
 public abstract class ETCBase : MonoBehaviour
@@ -26,13 +26,21 @@ public abstract class ETCBase : MonoBehaviour
 
 public class ETCJoystick : ETCBase
 {
+	/// <summary>Set by a host: where the finger holds the stick, each axis -1..1 (zero: at rest).</summary>
+	[System.NonSerialized] public Vector2 axisValue;
 }
 
 public static class ETCInput
 {
-	/// <summary>The axis value a control reports: no touch headless, so every joystick is at rest (0).</summary>
+	/// <summary>The axis value of the active, activated stick that has the axis; 0 where none has it.</summary>
 	public static float GetAxis(string axisName)
 	{
+		foreach (var stick in Object.FindObjectsOfType<ETCJoystick>())
+		{
+			if (!stick.isActiveAndEnabled || !stick.activated) continue;
+			if (stick.axisNameX == axisName) return stick.axisValue.x;
+			if (stick.axisNameY == axisName) return stick.axisValue.y;
+		}
 		return 0f;
 	}
 }

@@ -63,11 +63,19 @@ namespace Game.Tests
 			Assert.Equal(450, Balance(Bullet));
 			Assert.Equal(450, Get<IWalletModel>().GetBalance(CurrencyType.Bullet));
 
-			// Six kills and the quest as the level's enemies and quests report them: 1100 points, three stars.
-			for (var i = 0; i < 6; i++) Dispatch(TrooperEvent.EnemyDied);
-			Dispatch(QuestEvent.Completed);
-			Dispatch(GamePlayEvent.ReachedToExtractionPoint);
+			// Off the vehicle, a touch on an enemy has the captain fire at it, a ground tap walks the squad into range of
+			// the others, whom the rest of the squad's fire kills: the kill quest is done and the extraction point shows.
+			View<HudScreenView>().OnSkipClick();
+			Program.Settle();
+			Program.TouchObject(GameObject.Find("Enemy2"));
+			Program.TouchGround(0, 18);
+			for (var i = 0; i < 3; i++) Program.Settle();
+			Assert.Equal(3, Get<IGameModel>().DeadEnemyCount);
+			Assert.True(GameObject.Find("ExtractionModel").activeInHierarchy);
 
+			// A tap on the extraction point walks the squad there: the level's success, 1300 points, three stars.
+			Program.TouchGround(0, 50);
+			for (var i = 0; i < 8 && View<SuccessScreenView>() == null; i++) Program.Settle();
 			Assert.NotNull(View<SuccessScreenView>());
 			Assert.Equal(1100, Balance(Coin));
 			Assert.Equal(1100, Get<IWalletModel>().GetBalance(CurrencyType.Coin));

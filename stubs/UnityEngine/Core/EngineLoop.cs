@@ -132,6 +132,7 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             Physics.ResetWorld();
             AI.NavMeshAgent.Agents.Clear();
+            Random.InitState(0);
             Time.ResetClock();
             SceneManagement.SceneManager.ResetScenes();
             PlayerPrefs.ResetCache();
