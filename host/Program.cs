@@ -222,28 +222,26 @@ public static class Program
     /// <summary>A drag from the object onto the ground point (x, 0, z).</summary>
     public static void Drag(GameObject from, Vector3 groundPoint)
     {
-        Drag(from, ScreenPoint(groundPoint), null);
+        DragTo(from, ScreenPoint(groundPoint));
     }
 
-    /// <summary>A drag from the object onto another touchable object.</summary>
+    /// <summary>A drag from the object onto where the main camera shows another object now.</summary>
     public static void Drag(GameObject from, Collider to)
     {
-        Drag(from, Camera.main != null ? ScreenPoint(to.bounds.center) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f), to);
+        DragTo(from, ScreenPoint(to.bounds.center));
     }
 
     /// <summary>
-    /// The finger presses on the object (a HUD slot takes the pointer events the event system would send it: down,
-    /// begin drag, drag, end drag, up; a 3D object is under the camera's ray), travels over DragFrames frames to the
-    /// end point, rests there DragRestFrames frames and lifts. Over the first half of the way the finger is over the
-    /// object it pressed, then over the target object (if any) or whatever the camera's ray meets.
+    /// The finger presses on the object, travels over DragFrames frames to the end point, rests there DragRestFrames
+    /// frames and lifts. A HUD slot is under the finger as it goes down and takes the pointer events the event system
+    /// would send it (down, begin drag, drag, end drag, up); a 3D object is pressed where the main camera shows it.
+    /// Otherwise what is under the finger is what the camera's ray meets.
     /// </summary>
-    private static void Drag(GameObject from, Vector3 end, Collider to)
+    private static void DragTo(GameObject from, Vector3 end)
     {
         var handlers = from.GetComponents<MonoBehaviour>().OfType<IEventSystemHandler>().ToArray();
         var ui = handlers.Length > 0;
-        var pressed = ui ? null : from.GetComponent<Collider>();
-        var start = ui ? new Vector3(from.transform.position.x, from.transform.position.y, 0f)
-            : Camera.main != null ? ScreenPoint(pressed.bounds.center) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        var start = ui ? new Vector3(from.transform.position.x, from.transform.position.y, 0f) : ScreenPoint(from.GetComponent<Collider>().bounds.center);
         var data = new PointerEventData(EventSystem.current)
         {
             position = start, pressPosition = start, button = PointerEventData.InputButton.Left, pointerPress = from, pointerDrag = from
@@ -252,20 +250,17 @@ public static class Program
         {
             Input.mousePosition = start;
             EventSystem.UnderPointer = ui ? from : null;
-            Physics.UnderPointer = pressed;
             Input.MouseDown = true;
             Send<IPointerDownHandler>(handlers, h => h.OnPointerDown(data));
             EngineLoop.RunFrame();
             Input.MouseDown = false;
             Input.MouseHeld = true;
+            EventSystem.UnderPointer = null;
             for (var i = 1; i <= DragFrames + DragRestFrames; i++)
             {
-                var k = Math.Min(1f, i / (float) DragFrames);
-                var position = Vector3.Lerp(start, end, k);
+                var position = Vector3.Lerp(start, end, Math.Min(1f, i / (float) DragFrames));
                 data.delta = position - Input.mousePosition;
                 data.position = Input.mousePosition = position;
-                EventSystem.UnderPointer = null;
-                Physics.UnderPointer = k < 0.5f ? pressed : to;
                 if (i == 1)
                 {
                     data.dragging = true;
@@ -285,7 +280,6 @@ public static class Program
         {
             Input.MouseDown = Input.MouseHeld = Input.MouseUp = false;
             EventSystem.UnderPointer = null;
-            Physics.UnderPointer = null;
         }
     }
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.Core.View;
 using Assets.Scripts.Core.View.Confirm;
 using Assets.Scripts.Core.View.Info;
@@ -36,16 +35,14 @@ namespace Game.Tests
 			return View<TrooperScreenView>();
 		}
 
-		/// <summary>
-		/// The gun shop's carousel turned until the weapon's tile is in front (a drag ends in
-		/// Throw, which sets the slot the carousel stops at; physics gives no hits here).
-		/// </summary>
+		/// <summary>The gun shop's carousel turned by a drag of the weapon's tile onto the tile in front.</summary>
 		private static WeaponMove TurnCarouselTo(string weaponKey)
 		{
 			var carousel = View<WeaponMove>();
-			var tile = carousel.WeaponsImage.Select(t => t.GetComponent<ShopItemView>()).Single(v => v.MetaKey == weaponKey);
-			typeof(WeaponMove).GetField("_comingSlot", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(carousel, tile.SlotId);
-			carousel.UpdateSlots();
+			var tiles = carousel.WeaponsImage.Select(t => t.GetComponent<ShopItemView>()).ToList();
+			var tile = tiles.Single(v => v.MetaKey == weaponKey);
+			if (tile.SlotId != 0) Program.Drag(tile.gameObject, tiles.Single(v => v.SlotId == 0).GetComponent<Collider>());
+			Idle();
 			return carousel;
 		}
 
