@@ -196,8 +196,8 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_Methods =
-            new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> s_Methods =
+            new Dictionary<(Type, string), MethodInfo>();
 
         // Engine messages take no parameter (OnApplicationPause/Focus may take their bool); SendMessage, Invoke and
         // StartCoroutine(string) calls may pass one.
@@ -209,7 +209,7 @@ namespace UnityEngine
         private static MethodInfo FindMethod(Type type, string name)
         {
             int maxParams = s_EngineMessages.Contains(name) ? 0 : 1;
-            var key = new KeyValuePair<Type, string>(type, name);
+            var key = (type, name);
             MethodInfo m;
             lock (s_Methods)
             {
@@ -225,6 +225,11 @@ namespace UnityEngine
             }
             lock (s_Methods) s_Methods[key] = m;
             return m;
+        }
+
+        internal static bool HasMessage(MonoBehaviour mb, string name)
+        {
+            return FindMethod(mb.GetType(), name) != null;
         }
 
         // Calls a message by name (any visibility, base classes too); exceptions are logged, not thrown.

@@ -101,7 +101,7 @@ namespace UnityEngine
 		public override string ToString() => "Origin: " + m_Origin + ", Dir: " + m_Direction;
 	}
 
-	/// <summary>A physics hit. Headless physics reports no hits, so these stay blank unless code fills them.</summary>
+	/// <summary>A physics hit: where a query met a collider's bounds.</summary>
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }

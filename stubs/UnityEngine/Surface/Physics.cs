@@ -39,7 +39,7 @@ namespace UnityEngine
 		internal static readonly List<Collider> Colliders = new List<Collider>();
 		internal static readonly List<Rigidbody> Bodies = new List<Rigidbody>();
 		// The pairs touching after the last step: true for a trigger pair, false for a collision pair.
-		static readonly Dictionary<(Collider, Collider), bool> s_Contacts = new Dictionary<(Collider, Collider), bool>();
+		static Dictionary<(Collider, Collider), bool> s_Contacts = new Dictionary<(Collider, Collider), bool>();
 
 		internal static void Register(Component c)
 		{
@@ -52,6 +52,7 @@ namespace UnityEngine
 			Colliders.Clear();
 			Bodies.Clear();
 			s_Contacts.Clear();
+			s_Receivers.Clear();
 		}
 
 		static bool Live(Component c) => !c.m_Destroyed && c.gameObject != null && c.gameObject.IsLive && c.gameObject.activeInHierarchy;
@@ -198,57 +199,89 @@ namespace UnityEngine
 
 			var active = new List<Collider>();
 			var bounds = new List<Bounds>();
+			var bodies = new List<Rigidbody>();
 			foreach (Collider c in Colliders)
 			{
 				if (!c.enabled || !Live(c)) continue;
 				active.Add(c);
 				bounds.Add(c.bounds);
+				bodies.Add(c.attachedRigidbody);
 			}
 			var now = new Dictionary<(Collider, Collider), bool>();
 			for (int i = 0; i < active.Count; i++)
 			{
 				Collider a = active[i];
-				Rigidbody ra = a.attachedRigidbody;
+				Rigidbody ra = bodies[i];
+				Bounds ba = bounds[i];
 				for (int j = i + 1; j < active.Count; j++)
 				{
+					Rigidbody rb = bodies[j];
+					if (ReferenceEquals(ra, null) && ReferenceEquals(rb, null)) continue;
+					if (ReferenceEquals(ra, rb)) continue;
+					if (!ba.Intersects(bounds[j])) continue;
 					Collider b = active[j];
-					Rigidbody rb = b.attachedRigidbody;
-					if (ra == null && rb == null) continue;
-					if (ra != null && ra == rb) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
-					if (!bounds[i].Intersects(bounds[j])) continue;
 					now[a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a)] = trigger;
 				}
 			}
 
-			var previous = new Dictionary<(Collider, Collider), bool>(s_Contacts);
-			s_Contacts.Clear();
-			foreach (var pair in now) s_Contacts[pair.Key] = pair.Value;
+			s_Receivers.Clear();
+			var previous = s_Contacts;
+			s_Contacts = now;
 			foreach (var pair in now)
 			{
 				bool was = previous.TryGetValue(pair.Key, out bool wasTrigger) && wasTrigger == pair.Value;
-				Send(pair.Key.Item1, pair.Key.Item2, pair.Value, was ? "Stay" : "Enter");
+				Send(pair.Key.Item1, pair.Key.Item2, pair.Value, was ? 1 : 0);
 			}
 			foreach (var pair in previous)
 			{
 				if (now.ContainsKey(pair.Key)) continue;
 				Collider a = pair.Key.Item1, b = pair.Key.Item2;
 				// A collider that was switched off or went away leaves its pairs without a message.
-				if (a.enabled && b.enabled && Live(a) && Live(b)) Send(a, b, pair.Value, "Exit");
+				if (a.enabled && b.enabled && Live(a) && Live(b)) Send(a, b, pair.Value, 2);
 			}
 		}
 
-		static void Send(Collider a, Collider b, bool trigger, string phase)
+		static void Send(Collider a, Collider b, bool trigger, int phase)
 		{
 			Deliver(a, b, trigger, phase);
 			Deliver(b, a, trigger, phase);
 		}
 
-		static void Deliver(Collider self, Collider other, bool trigger, string phase)
+		static readonly string[] Messages = { "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit", "OnCollisionEnter", "OnCollisionStay", "OnCollisionExit" };
+
+		// Per step: the behaviours on each collider's object and on its rigidbody's object, with a bit per message that one
+		// of them has; per type: whether it has a message.
+		static readonly Dictionary<Collider, (MonoBehaviour[] List, int Mask)> s_Receivers = new Dictionary<Collider, (MonoBehaviour[], int)>();
+		static readonly Dictionary<(Type, string), bool> s_Handles = new Dictionary<(Type, string), bool>();
+
+		static (MonoBehaviour[] List, int Mask) Receivers(Collider c)
 		{
-			if (!Live(self) || !Live(other)) return;
-			string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
+			if (s_Receivers.TryGetValue(c, out var receivers)) return receivers;
+			var found = new List<MonoBehaviour>(c.gameObject.GetComponents<MonoBehaviour>());
+			Rigidbody body = c.attachedRigidbody;
+			if (body != null && body.gameObject != c.gameObject) found.AddRange(body.gameObject.GetComponents<MonoBehaviour>());
+			int mask = 0;
+			for (int k = 0; k < Messages.Length; k++)
+				if (found.Exists(mb => Handles(mb, Messages[k]))) mask |= 1 << k;
+			return s_Receivers[c] = (found.ToArray(), mask);
+		}
+
+		static bool Handles(MonoBehaviour mb, string message)
+		{
+			if (mb.m_Destroyed || !mb.m_Awoken) return false;
+			var key = (mb.GetType(), message);
+			if (!s_Handles.TryGetValue(key, out bool has)) s_Handles[key] = has = EngineLoop.HasMessage(mb, message);
+			return has;
+		}
+
+		static void Deliver(Collider self, Collider other, bool trigger, int phase)
+		{
+			int k = (trigger ? 0 : 3) + phase;
+			var receivers = Receivers(self);
+			if ((receivers.Mask & (1 << k)) == 0 || !Live(self) || !Live(other)) return;
+			string message = Messages[k];
 			object arg = other;
 			if (!trigger)
 			{
@@ -260,12 +293,8 @@ namespace UnityEngine
 					contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - point).normalized } },
 				};
 			}
-			var targets = new List<GameObject> { self.gameObject };
-			Rigidbody body = self.attachedRigidbody;
-			if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
-			foreach (GameObject go in targets)
-				foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-					if (!mb.m_Destroyed && mb.m_Awoken && go.IsLive && go.activeInHierarchy) EngineLoop.CallMessage(mb, message, arg);
+			foreach (MonoBehaviour mb in receivers.List)
+				if (Handles(mb, message) && mb.gameObject.IsLive && mb.gameObject.activeInHierarchy) EngineLoop.CallMessage(mb, message, arg);
 		}
 	}
 
@@ -293,7 +322,7 @@ namespace UnityEngine
 			set => transform.rotation = value;
 		}
 
-		// No simulation runs, so forces are taken and have no effect.
+		// No solver runs, so forces are taken and have no effect; the physics step moves a body by its velocity.
 		public void AddForce(Vector3 force) { }
 		public void AddForce(Vector3 force, ForceMode mode) { }
 		public void AddForce(float x, float y, float z) { }
@@ -394,7 +423,7 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 	}
 
-	/// <summary>A contact report; only built by code that raises collision messages itself.</summary>
+	/// <summary>A contact report: the other collider, the bodies' relative velocity and the contact point.</summary>
 	public class Collision
 	{
 		public Collision() { }
