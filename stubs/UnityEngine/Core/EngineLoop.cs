@@ -1,6 +1,7 @@
 // Stand-in for the Unity player loop (no Unity counterpart by this name): the one registry of live objects,
 // MonoBehaviour message dispatch by name, the coroutine scheduler, deferred Destroy and the frame loop that the
-// host and tests drive (shared contract in COMMON.md).
+// host and tests drive (shared contract in COMMON.md). Each frame: Start, FixedUpdate, the physics step (bodies move,
+// trigger and collision messages), Update, the navigation agents' walk, coroutines, LateUpdate, end of frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,8 +48,10 @@ namespace UnityEngine
             behaviours = s_Behaviours.ToArray();
             foreach (var mb in behaviours)
                 if (Updatable(mb)) CallMessage(mb, "FixedUpdate", null);
+            Physics.Step(Time.deltaTime);
             foreach (var mb in behaviours)
                 if (Updatable(mb)) CallMessage(mb, "Update", null);
+            AI.NavMeshAgent.Step(Time.deltaTime);
 
             RunCoroutines(false);
 
@@ -127,6 +130,9 @@ namespace UnityEngine
             s_Coroutines.Clear();
             s_Operations.Clear();
             s_PendingDestroy.Clear();
+            Physics.ResetWorld();
+            AI.NavMeshAgent.Agents.Clear();
+            Random.InitState(0);
             Time.ResetClock();
             SceneManagement.SceneManager.ResetScenes();
             PlayerPrefs.ResetCache();
@@ -152,6 +158,8 @@ namespace UnityEngine
         {
             var mb = c as MonoBehaviour;
             if (mb != null) s_Behaviours.Add(mb);
+            else if (c is AI.NavMeshAgent) AI.NavMeshAgent.Agents.Add((AI.NavMeshAgent)c);
+            else Physics.Register(c);
         }
 
         internal static IEnumerable<GameObject> LiveObjects()
@@ -188,8 +196,8 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_Methods =
-            new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> s_Methods =
+            new Dictionary<(Type, string), MethodInfo>();
 
         // Engine messages take no parameter (OnApplicationPause/Focus may take their bool); SendMessage, Invoke and
         // StartCoroutine(string) calls may pass one.
@@ -201,7 +209,7 @@ namespace UnityEngine
         private static MethodInfo FindMethod(Type type, string name)
         {
             int maxParams = s_EngineMessages.Contains(name) ? 0 : 1;
-            var key = new KeyValuePair<Type, string>(type, name);
+            var key = (type, name);
             MethodInfo m;
             lock (s_Methods)
             {
@@ -217,6 +225,11 @@ namespace UnityEngine
             }
             lock (s_Methods) s_Methods[key] = m;
             return m;
+        }
+
+        internal static bool HasMessage(MonoBehaviour mb, string name)
+        {
+            return FindMethod(mb.GetType(), name) != null;
         }
 
         // Calls a message by name (any visibility, base classes too); exceptions are logged, not thrown.
