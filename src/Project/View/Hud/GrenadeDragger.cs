@@ -18,6 +18,7 @@ namespace Assets.Scripts.Project.View.Hud
 
         public override void OnEndDrag(PointerEventData eventData)
         {
+            if (!CheckDragger()) return;
             base.OnEndDrag(eventData);
             // Throws only when the drop point hits the Ground layer within 100 units.
             if (Physics.Raycast(_ray, out _hit, 100, 1 << LayerMask.NameToLayer("Ground")))
