@@ -9,6 +9,7 @@ using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.Manager.Quest;
 using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Project.View.AmmunitionShop;
 using Assets.Scripts.Project.View.CountDown;
 using Assets.Scripts.Project.View.Fail;
 using Assets.Scripts.Project.View.Hud;
@@ -35,8 +36,11 @@ namespace Game.Tests
 			return Account.Player.Wallet.GroupList.Single(g => g.CurrencyType == currency).Amount;
 		}
 
-		/// <summary>Lobby start, a tap on the level button (twice for the endless one), then the team screen's start.</summary>
-		private static void StartFromTeamScreen(bool infinite = false)
+		/// <summary>
+		/// Lobby start, a tap on the level's button (one more where it is not the selected one, and for the endless one),
+		/// then the team screen's start.
+		/// </summary>
+		private static void StartFromTeamScreen(bool infinite = false, int level = 1)
 		{
 			View<LobbyScreenView>().OnGameStartClicked();
 			Idle();
@@ -48,7 +52,9 @@ namespace Game.Tests
 			}
 			else
 			{
-				View<LevelButtonView>().OnClick();
+				var button = UnityEngine.Object.FindObjectsOfType<LevelButtonView>().Single(b => b.Id == level);
+				if (!button.Selected) Tap(button.OnClick);
+				button.OnClick();
 			}
 			Idle();
 			View<TeamScreenView>().OnStartGameClick();
@@ -136,16 +142,56 @@ namespace Game.Tests
 			Assert.Equal(0, Account.CurrentLevelId);
 		}
 
+		/// <summary>Off the intro vehicle: the squad stands in the level and the HUD's slots take drags.</summary>
+		private static void SkipIntro()
+		{
+			View<HudScreenView>().OnSkipClick();
+			Program.Settle();
+		}
+
 		[Fact]
 		public void GrenadeAndMissileThrowsAreSpentOnTheServer()
 		{
 			StartFromTeamScreen();
-			Dispatch(TrooperEvent.ThrowGrenade, Vector3.zero);
-			Dispatch(GamePlayEvent.AirStrike, Vector3.zero);
+			SkipIntro();
+			// The grenade's slot dragged onto the enemies, then the missile's.
+			Program.Drag(GameObject.Find("GrenadeDragger"), new Vector3(0, 0, 31));
+			Program.Drag(GameObject.Find("MissileDragger"), new Vector3(0, 0, 31));
+			Program.Settle();
 
 			Assert.Equal(0, (int)Get<IGameModel>().GrenadeCount);
 			Assert.Equal(0, Balance(Grenade));
 			Assert.Equal(0, Balance(Missile));
+		}
+
+		[Fact]
+		public void AGrenadeTheSquadWalksOverIsCollectedOnTheServer()
+		{
+			StartFromTeamScreen(level: 2);
+			SkipIntro();
+			Program.TouchGround(8, 12);
+			Program.Settle();
+
+			Assert.Equal(2, (int)Get<IGameModel>().GrenadeCount);
+			Assert.Equal(2, Balance(Grenade));
+		}
+
+		[Fact]
+		public void AnEmptyGrenadeSlotOpensTheAmmunitionPanelAndTheBoughtPackComesByParachute()
+		{
+			Account.Player.Wallet.GroupList.Single(g => g.CurrencyType == Grenade).Amount = 0;
+			Get<IPlayerModel>().Player.Wallet.GroupList.Single(g => g.CurrencyType == CurrencyType.Grenade).Amount = 0;
+			StartFromTeamScreen(level: 2);
+			SkipIntro();
+			Program.Drag(GameObject.Find("GrenadeDragger"), new Vector3(0, 0, 20));
+			Assert.Equal(0, (int)Get<IGameModel>().GrenadeCount);
+
+			// The pack of three is paid, dropped over the captain, and its crates fall to the squad.
+			View<AmmunitionPanelView>().OnBuyClick(0);
+			Program.Settle();
+			Assert.Equal(3, Balance(Grenade));
+			Assert.Equal(900, Balance(Coin));
+			Assert.Equal(3, (int)Get<IGameModel>().GrenadeCount);
 		}
 
 		[Fact]
