@@ -201,12 +201,19 @@ namespace Game.Tests
 			Assert.NotNull(View<HudScreenJKView>());
 			Assert.Equal(1, Account.CurrentInfiniteLevelId);
 
+			// Off the vehicle, the move stick pushed ahead and the fire stick aimed ahead: the squad walks on the
+			// enemies, shooting.
+			View<HudScreenJKView>().OnSkipClick();
+			Program.Settle();
+			Program.HoldJoystick("Horizontal", 0, 1);
+			Program.HoldJoystick("FireX", 0, 1);
 			EngineLoop.RunFrames((int)(16 / EngineLoop.FrameTime));
-			Idle();
+			Assert.True(GameObject.Find("TrooperSpawner").transform.GetChild(1).position.z > 30);
+			Assert.True(Get<IGameModel>().DeadEnemyCount > 0);
 			Assert.NotNull(Account.LastCheckpoint);
 
-			Dispatch(GamePlayEvent.Failed);
-			Assert.NotNull(View<InfiniteFinishScreenView>());
+			Context.dispatcher.Dispatch(GamePlayEvent.Failed);
+			RunUntil(() => View<InfiniteFinishScreenView>() != null);
 			Assert.Equal(0, Account.CurrentInfiniteLevelId);
 			Assert.True(Account.InfiniteScores.ContainsKey(1));
 		}
