@@ -99,17 +99,20 @@ namespace Game.Tests
 		[Fact]
 		public void FailedLevelIsRetriedAtItsCostWithTheSameTeam()
 		{
-			StartFromTeamScreen();
-			Dispatch(GamePlayEvent.Failed);
+			StartFromTeamScreen(level: 2);
+			IntoEnemyFire();
+			// The count-down closed: the level is failed.
+			View<CountDownScreenView>().OnClickClose();
+			RunUntil(() => View<FailScreenView>() != null);
 			View<FailScreenView>().OnTryAgainClick();
-			Idle();
+			Program.Settle();
 			View<ConfirmPanelView>().OnConfirmClick();
-			Idle();
+			Program.Settle();
 
 			Assert.NotNull(View<HudScreenView>());
 			Assert.Equal(400, Balance(Bullet));
 			Assert.Equal(3, Get<ITeamModel>().AssignedList.Count);
-			Assert.Equal(1, Account.CurrentLevelId);
+			Assert.Equal(2, Account.CurrentLevelId);
 		}
 
 		[Fact]
@@ -147,6 +150,17 @@ namespace Game.Tests
 		{
 			View<HudScreenView>().OnSkipClick();
 			Program.Settle();
+		}
+
+		/// <summary>
+		/// Off the intro vehicle, a ground tap among level 2's guards: their fire brings the whole squad down, and the
+		/// count-down screen comes.
+		/// </summary>
+		private static void IntoEnemyFire()
+		{
+			SkipIntro();
+			Program.TouchGround(0, 25);
+			RunUntil(() => View<CountDownScreenView>() != null, 900);
 		}
 
 		[Fact]
@@ -188,10 +202,9 @@ namespace Game.Tests
 
 			// The pack of three is paid, dropped over the captain, and its crates fall to the squad.
 			View<AmmunitionPanelView>().OnBuyClick(0);
-			Program.Settle();
+			RunUntil(() => (int)Get<IGameModel>().GrenadeCount == 3);
 			Assert.Equal(3, Balance(Grenade));
 			Assert.Equal(900, Balance(Coin));
-			Assert.Equal(3, (int)Get<IGameModel>().GrenadeCount);
 		}
 
 		[Fact]
@@ -201,18 +214,20 @@ namespace Game.Tests
 			Assert.NotNull(View<HudScreenJKView>());
 			Assert.Equal(1, Account.CurrentInfiniteLevelId);
 
-			// Off the vehicle, the move stick pushed ahead and the fire stick aimed ahead: the squad walks on the
-			// enemies, shooting.
+			// Off the vehicle, the move stick pushed ahead for five seconds and the fire stick aimed ahead: the squad
+			// walks in among the guards, shooting, and stands there until their fire brings it down; the count-down
+			// closed ends the run.
 			View<HudScreenJKView>().OnSkipClick();
 			Program.Settle();
 			Program.HoldJoystick("Horizontal", 0, 1);
 			Program.HoldJoystick("FireX", 0, 1);
-			EngineLoop.RunFrames((int)(16 / EngineLoop.FrameTime));
-			Assert.True(GameObject.Find("TrooperSpawner").transform.GetChild(1).position.z > 30);
+			EngineLoop.RunFrames((int)(5 / EngineLoop.FrameTime));
+			Program.HoldJoystick("Horizontal", 0, 0);
+			RunUntil(() => View<CountDownScreenView>() != null, 900);
 			Assert.True(Get<IGameModel>().DeadEnemyCount > 0);
 			Assert.NotNull(Account.LastCheckpoint);
 
-			Context.dispatcher.Dispatch(GamePlayEvent.Failed);
+			View<CountDownScreenView>().OnClickClose();
 			RunUntil(() => View<InfiniteFinishScreenView>() != null);
 			Assert.Equal(0, Account.CurrentInfiniteLevelId);
 			Assert.True(Account.InfiniteScores.ContainsKey(1));
@@ -239,12 +254,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Frames until done() holds (at most 10 s); live troopers keep their sensors thinking, so the game never goes
-		/// idle once the team is in the level.
+		/// Frames until done() holds (at most 10 s unless more frames are given); live troopers keep their sensors
+		/// thinking, so the game never goes idle once the team is in the level.
 		/// </summary>
-		private static void RunUntil(System.Func<bool> done)
+		private static void RunUntil(System.Func<bool> done, int frames = 300)
 		{
-			for (var i = 0; i < 300 && !done(); i++) EngineLoop.RunFrame();
+			for (var i = 0; i < frames && !done(); i++) EngineLoop.RunFrame();
 			Assert.True(done());
 		}
 
@@ -253,14 +268,8 @@ namespace Game.Tests
 		{
 			Account.Player.Wallet.GroupList.Single(g => g.CurrencyType == Coin).Amount = 50;
 			Get<IPlayerModel>().Player.Wallet.GroupList.Single(g => g.CurrencyType == CurrencyType.Coin).Amount = 50;
-			StartFromTeamScreen();
-			// The squad gets off the intro vehicle when the cinematic is skipped.
-			View<HudScreenView>().OnSkipClick();
-			EngineLoop.RunFrames(30);
-			foreach (var trooper in Get<ITeamModel>().AssignedList)
-				trooper.TrooperObject.GetComponent<DamageTaker>().Damage(100000);
-			// The countdown screen comes two seconds after the whole team is down.
-			RunUntil(() => View<CountDownScreenView>() != null);
+			StartFromTeamScreen(level: 2);
+			IntoEnemyFire();
 			var last = Get<IGameModel>().LastDeadTrooperVo;
 			Assert.True(View<CountDownScreenView>().CoinButton.activeSelf);
 

@@ -77,11 +77,11 @@ namespace Assets.Scripts.Project.Behaviour
 
         /// <summary>
         /// GodMod ignores all damage; bosses turn it on themselves once they drop below the
-        /// threshold.
+        /// threshold. The dead take none either, so a second hit does not die again.
         /// </summary>
         public void Damage(float damage, bool isBullet = false)
         {
-            if (GodMod)
+            if (GodMod || IsDead)
                 return;
 
             _currentHealth -= damage;
