@@ -11,6 +11,7 @@ using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.Manager.Quest;
 using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Project.View.AmmunitionShop;
 using Assets.Scripts.Project.View.CountDown;
 using Assets.Scripts.Project.View.Fail;
 using Assets.Scripts.Project.View.Hud;
@@ -37,8 +38,11 @@ namespace Game.Tests
 			return Account.Player.Wallet.GroupList.Single(g => g.CurrencyType == currency).Amount;
 		}
 
-		/// <summary>Lobby start, a tap on the level button (twice for the endless one), then the team screen's start.</summary>
-		private static void StartFromTeamScreen(bool infinite = false)
+		/// <summary>
+		/// Lobby start, a tap on the level's button (one more where it is not the selected one, and for the endless one),
+		/// then the team screen's start.
+		/// </summary>
+		private static void StartFromTeamScreen(bool infinite = false, int level = 1)
 		{
 			View<LobbyScreenView>().OnGameStartClicked();
 			Idle();
@@ -50,7 +54,9 @@ namespace Game.Tests
 			}
 			else
 			{
-				View<LevelButtonView>().OnClick();
+				var button = UnityEngine.Object.FindObjectsOfType<LevelButtonView>().Single(b => b.Id == level);
+				if (!button.Selected) Tap(button.OnClick);
+				button.OnClick();
 			}
 			Idle();
 			View<TeamScreenView>().OnStartGameClick();
@@ -109,17 +115,20 @@ namespace Game.Tests
 		[Fact]
 		public void FailedLevelIsRetriedAtItsCostWithTheSameTeam()
 		{
-			StartFromTeamScreen();
-			Dispatch(GamePlayEvent.Failed);
+			StartFromTeamScreen(level: 2);
+			IntoEnemyFire();
+			// The count-down closed: the level is failed.
+			View<CountDownScreenView>().OnClickClose();
+			RunUntil(() => View<FailScreenView>() != null);
 			View<FailScreenView>().OnTryAgainClick();
-			Idle();
+			Program.Settle();
 			View<ConfirmPanelView>().OnConfirmClick();
-			Idle();
+			Program.Settle();
 
 			Assert.NotNull(View<HudScreenView>());
 			Assert.Equal(400, Balance(Bullet));
 			Assert.Equal(3, Get<ITeamModel>().AssignedList.Count);
-			Assert.Equal(1, Account.CurrentLevelId);
+			Assert.Equal(2, Account.CurrentLevelId);
 		}
 
 		[Fact]
@@ -152,16 +161,66 @@ namespace Game.Tests
 			Assert.Equal(0, Account.CurrentLevelId);
 		}
 
+		/// <summary>Off the intro vehicle: the squad stands in the level and the HUD's slots take drags.</summary>
+		private static void SkipIntro()
+		{
+			View<HudScreenView>().OnSkipClick();
+			Program.Settle();
+		}
+
+		/// <summary>
+		/// Off the intro vehicle, a ground tap among level 2's guards: their fire brings the whole squad down, and the
+		/// count-down screen comes.
+		/// </summary>
+		private static void IntoEnemyFire()
+		{
+			SkipIntro();
+			Program.TouchGround(0, 25);
+			RunUntil(() => View<CountDownScreenView>() != null, 900);
+		}
+
 		[Fact]
 		public void GrenadeAndMissileThrowsAreSpentOnTheServer()
 		{
 			StartFromTeamScreen();
-			Dispatch(TrooperEvent.ThrowGrenade, Vector3.zero);
-			Dispatch(GamePlayEvent.AirStrike, Vector3.zero);
+			SkipIntro();
+			// The grenade's slot dragged onto the enemies, then the missile's.
+			Program.Drag(GameObject.Find("GrenadeDragger"), new Vector3(0, 0, 31));
+			Program.Drag(GameObject.Find("MissileDragger"), new Vector3(0, 0, 31));
+			Program.Settle();
 
 			Assert.Equal(0, (int)Get<IGameModel>().GrenadeCount);
 			Assert.Equal(0, Balance(Grenade));
 			Assert.Equal(0, Balance(Missile));
+		}
+
+		[Fact]
+		public void AGrenadeTheSquadWalksOverIsCollectedOnTheServer()
+		{
+			StartFromTeamScreen(level: 2);
+			SkipIntro();
+			Program.TouchGround(8, 12);
+			Program.Settle();
+
+			Assert.Equal(2, (int)Get<IGameModel>().GrenadeCount);
+			Assert.Equal(2, Balance(Grenade));
+		}
+
+		[Fact]
+		public void AnEmptyGrenadeSlotOpensTheAmmunitionPanelAndTheBoughtPackComesByParachute()
+		{
+			Account.Player.Wallet.GroupList.Single(g => g.CurrencyType == Grenade).Amount = 0;
+			Get<IPlayerModel>().Player.Wallet.GroupList.Single(g => g.CurrencyType == CurrencyType.Grenade).Amount = 0;
+			StartFromTeamScreen(level: 2);
+			SkipIntro();
+			Program.Drag(GameObject.Find("GrenadeDragger"), new Vector3(0, 0, 20));
+			Assert.Equal(0, (int)Get<IGameModel>().GrenadeCount);
+
+			// The pack of three is paid, dropped over the captain, and its crates fall to the squad.
+			View<AmmunitionPanelView>().OnBuyClick(0);
+			RunUntil(() => (int)Get<IGameModel>().GrenadeCount == 3);
+			Assert.Equal(3, Balance(Grenade));
+			Assert.Equal(900, Balance(Coin));
 		}
 
 		[Fact]
@@ -171,12 +230,21 @@ namespace Game.Tests
 			Assert.NotNull(View<HudScreenJKView>());
 			Assert.Equal(1, Account.CurrentInfiniteLevelId);
 
-			EngineLoop.RunFrames((int)(16 / EngineLoop.FrameTime));
-			Idle();
+			// Off the vehicle, the move stick pushed ahead for five seconds and the fire stick aimed ahead: the squad
+			// walks in among the guards, shooting, and stands there until their fire brings it down; the count-down
+			// closed ends the run.
+			View<HudScreenJKView>().OnSkipClick();
+			Program.Settle();
+			Program.HoldJoystick("Horizontal", 0, 1);
+			Program.HoldJoystick("FireX", 0, 1);
+			EngineLoop.RunFrames((int)(5 / EngineLoop.FrameTime));
+			Program.HoldJoystick("Horizontal", 0, 0);
+			RunUntil(() => View<CountDownScreenView>() != null, 900);
+			Assert.True(Get<IGameModel>().DeadEnemyCount > 0);
 			Assert.NotNull(Account.LastCheckpoint);
 
-			Dispatch(GamePlayEvent.Failed);
-			Assert.NotNull(View<InfiniteFinishScreenView>());
+			View<CountDownScreenView>().OnClickClose();
+			RunUntil(() => View<InfiniteFinishScreenView>() != null);
 			Assert.Equal(0, Account.CurrentInfiniteLevelId);
 			Assert.True(Account.InfiniteScores.ContainsKey(1));
 		}
@@ -237,26 +305,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Frames until done() holds (at most 10 s); live troopers keep their sensors thinking, so the game never goes
-		/// idle once the team is in the level.
+		/// Frames until done() holds (at most 10 s unless more frames are given); live troopers keep their sensors
+		/// thinking, so the game never goes idle once the team is in the level.
 		/// </summary>
-		private static void RunUntil(System.Func<bool> done)
+		private static void RunUntil(System.Func<bool> done, int frames = 300)
 		{
-			for (var i = 0; i < 300 && !done(); i++) EngineLoop.RunFrame();
+			for (var i = 0; i < frames && !done(); i++) EngineLoop.RunFrame();
 			Assert.True(done());
-		}
-
-		/// <summary>A story level whose whole squad falls once off the intro vehicle, up to the countdown screen.</summary>
-		private static void FallToTheCountDown()
-		{
-			StartFromTeamScreen();
-			// The squad gets off the intro vehicle when the cinematic is skipped.
-			View<HudScreenView>().OnSkipClick();
-			EngineLoop.RunFrames(30);
-			foreach (var trooper in Get<ITeamModel>().AssignedList)
-				trooper.TrooperObject.GetComponent<DamageTaker>().Damage(100000);
-			// The countdown screen comes two seconds after the whole team is down.
-			RunUntil(() => View<CountDownScreenView>() != null);
 		}
 
 		[Fact]
@@ -264,7 +319,8 @@ namespace Game.Tests
 		{
 			Account.Player.Wallet.GroupList.Single(g => g.CurrencyType == Coin).Amount = 50;
 			Get<IPlayerModel>().Player.Wallet.GroupList.Single(g => g.CurrencyType == CurrencyType.Coin).Amount = 50;
-			FallToTheCountDown();
+			StartFromTeamScreen(level: 2);
+			IntoEnemyFire();
 			var last = Get<IGameModel>().LastDeadTrooperVo;
 			Assert.True(View<CountDownScreenView>().CoinButton.activeSelf);
 
@@ -281,7 +337,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheCountDownRunsOutIntoTheFailScreen()
 		{
-			FallToTheCountDown();
+			StartFromTeamScreen(level: 2);
+			IntoEnemyFire();
 			RunUntil(() => View<FailScreenView>() != null);
 			Assert.Null(View<CountDownScreenView>());
 		}
