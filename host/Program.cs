@@ -11,8 +11,8 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Starts the game headless against the stand-in server and reads typed taps from standard input:
 ///   views                      the active views and the public methods a button on each can call
-///   tap VIEW METHOD [ARG]      call one
-///   type VIEW FIELD TEXT       set the text of the view's input field
+///   tap VIEW METHOD [ARG]      call one (VIEW: a view's type, or its object's name where one type stands more than once)
+///   type VIEW FIELD TEXT       set the text of the view's input field (VIEW as for tap)
 ///   objects                    the active objects with a collider and a tag: what a finger can touch in the 3D scene
 ///   touch OBJECT               the finger down on one frame and up on the next over the named object
 ///   touch X Z                  the same at the point (X, 0, Z) of the ground, as the main camera shows it
@@ -105,7 +105,8 @@ public static class Program
 
     private static View FindView(string name)
     {
-        var view = ActiveViews().FirstOrDefault(v => string.Equals(v.GetType().Name, name, StringComparison.OrdinalIgnoreCase));
+        var view = ActiveViews().FirstOrDefault(v => string.Equals(v.GetType().Name, name, StringComparison.OrdinalIgnoreCase))
+                   ?? ActiveViews().FirstOrDefault(v => string.Equals(v.gameObject.name, name, StringComparison.OrdinalIgnoreCase));
         if (view == null) throw new ArgumentException("no active view " + name);
         return view;
     }
@@ -252,6 +253,8 @@ public static class Program
             EventSystem.UnderPointer = ui ? from : null;
             Input.MouseDown = true;
             Send<IPointerDownHandler>(handlers, h => h.OnPointerDown(data));
+            var pressed = Time.unscaledTime;
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             EngineLoop.RunFrame();
             Input.MouseDown = false;
             Input.MouseHeld = true;
@@ -269,6 +272,10 @@ public static class Program
                 Send<IDragHandler>(handlers, h => h.OnDrag(data));
                 EngineLoop.RunFrame();
             }
+            // A HUD slot times the press on the wall clock (a short one is a tap): the finger stays down as long in real
+            // time as it did in game time.
+            var wait = TimeSpan.FromSeconds(Time.unscaledTime - pressed) - clock.Elapsed;
+            if (wait > TimeSpan.Zero) System.Threading.Thread.Sleep(wait);
             Input.MouseHeld = false;
             Input.MouseUp = true;
             data.dragging = false;

@@ -192,6 +192,8 @@ namespace Game.Tests
 			Assert.Equal(0, (int)Get<IGameModel>().GrenadeCount);
 			Assert.Equal(0, Balance(Grenade));
 			Assert.Equal(0, Balance(Missile));
+			// A drag is no tap: the ammunition shop stays shut.
+			Assert.Null(View<AmmunitionPanelView>());
 		}
 
 		[Fact]

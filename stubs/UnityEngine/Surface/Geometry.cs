@@ -128,7 +128,7 @@ namespace UnityEngine
 			names[2] = "Ignore Raycast";
 			names[4] = "Water";
 			names[5] = "UI";
-			string[] user = { "Ground", "Enemy", "EnemyCollider", "Trooper", "TrooperSensor", "Bullet", "CameraPlane", "Other" };
+			string[] user = { "Ground", "Enemy", "EnemyCollider", "Trooper", "TrooperSensor", "Bullet", "CameraPlane", "Other", "Destructible" };
 			for (int i = 0; i < user.Length; i++) names[8 + i] = user[i];
 			return names;
 		}
