@@ -287,20 +287,39 @@ namespace Game.Tests
 			Assert.NotNull(View<HudScreenView>());
 			Assert.Equal(1000, Get<IMissionModel>().CurrentLevel.Id);
 			Assert.Equal(4, Get<ITeamModel>().AssignedList.Count);
-			Dispatch(TrooperEvent.ThrowGrenade, Vector3.zero);
-			Dispatch(GamePlayEvent.Pause);
+
+			// Played as its quests ask: the captain's fire blows up the barrel, the squad picks up Nazli's file and walks up
+			// the road, where the grenade's slot dragged onto the tire clears it (the server is not told; the back key
+			// does not pause); the hostage is freed and the extraction point reached.
+			SkipIntro();
+			Program.TouchObject(GameObject.Find("BarrelIntro"));
+			Program.Settle();
+			Program.TouchGround(-8, 20);
+			Program.Settle();
+			EngineLoop.RunFrames(150);
+			Assert.NotNull(GameObject.Find("Nazli"));
+			Program.TouchGround(0, 25);
+			Program.Settle();
+			Program.Drag(GameObject.Find("GrenadeDragger"), new Vector3(-4, 0, 42));
+			Program.PressKey(KeyCode.Escape);
+			Program.Settle();
 			Assert.Equal(1, Balance(Grenade));
 			Assert.Null(View<PauseScreenView>());
+			Program.TouchGround(10, 33);
+			Program.Settle();
+			EngineLoop.RunFrames(90);
+			Program.TouchGround(0, 50);
 
 			// The tutorial's end (after its 3 s) starts the game again from init: the lobby with the server's team and
 			// level; pause (and the server throws) are bound again.
-			Dispatch(GamePlayEvent.TutorialFinished);
-			Assert.NotNull(View<LobbyScreenView>());
+			RunUntil(() => View<LobbyScreenView>() != null, 600);
+			Idle();
 			Assert.Null(View<HudScreenView>());
 			Assert.Equal(1, Get<IMissionModel>().CurrentLevel.Id);
 			Assert.Null(Get<ITeamModel>().GetByKey("char04"));
 			Assert.Equal(1, Get<ITeamModel>().GetByKey("char03").GetSkillLevel(SkillValueType.Health));
-			Dispatch(GamePlayEvent.Pause);
+			StartFromTeamScreen();
+			Tap(View<HudScreenView>().OnPauseClick);
 			Assert.NotNull(View<PauseScreenView>());
 		}
 

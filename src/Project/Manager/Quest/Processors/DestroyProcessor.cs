@@ -60,6 +60,7 @@ namespace Assets.Scripts.Project.Manager.Quest.Processors
                 HideArrow();
                 Data.Vo.IsCompleted = true;
                 Dispatcher.Dispatch(QuestEvent.Completed, Data.Vo.QuestType);
+                return;
             }
             else if (id == "FuelTank")
             {
