@@ -233,8 +233,8 @@ namespace Game.Tests
 			Assert.Equal(1, Account.CurrentInfiniteLevelId);
 
 			// Off the vehicle, the move stick pushed ahead for five seconds and the fire stick aimed ahead: the squad
-			// walks in among the guards, shooting, and stands there until their fire brings it down; the count-down
-			// closed ends the run.
+			// walks, shooting, into the first wave coming from the spawn points ahead and stands there until the waves'
+			// fire brings it down; the count-down closed ends the run.
 			View<HudScreenJKView>().OnSkipClick();
 			Program.Settle();
 			Program.HoldJoystick("Horizontal", 0, 1);
@@ -249,6 +249,16 @@ namespace Game.Tests
 			RunUntil(() => View<InfiniteFinishScreenView>() != null);
 			Assert.Equal(0, Account.CurrentInfiniteLevelId);
 			Assert.True(Account.InfiniteScores.ContainsKey(1));
+		}
+
+		[Fact]
+		public void InfiniteLevelsWavesComeFromItsSpawnPointsAndEachKillBringsAnother()
+		{
+			// The squad stands where it got off: the first wave, two from each spawn point, walks into its fire, and
+			// the spawn points send more as it kills them.
+			StartFromTeamScreen(true);
+			View<HudScreenJKView>().OnSkipClick();
+			RunUntil(() => Get<IGameModel>().DeadEnemyCount > 4, 900);
 		}
 
 		[Fact]
