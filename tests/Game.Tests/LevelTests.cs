@@ -254,11 +254,11 @@ namespace Game.Tests
 		[Fact]
 		public void InfiniteLevelsWavesComeFromItsSpawnPointsAndEachKillBringsAnother()
 		{
-			// The squad stands where it got off: the first wave, two from each spawn point, walks into its fire, and
+			// The squad stands where it got off: the first wave, three from each spawn point, walks into its fire, and
 			// the spawn points send more as it kills them.
 			StartFromTeamScreen(true);
 			View<HudScreenJKView>().OnSkipClick();
-			RunUntil(() => Get<IGameModel>().DeadEnemyCount > 4, 900);
+			RunUntil(() => Get<IGameModel>().DeadEnemyCount > 6, 900);
 		}
 
 		[Fact]
