@@ -2,9 +2,10 @@
 // Plain, no solver: queries (Raycast, RaycastAll, Linecast, SphereCast, OverlapSphere, CheckSphere) test the colliders'
 // bounds (boxes) with their layers and masks; each frame's physics step (after FixedUpdate) moves rigidbodies by their
 // velocity (and gravity where they use it and are not kinematic), and sends OnTriggerEnter/Stay/Exit and
-// OnCollisionEnter/Stay/Exit to the pairs whose bounds meet, by Unity's rule on which pairs get them. Forces are taken
-// and have no effect. A host may name the collider under the finger for a frame (Physics.UnderPointer): a cast along
-// an active camera's ray through Input.mousePosition then hits it first, where its layer is in the mask.
+// OnCollisionEnter/Stay/Exit to the pairs whose bounds meet, by Unity's rule on which pairs get them. A force changes a
+// body's velocity by its mode; a body stops on a solid collider with no rigidbody. A host may name the collider under
+// the finger for a frame (Physics.UnderPointer): a cast along an active camera's ray through Input.mousePosition then
+// hits it first, where its layer is in the mask.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -190,12 +191,33 @@ namespace UnityEngine
 		{
 			Bodies.RemoveAll(b => b.m_Destroyed);
 			Colliders.RemoveAll(c => c.m_Destroyed);
-			foreach (Rigidbody rb in Bodies.ToArray())
+			// Parents first, each body to where its own velocity takes it: one under a moving body is not carried by it,
+			// as Unity moves each body on its own (a kinematic one is carried by its transform).
+			var moving = Bodies.Where(rb => Live(rb) && !rb.isKinematic).OrderBy(rb => Depth(rb.transform)).ToArray();
+			var from = Array.ConvertAll(moving, rb => rb.transform.position);
+			for (int i = 0; i < moving.Length; i++)
 			{
-				if (!Live(rb) || rb.isKinematic) continue;
+				Rigidbody rb = moving[i];
 				if (rb.useGravity) rb.velocity += gravity * dt;
-				if (rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * dt;
+				Vector3 to = from[i] + rb.velocity * dt;
+				if (rb.transform.position != to) rb.transform.position = to;
 			}
+			// A moving body's solid collider that meets a solid collider with no rigidbody stops there on its surface:
+			// pushed back out along the shallowest axis to just touching, its velocity zeroed (no bounce, no solver).
+			Collider[] statics = null;
+			foreach (Rigidbody rb in moving)
+				foreach (Collider c in rb.GetComponentsInChildren<Collider>())
+				{
+					if (c.isTrigger || !c.enabled || c.attachedRigidbody != rb) continue;
+					statics = statics ?? Colliders.Where(s => !s.isTrigger && s.enabled && Live(s) && s.attachedRigidbody == null).ToArray();
+					foreach (Collider s in statics)
+					{
+						Bounds a = c.bounds, b = s.bounds;
+						if (!a.Intersects(b)) continue;
+						rb.transform.position += OutOf(a, b);
+						rb.velocity = Vector3.zero;
+					}
+				}
 
 			var active = new List<Collider>();
 			var bounds = new List<Bounds>();
@@ -241,6 +263,25 @@ namespace UnityEngine
 				// A collider that was switched off or went away leaves its pairs without a message.
 				if (a.enabled && b.enabled && Live(a) && Live(b)) Send(a, b, pair.Value, 2);
 			}
+		}
+
+		static int Depth(Transform t) => t.parent == null ? 0 : 1 + Depth(t.parent);
+
+		// The least push along one axis that takes box a out of box b, short by a millimetre so that they still touch.
+		static Vector3 OutOf(Bounds a, Bounds b)
+		{
+			Vector3 push = Vector3.zero;
+			float least = float.MaxValue;
+			for (int k = 0; k < 3; k++)
+			{
+				float up = b.max[k] - a.min[k], down = a.max[k] - b.min[k];
+				float d = up < down ? up : -down;
+				if (Mathf.Abs(d) >= least) continue;
+				least = Mathf.Abs(d);
+				push = Vector3.zero;
+				push[k] = d - Mathf.Sign(d) * Mathf.Min(0.001f, least);
+			}
+			return push;
 		}
 
 		static void Send(Collider a, Collider b, bool trigger, int phase)
@@ -322,16 +363,29 @@ namespace UnityEngine
 			set => transform.rotation = value;
 		}
 
-		// No solver runs, so forces are taken and have no effect; the physics step moves a body by its velocity.
-		public void AddForce(Vector3 force) { }
-		public void AddForce(Vector3 force, ForceMode mode) { }
-		public void AddForce(float x, float y, float z) { }
+		// No solver runs: a force changes the velocity by Unity's rule for its mode (a kinematic body takes none), and the
+		// physics step moves the body by it; torques are taken and have no effect.
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (isKinematic) return;
+			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) force *= Time.fixedDeltaTime;
+			if (mode == ForceMode.Force || mode == ForceMode.Impulse) force /= mass;
+			velocity += force;
+		}
+		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
 		public void AddRelativeForce(Vector3 force) { }
 		public void AddTorque(Vector3 torque) { }
 		public void AddTorque(Vector3 torque, ForceMode mode) { }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode) { }
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f); }
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force); }
+		// Away from the explosion (its point lowered by upwardsModifier), falling off linearly to nothing at the radius.
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
+		{
+			Vector3 away = position - (explosionPosition - Vector3.up * upwardsModifier);
+			float share = explosionRadius > 0f ? 1f - away.magnitude / explosionRadius : 1f;
+			if (share > 0f) AddForce(away.normalized * explosionForce * share, mode);
+		}
 		public void MovePosition(Vector3 position) { transform.position = position; }
 		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 		public void Sleep() { }
