@@ -176,7 +176,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random _rng = new System.Random();
+		// Seed 0 from the start, as after EngineLoop.Reset: the host's runs of the same typed input play alike.
+		static System.Random _rng = new System.Random(0);
 
 		public static void InitState(int seed) { _rng = new System.Random(seed); }
 
