@@ -144,10 +144,15 @@ public static class Program
         return LevelCamera.main != null && LevelCamera.main.isActiveAndEnabled;
     }
 
-    /// <summary>Runs frames until nothing waits; in a level at most LevelSeconds of game time.</summary>
+    /// <summary>
+    /// Runs frames until nothing waits; in a level at most LevelSeconds of game time, and then on until no request is in
+    /// flight, so that a request the command sent is answered before the next command (as a device gets it in a frame).
+    /// </summary>
     public static bool Settle()
     {
-        return EngineLoop.RunUntilIdle(InLevel() ? (int) Math.Ceiling(LevelSeconds / EngineLoop.FrameTime) : 3000);
+        var idle = EngineLoop.RunUntilIdle(InLevel() ? (int) Math.Ceiling(LevelSeconds / EngineLoop.FrameTime) : 3000);
+        while (!idle && EngineLoop.RequestInFlight()) EngineLoop.RunFrame();
+        return idle;
     }
 
     private static float Number(string text)

@@ -490,6 +490,12 @@ namespace UnityEngine
             s_Operations.Add(op);
         }
 
+        /// <summary>Whether a web request is sent and not yet answered (its answer comes on the next frame).</summary>
+        public static bool RequestInFlight()
+        {
+            return s_Operations.Any(o => o is Networking.UnityWebRequestAsyncOperation && !o.isDone);
+        }
+
         private static void PollOperations()
         {
             foreach (var op in s_Operations.ToArray())
