@@ -202,7 +202,7 @@ namespace Game.Tests
 			StartFromTeamScreen(level: 2);
 			SkipIntro();
 			Program.TouchGround(8, 12);
-			Program.Settle();
+			RunUntil(() => (int)Get<IGameModel>().GrenadeCount == 2);
 
 			Assert.Equal(2, (int)Get<IGameModel>().GrenadeCount);
 			Assert.Equal(2, Balance(Grenade));
