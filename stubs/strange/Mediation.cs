@@ -56,13 +56,13 @@ namespace strange.extensions.mediation.impl
 
         protected virtual void Awake()
         {
-            if (autoRegisterWithContext && !registeredWithContext) bubbleToContext(this);
+            if (autoRegisterWithContext && !registeredWithContext) bubbleToContext(this, false);
         }
 
-        /// <summary>Second try, for views that woke before their context existed.</summary>
+        /// <summary>Second try, for views that woke before their context existed or outside any ContextView.</summary>
         protected virtual void Start()
         {
-            if (autoRegisterWithContext && !registeredWithContext) bubbleToContext(this);
+            if (autoRegisterWithContext && !registeredWithContext) bubbleToContext(this, true);
         }
 
         protected virtual void OnDestroy()
@@ -79,10 +79,10 @@ namespace strange.extensions.mediation.impl
         }
 
         /// <summary>
-        /// Finds the context of the nearest ContextView among this object and its parents, else the first context
-        /// created (views in additively loaded scenes), and registers with it.
+        /// Finds the context of the nearest ContextView among this object and its parents, else, on the last try
+        /// (Start), the first context created (views in additively loaded scenes), and registers with it.
         /// </summary>
-        private static void bubbleToContext(View view)
+        private static void bubbleToContext(View view, bool finalTry)
         {
             IContext found = null;
             for (var t = view.transform; t != null; t = t.parent)
@@ -94,7 +94,7 @@ namespace strange.extensions.mediation.impl
                     break;
                 }
             }
-            if (found == null) found = Context.firstContext;
+            if (found == null && finalTry) found = Context.firstContext;
             if (found == null) return;
             found.AddView(view);
             view.registeredWithContext = true;

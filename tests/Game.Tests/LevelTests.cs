@@ -255,10 +255,13 @@ namespace Game.Tests
 		public void InfiniteLevelsWavesComeFromItsSpawnPointsAndEachKillBringsAnother()
 		{
 			// The squad stands where it got off: the first wave, three from each spawn point, walks into its fire, and
-			// the spawn points send more as it kills them.
+			// the spawn points send more as it kills them; no exception is logged on the way.
+			var exceptions = new System.Collections.Generic.List<string>();
+			Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
 			StartFromTeamScreen(true);
 			View<HudScreenJKView>().OnSkipClick();
 			RunUntil(() => Get<IGameModel>().DeadEnemyCount > 6, 900);
+			Assert.Empty(exceptions);
 		}
 
 		[Fact]
