@@ -207,7 +207,7 @@ namespace Game.Tests
 			StartFromTeamScreen(level: 2);
 			SkipIntro();
 			Program.TouchGround(8, 12);
-			Program.Settle();
+			RunUntil(() => (int)Get<IGameModel>().GrenadeCount == 2);
 
 			Assert.Equal(2, (int)Get<IGameModel>().GrenadeCount);
 			Assert.Equal(2, Balance(Grenade));
@@ -260,10 +260,13 @@ namespace Game.Tests
 		public void InfiniteLevelsWavesComeFromItsSpawnPointsAndEachKillBringsAnother()
 		{
 			// The squad stands where it got off: the first wave, three from each spawn point, walks into its fire, and
-			// the spawn points send more as it kills them.
+			// the spawn points send more as it kills them; no exception is logged on the way.
+			var exceptions = new System.Collections.Generic.List<string>();
+			Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
 			StartFromTeamScreen(true);
 			View<HudScreenJKView>().OnSkipClick();
 			RunUntil(() => Get<IGameModel>().DeadEnemyCount > 6, 900);
+			Assert.Empty(exceptions);
 		}
 
 		[Fact]
