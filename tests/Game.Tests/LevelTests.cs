@@ -187,8 +187,7 @@ namespace Game.Tests
 			// The grenade's slot dragged onto Enemy3: it lands there and its blast kills it, not Enemy1 10 m away. The
 			// missile's onto Enemy1: the drone flies over and its bombs kill it.
 			Program.Drag(GameObject.Find("GrenadeDragger"), new Vector3(5, 0, 30));
-			Program.Settle();
-			Assert.True(GameObject.Find("Enemy3").GetComponent<DamageTaker>().IsDead);
+			RunUntil(() => GameObject.Find("Enemy3").GetComponent<DamageTaker>().IsDead);
 			Assert.False(GameObject.Find("Enemy1").GetComponent<DamageTaker>().IsDead);
 			Program.Drag(GameObject.Find("MissileDragger"), new Vector3(-5, 0, 30));
 			Program.Settle();
