@@ -190,7 +190,6 @@ namespace Game.Tests
 			RunUntil(() => GameObject.Find("Enemy3").GetComponent<DamageTaker>().IsDead);
 			Assert.False(GameObject.Find("Enemy1").GetComponent<DamageTaker>().IsDead);
 			Program.Drag(GameObject.Find("MissileDragger"), new Vector3(-5, 0, 30));
-			Program.Settle();
 			RunUntil(() => GameObject.Find("Enemy1").GetComponent<DamageTaker>().IsDead);
 
 			Assert.Equal(0, (int)Get<IGameModel>().GrenadeCount);

@@ -202,33 +202,30 @@ namespace UnityEngine
 				Vector3 to = from[i] + rb.velocity * dt;
 				if (rb.transform.position != to) rb.transform.position = to;
 			}
-			// A moving body's solid collider that meets a solid collider with no rigidbody stops there on its surface:
-			// pushed back out along the shallowest axis to just touching, its velocity zeroed (no bounce, no solver).
-			Collider[] statics = null;
-			foreach (Rigidbody rb in moving)
-				foreach (Collider c in rb.GetComponentsInChildren<Collider>())
-				{
-					if (c.isTrigger || !c.enabled || c.attachedRigidbody != rb) continue;
-					statics = statics ?? Colliders.Where(s => !s.isTrigger && s.enabled && Live(s) && s.attachedRigidbody == null).ToArray();
-					foreach (Collider s in statics)
-					{
-						Bounds a = c.bounds, b = s.bounds;
-						if (!a.Intersects(b)) continue;
-						rb.transform.position += OutOf(a, b);
-						rb.velocity = Vector3.zero;
-					}
-				}
-
 			var active = new List<Collider>();
-			var bounds = new List<Bounds>();
 			var bodies = new List<Rigidbody>();
 			foreach (Collider c in Colliders)
 			{
 				if (!c.enabled || !Live(c)) continue;
 				active.Add(c);
-				bounds.Add(c.bounds);
 				bodies.Add(c.attachedRigidbody);
 			}
+			// A moving body's solid collider that meets a solid collider with no rigidbody stops there on its surface:
+			// pushed back out along the shallowest axis to just touching, its velocity zeroed (no bounce, no solver).
+			for (int i = 0; i < active.Count; i++)
+			{
+				Rigidbody rb = bodies[i];
+				if (active[i].isTrigger || rb == null || rb.isKinematic) continue;
+				for (int j = 0; j < active.Count; j++)
+				{
+					if (active[j].isTrigger || bodies[j] != null) continue;
+					Bounds a = active[i].bounds, b = active[j].bounds;
+					if (!a.Intersects(b)) continue;
+					rb.transform.position += OutOf(a, b);
+					rb.velocity = Vector3.zero;
+				}
+			}
+			var bounds = active.ConvertAll(c => c.bounds);
 			var now = new Dictionary<(Collider, Collider), bool>();
 			for (int i = 0; i < active.Count; i++)
 			{
