@@ -445,9 +445,9 @@ namespace DG.Tweening
 					_tweens.Remove(t);
 					continue;
 				}
-				// As DOTween's safe mode: an exception in a callback is logged and the other tweens still run.
+				// As DOTween's safe mode: an exception in a callback is logged as a warning and the other tweens still run.
 				try { t.Advance(t.isIndependentUpdate ? unscaled : scaled); }
-				catch (Exception e) { Debug.LogException(e); }
+				catch (Exception e) { Debug.LogWarning(e); }
 			}
 		}
 
