@@ -91,6 +91,7 @@ namespace Assets.Scripts.Core.Manager.Scene
 
             using (var www = new UnityWebRequest(data.Path))
             {
+                LoadData current;
                 // A CRC of 0 makes Unity skip the checksum test.
                 var handler = new DownloadHandlerAssetBundle(www.url, 0);
                 www.downloadHandler = handler;
@@ -99,9 +100,21 @@ namespace Assets.Scripts.Core.Manager.Scene
                 if (www.error != null)
                 {
                     Debug.Log("Data : " + data.Path);
-                    // Thrown inside the coroutine: onCompleted is not called and the entry stays
-                    // in both maps.
+                    // Thrown inside the coroutine: onCompleted is not called, and the entry is
+                    // taken out of both maps first.
+                    if (_layerDataMap.TryGetValue(data.Layer, out current) && current == data)
+                        _layerDataMap.Remove(data.Layer);
+                    if (_pathDataMap.TryGetValue(data.Path, out current) && current == data)
+                        _pathDataMap.Remove(data.Path);
                     throw new Exception(www.error);
+                }
+
+                if (data.Cleared)
+                {
+                    // The layer was cleared while downloading, so the bundle is not kept.
+                    if (handler.assetBundle != null)
+                        handler.assetBundle.Unload(true);
+                    yield break;
                 }
 
                 data.Bundle = handler.assetBundle;
@@ -127,12 +140,18 @@ namespace Assets.Scripts.Core.Manager.Scene
                 _layerDataMap.Remove(data.Layer);
                 _pathDataMap.Remove(oldData.Path);
 
-                if (data.Bundle != null)
+                var oldScene = SceneManager.GetSceneByName(oldData.SceneName);
+                if (oldScene.isLoaded)
                 {
-                    data.Bundle.Unload(true);
+                    SceneManager.UnloadSceneAsync(oldScene);
                 }
 
-                data.Dispose();
+                if (oldData.Bundle != null)
+                {
+                    oldData.Bundle.Unload(true);
+                }
+
+                oldData.Dispose();
             }
 
             _layerDataMap.Add(data.Layer, data);
@@ -169,6 +188,7 @@ namespace Assets.Scripts.Core.Manager.Scene
                 yield break;
             }
 
+            data.Cleared = true;
             var sceneByName = SceneManager.GetSceneByName(data.SceneName);
             if (sceneByName.isLoaded)
             {
@@ -261,6 +281,7 @@ namespace Assets.Scripts.Core.Manager.Scene
         public string Path { get; set; }
         public SceneLayer Layer { get; set; }
         public AssetBundle Bundle { get; set; }
+        public bool Cleared { get; set; }
         public void Dispose()
         {
             Bundle = null;
