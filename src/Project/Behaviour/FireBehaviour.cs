@@ -199,6 +199,8 @@ namespace Assets.Scripts.Project.Behaviour
             if (CheckJoystickFire())
             {
                 State = FireBehaviourState.Normal;
+                if (_agent != null)
+                    _agent.angularSpeed = 1000f;
                 _animator.SetBool("Shoot", false);
                 yield break;
             }
@@ -221,6 +223,8 @@ namespace Assets.Scripts.Project.Behaviour
                 if (CheckJoystickFire())
                 {
                     State = FireBehaviourState.Normal;
+                    if (_agent != null)
+                        _agent.angularSpeed = 1000f;
                     _animator.SetBool("Shoot", false);
                     yield break;
                 }
