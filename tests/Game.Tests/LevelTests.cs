@@ -235,14 +235,21 @@ namespace Game.Tests
 			Assert.NotNull(View<HudScreenJKView>());
 			Assert.Equal(1, Account.CurrentInfiniteLevelId);
 
-			// Off the vehicle, the move stick pushed ahead for five seconds and the fire stick aimed ahead: the squad
-			// walks, shooting, into the first wave coming from the spawn points ahead and stands there until the waves'
-			// fire brings it down; the count-down closed ends the run.
+			// Off the vehicle, the move stick pushed ahead for five seconds, alone for the first (the squad fires
+			// nothing), then with the fire stick aimed ahead: the squad walks, shooting, into the first wave coming from
+			// the spawn points ahead and stands there until the waves' fire brings it down; the count-down closed ends
+			// the run.
 			View<HudScreenJKView>().OnSkipClick();
 			Program.Settle();
 			Program.HoldJoystick("Horizontal", 0, 1);
+			for (var i = 0; i < (int)(1 / EngineLoop.FrameTime); i++)
+			{
+				EngineLoop.RunFrame();
+				Assert.DoesNotContain(Object.FindObjectsOfType<FireBehaviour>(),
+					f => f.CompareTag("Trooper") && f.State == FireBehaviourState.Firing);
+			}
 			Program.HoldJoystick("FireX", 0, 1);
-			EngineLoop.RunFrames((int)(5 / EngineLoop.FrameTime));
+			EngineLoop.RunFrames((int)(4 / EngineLoop.FrameTime));
 			Program.HoldJoystick("Horizontal", 0, 0);
 			RunUntil(() => View<CountDownScreenView>() != null, 900);
 			Assert.True(Get<IGameModel>().DeadEnemyCount > 0);

@@ -30,6 +30,7 @@ namespace Assets.Scripts.Project.Behaviour
         [HideInInspector]
         public bool Bombing;
         private bool _bombReady;
+        private bool _lookFallback;
 
         public GrenadeThrow GrenadeThrowEvent { get; set; }
         
@@ -141,8 +142,9 @@ namespace Assets.Scripts.Project.Behaviour
         public void Look()
         {
             // With no aim input, the body faces the move direction, or the grenade direction if
-            // there is no movement either. Length 0.5 keeps this below the fire threshold.
-            if (LookVector.magnitude < .2f)
+            // there is no movement either. Fire skips these fallbacks.
+            _lookFallback = LookVector.magnitude < .2f;
+            if (_lookFallback)
                 LookVector = MoveVector.normalized*0.5f;
 
             if (LookVector.magnitude < .2f)
@@ -167,9 +169,9 @@ namespace Assets.Scripts.Project.Behaviour
             if (_damageTaker.IsDead)
                 return;
 
-            // Auto-fire needs an aim stick magnitude of at least 0.5; the fallbacks in Look stay
-            // below that.
-            if (LookVector.magnitude < .5f)
+            // Auto-fire needs an aim stick magnitude of at least 0.5; the fallbacks in Look do
+            // not fire.
+            if (_lookFallback || LookVector.magnitude < .5f)
                 return;
 
             _fireBehaviour.JoystickFire();
