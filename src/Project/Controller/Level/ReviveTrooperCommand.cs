@@ -91,6 +91,7 @@ namespace Assets.Scripts.Project.Controller.Level
                         else
                         {
                             // If the ad cannot show, the level fails and no revive is given.
+                            dispatcher.RemoveListener(AdEvent.AdClosed, OnAdClosed);
                             gameModel.AdActive = false;
                             dispatcher.Dispatch(GamePlayEvent.Failed);
                         }
