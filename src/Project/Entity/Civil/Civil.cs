@@ -117,7 +117,7 @@ namespace Assets.Scripts.Project.Entity.Civil
         protected override void OnEnable()
         {
             base.OnEnable();
-            if (!IsStatic )
+            if (!IsStatic && _agent != null)
                 StartCoroutine(Think());
         }
 
