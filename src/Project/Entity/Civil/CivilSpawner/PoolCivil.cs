@@ -116,12 +116,14 @@ namespace Assets.Scripts.Project.Entity.Civil.CivilSpawner
         public static void Return(GameObject used)
         {
 
+            used.GetComponent<NavMeshAgent>().enabled = false;
             used.transform.SetParent(_poolableManager);
             used.transform.localPosition = SleepPosition;
             used.transform.localEulerAngles = Vector3.zero;
             used.transform.localScale = Vector3.one;
-            // Return does not deactivate the object or disable the agent, so a reused instance has
-            // only been moved and reparented.
+            // Return disables the agent and deactivates the object, as Pool does, so Wake can
+            // place a reused instance before enabling the agent.
+            used.SetActive(false);
             _pool.Enqueue(used);
         }
 
