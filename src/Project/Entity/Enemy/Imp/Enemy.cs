@@ -116,6 +116,9 @@ namespace Assets.Scripts.Project.Entity.Enemy.Imp
 
         protected virtual void Return(GameObject used)
         {
+            NavMeshAgent agent = used.GetComponent<NavMeshAgent>();
+            if (agent != null)
+                agent.enabled = false;
             used.transform.SetParent(_poolableManager);
             used.transform.localPosition = SleepPosition;
             used.transform.localEulerAngles = Vector3.zero;
@@ -124,6 +127,7 @@ namespace Assets.Scripts.Project.Entity.Enemy.Imp
             // Enqueued before Sleep runs, so the object can be dequeued again right away.
             _poolMap[used.name].Enqueue(used);
             used.GetComponent<Enemy>().Sleep();
+            used.SetActive(false);
         }
 
         protected virtual void Wake(PoolEnemyVo vo)
