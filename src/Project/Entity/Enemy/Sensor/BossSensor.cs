@@ -33,9 +33,9 @@ namespace Assets.Scripts.Project.Entity.Enemy.Sensor
 
 				// Children that have a ShadowProjector are detached first so they are not lost
 				// when Remove runs.
-				foreach (var child in transform.parent)
+				for (var i = transform.parent.childCount - 1; i >= 0; i--)
 				{
-					var enemy = (Transform) child;
+					var enemy = transform.parent.GetChild(i);
 					if (enemy.GetComponentInChildren<ShadowProjector>() != null)
 					{
 						enemy.SetParent(null);
