@@ -55,7 +55,7 @@ namespace Assets.Scripts.Project.Entity.Enemy.Sensor
             KeepDistance();
             KillHim();
             
-            StartCoroutine(Think());
+            _thinkRoutine = StartCoroutine(Think());
 		}
 
 		protected override void KeepDistance()

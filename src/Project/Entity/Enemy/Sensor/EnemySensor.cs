@@ -34,6 +34,7 @@ namespace Assets.Scripts.Project.Entity.Enemy.Sensor
         public bool _alert;
         protected NavMeshAgent _agent;
         private bool _isActive;
+        protected Coroutine _thinkRoutine;
         protected SkinnedMeshRenderer _renderer;
 
         public bool IsTempEnemy;
@@ -83,7 +84,7 @@ namespace Assets.Scripts.Project.Entity.Enemy.Sensor
             if (_isActive) return;
 
             _isActive = true;
-            StartCoroutine(Think());
+            _thinkRoutine = StartCoroutine(Think());
         }
 
         public void Deactivate()
@@ -115,7 +116,7 @@ namespace Assets.Scripts.Project.Entity.Enemy.Sensor
             KillHim();
             // Each tick starts the next one, so a single Activate keeps the loop running until one
             // of the checks above breaks it.
-            StartCoroutine(Think());
+            _thinkRoutine = StartCoroutine(Think());
             
         }
         
@@ -131,6 +132,7 @@ namespace Assets.Scripts.Project.Entity.Enemy.Sensor
             for (var i = 0; i < _trooperList.Count; i++)
             {
                 var trooper = _trooperList[i];
+                if (trooper == null) continue;
                 // _distance is overwritten here. After the loop it holds the distance to the last
                 // trooper in the list, not the nearest; KeepDistance then recalculates it.
                 _distance = Vector3.Distance(transform.position, trooper.transform.position);
@@ -282,10 +284,9 @@ namespace Assets.Scripts.Project.Entity.Enemy.Sensor
             if (other.tag == "Trooper")
             {
                 _trooperList.Add(other.gameObject);
-                // Restarts thinking when a trooper enters. The new iterator given to StopCoroutine
-                // does not stop an existing loop, so a second loop can run alongside it.
-                StopCoroutine(Think());
-                StartCoroutine(Think());
+                // Restarts thinking when a trooper enters, stopping the running loop first.
+                if (_thinkRoutine != null) StopCoroutine(_thinkRoutine);
+                _thinkRoutine = StartCoroutine(Think());
             }
         }
 

@@ -22,7 +22,7 @@ namespace Assets.Scripts.Project.Entity.Enemy.Sensor
 
             // The coroutine restarts itself rather than looping, so a new cycle only begins after
             // the previous one has finished.
-            StartCoroutine(Think());
+            _thinkRoutine = StartCoroutine(Think());
         }
 
         protected override void Look()
