@@ -36,6 +36,7 @@ namespace Assets.Scripts.Project.Entity.Gun
         public GameObject ImpactEffect;
 
         private bool _active;
+        private Coroutine _lifetime;
         private Collider _collider;
         private Rigidbody _rigidbody;
         private TrailRenderer _trailRenderer;
@@ -174,9 +175,13 @@ namespace Assets.Scripts.Project.Entity.Gun
 
         private void Remove()
         {
-            // This is given a new enumerator, so the running lifetime coroutine keeps going;
-            // clearing _active is what stops it from recycling the bullet a second time.
-            StopCoroutine(Destroy());
+            // A bullet that is not active is already back in the pool; the stored lifetime
+            // coroutine is stopped so it cannot recycle a later shot.
+            if (!_active)
+                return;
+            if (null != _lifetime)
+                StopCoroutine(_lifetime);
+            _lifetime = null;
             _active = false;
             Return(gameObject);
         }
@@ -205,7 +210,7 @@ namespace Assets.Scripts.Project.Entity.Gun
             _active = true;
             if (_audioSourceMap.ContainsKey(audioKey))
                 _audioSourceMap[audioKey].Play();
-            StartCoroutine(Destroy());
+            _lifetime = StartCoroutine(Destroy());
         }
 
         private void Sleep()
