@@ -54,9 +54,8 @@ namespace Assets.Scripts.Project.Entity.Gun
                     damageTaker.Damage(damageRatio, false);
                 }
 
-                // Special mines stop the loop at the first affected collider, so they push nothing
-                // and every later collider takes no damage at all.
-                if (Special) return;
+                // Special mines damage every affected collider but push nothing.
+                if (Special) continue;
 
                 var rb = col.GetComponent<Rigidbody>();
                 if (null != rb)
