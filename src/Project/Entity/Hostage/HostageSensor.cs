@@ -85,6 +85,7 @@ namespace Assets.Scripts.Project.Entity.Hostage
                 GameObject go = _trooperList[i];
                 if (go == null)
                 {
+                    _deadList.Add(go);
                     continue;
                 }
 
