@@ -50,9 +50,9 @@ namespace Assets.Scripts.Project.Entity.Level
             var cams = Camera.allCameras;
             foreach (var cam in cams)
             {
-                // Picks the first camera whose parent is named "LevelCamera"; a camera with no
-                // parent would throw here.
-                if (cam.transform.parent.gameObject.name == "LevelCamera")
+                // Picks the first camera whose parent is named "LevelCamera"; cameras with no
+                // parent are skipped.
+                if (cam.transform.parent != null && cam.transform.parent.gameObject.name == "LevelCamera")
                 {
                     _levelCamera = cam;
                     break;
