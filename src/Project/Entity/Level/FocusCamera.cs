@@ -105,7 +105,7 @@ namespace Assets.Scripts.Project.Entity.Level
             yield return new WaitForSeconds(_animTime);
 
 
-            if (QD[no].DialogKey != string.Empty)
+            if (QD[no].DialogKey != string.Empty && FocusTarget != null)
             {
                 // Without a camera move the label is drawn 2.5 times larger so it stays readable
                 // from the usual view.
