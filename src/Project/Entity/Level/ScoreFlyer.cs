@@ -60,11 +60,11 @@ namespace Assets.Scripts.Project.Entity.Level
             }
 
             Camera[] allCameras = Camera.allCameras;
-            // Takes the first camera whose parent is named LevelCamera. A camera with no parent
-            // makes this throw.
+            // Takes the first camera whose parent is named LevelCamera. Cameras with no parent
+            // are skipped.
             foreach (Camera cam in allCameras)
             {
-                if (cam.transform.parent.gameObject.name == "LevelCamera")
+                if (cam.transform.parent != null && cam.transform.parent.gameObject.name == "LevelCamera")
                 {
                     _levelCamera = cam;
                     break;
