@@ -105,17 +105,16 @@ namespace Assets.Scripts.Project.Manager.Quest.Processors
         }
 
         /// <summary>
-        /// Both interaction-trigger events send ArrivedLocationId; InteractionTriggerId is never
-        /// read in this class.
+        /// Both interaction-trigger events send InteractionTriggerId.
         /// </summary>
         protected void EnableInteractionTrigger()
         {
-            Dispatcher.Dispatch(GamePlayEvent.EnebleInteractionTrigger, ArrivedLocationId);
+            Dispatcher.Dispatch(GamePlayEvent.EnebleInteractionTrigger, InteractionTriggerId);
         }
 
         protected void DisableInteractionTrigger()
         {
-            Dispatcher.Dispatch(GamePlayEvent.DisableInteractionTrigger, ArrivedLocationId);
+            Dispatcher.Dispatch(GamePlayEvent.DisableInteractionTrigger, InteractionTriggerId);
         }
 
         protected virtual void Init()
