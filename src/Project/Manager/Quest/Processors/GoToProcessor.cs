@@ -23,9 +23,8 @@ namespace Assets.Scripts.Project.Manager.Quest.Processors
         {
             ShowMessage(Data.Vo.MetaKey, false, 2f);
             _interactionDatas = new List<InteractionData>();
-            // Targets must be set for every GoTo quest; a null Targets array throws here before
-            // the MetaKey switch.
-            _interactionCount = Data.Objetcs.Targets.Length;
+            // A quest with no QuestObjects has no interaction targets.
+            _interactionCount = Data.Objetcs != null ? Data.Objetcs.Targets.Length : 0;
             for (var i = 0; i < _interactionCount; i++)
             {
                 // Interaction ids are one-based, so target 0 listens for "Info1", target 1 for
