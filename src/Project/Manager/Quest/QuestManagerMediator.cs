@@ -64,7 +64,10 @@ namespace Assets.Scripts.Project.Manager.Quest
         void OnTeamCreated()
         {
             dispatcher.RemoveListener(TrooperEvent.CreateTeam, OnTeamCreated);
-            NextQuest();
+            if (_activeIndex == -1)
+            {
+                NextQuest();
+            }
         }
 
         private void Initialize()
