@@ -148,9 +148,9 @@ namespace Assets.Scripts.Project.Model.Config
                 return 0;
             }
 
-            // Level 2 reads index 0, which is the XP threshold of the level before the current
+            // Level 2 reads index 1, which is the XP threshold of the level before the current
             // one.
-            int preLevel = playerModel.Player.Level - 2;
+            int preLevel = playerModel.Player.Level - 1;
 
             if (_upgradeVos.Count <= preLevel)
             {
