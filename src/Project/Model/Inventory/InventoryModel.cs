@@ -161,7 +161,12 @@ namespace Assets.Scripts.Project.Model.Inventory
                 item.Item = itemVo;
 
                 // Entries already indexed are skipped, so repeated loads do not add them twice.
-                // Skipped ids do not count toward maxId.
+                // Skipped ids still count toward maxId.
+                if (maxId < item.Id)
+                {
+                    maxId = item.Id;
+                }
+
                 if (!_map.ContainsKey(item.Id))
                 {
                     _map.Add(item.Id, item);
@@ -178,11 +183,6 @@ namespace Assets.Scripts.Project.Model.Inventory
 
                     _itemMap[item.Item.MetaKey].Add(item);
                     _typeListMap[item.Item.Type].Add(item);
-
-                    if (maxId < item.Id)
-                    {
-                        maxId = item.Id;
-                    }
                 }
             }
 
