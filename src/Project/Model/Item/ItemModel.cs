@@ -94,10 +94,10 @@ namespace Assets.Scripts.Project.Model.Item
 
         public void Load()
         {
-            // Replaces List with the asset's own list instance. Items added later through Add also
-            // land in that shared list.
+            // Replaces List with a copy of the asset's list, so later Add and Reset calls leave the
+            // cached asset untouched.
             var itemDataObject = Resources.Load<ItemDataObject>("ItemData");
-            List = itemDataObject.List;
+            List = new List<ItemVo>(itemDataObject.List);
             if (List.Count == 0)
             {
                 Debug.LogWarning("No item found!");
