@@ -236,12 +236,13 @@ namespace Assets.Scripts.Project.Model.Team
         }
 
         /// <summary>
-        /// IsAssigned flags on the troopers are not cleared here, unlike UnAssign.
+        /// IsAssigned flags on the troopers are cleared here, as in UnAssign.
         /// </summary>
         public void Disband()
         {
             foreach (var assignedTrooperVo in _selectedList)
             {
+                assignedTrooperVo.PlayerTrooper.IsAssigned = false;
                 assignedTrooperVo.PlayerTrooper = null;
             }
             _selectedList.Clear();
