@@ -20,7 +20,7 @@ namespace Assets.Scripts.Project.Model.Trooper
 
 		public void Reset()
 		{
-			List.Clear();
+			List = new List<TrooperVo>();
 			_map.Clear();
 			_suitMap.Clear();
 			_enemyMap.Clear();
