@@ -67,9 +67,9 @@ namespace Assets.Scripts.Project.View.Combo
 			CountId.DOKill();
 			CountId.DOScale(Vector3.one * 0.8f, 0.3f).SetEase(Ease.InQuad).SetUpdate(true);
 			CountId.DOScale(Vector3.one, 1f).SetEase(Ease.OutElastic).SetDelay(0.3f).SetUpdate(true);
-			// Completing the earlier container tween first keeps an unfinished Close from hiding
-			// the container after this Open.
-			Container.GetComponent<RectTransform>().DOKill(true);
+			// Killing the earlier container tween without completing it keeps an unfinished Close
+			// from hiding the container after this Open.
+			Container.GetComponent<RectTransform>().DOKill();
 			Container.GetComponent<RectTransform>().DOScale(Vector3.one, time).SetEase(Ease.OutBack).SetAutoKill().SetUpdate(true);
 			SliderImage.fillAmount = 1f;
 		}
