@@ -101,7 +101,7 @@ namespace Assets.Scripts.Project.View.GunShop
                         {
                             // The list is newest-first, so the last element is the oldest of up to
                             // five samples; the difference is the drag over those frames.
-                            Throw(_stopAngle - _touchList[_touchList.Count-1]);
+                            Throw(Mathf.DeltaAngle(_touchList[_touchList.Count-1], _stopAngle));
                         }
                     }
                     catch (Exception e)
@@ -159,7 +159,7 @@ namespace Assets.Scripts.Project.View.GunShop
             }
             
             // Pointer yaw difference drives the carousel's local z rotation.
-            gameObject.transform.localEulerAngles = new Vector3(0, 0, _firstAngle + (_startAngle - _lastAngle));
+            gameObject.transform.localEulerAngles = new Vector3(0, 0, _firstAngle + Mathf.DeltaAngle(_lastAngle, _startAngle));
             UpdateSlots();
             
         }
@@ -408,7 +408,7 @@ namespace Assets.Scripts.Project.View.GunShop
                         image.transform.localScale = Vector3.one*0.5f;
                 }
 
-                else
+                else if (_comingSlot >= WeaponsImage.Count)
                 {
 
                     SingleButton.gameObject.SetActive(false);
