@@ -101,6 +101,7 @@ namespace Assets.Scripts.Project.View.Hud
             }
             else
             {
+                dispatcher.RemoveListener(AdEvent.AdClosed, OnAdClosed);
                 gameModel.AdActive = false;
             }
         }
@@ -138,6 +139,10 @@ namespace Assets.Scripts.Project.View.Hud
                 StartCoroutine(AfterAd());
 
                 dispatcher.Dispatch(TrooperEvent.Update);
+            }
+            else
+            {
+                gameModel.AdActive = false;
             }
             dispatcher.Dispatch(GamePlayEvent.SetTimescale, 1);
         }
