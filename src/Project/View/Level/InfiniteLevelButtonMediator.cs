@@ -68,11 +68,12 @@ namespace Assets.Scripts.Project.View.Level
         }
 
         /// <summary>
-        /// When any level gets selected, a normal-mode selection clears this button.
+        /// When any level gets selected, a normal-mode selection or another endless level clears
+        /// this button.
         /// </summary>
         void CheckSelected()
         {
-            if (gameModel.GameType != GameType.Infinite)
+            if (gameModel.GameType != GameType.Infinite || infiniteLevelModel.CurrentLevel.Id != view._id)
             {
                 view.Selected = false;
             }
