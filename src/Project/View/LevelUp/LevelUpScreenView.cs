@@ -86,7 +86,7 @@ namespace Assets.Scripts.Project.View.LevelUp{
     }
 
     private IEnumerator ExpBarFXcomplete(float v) {
-        yield return new WaitForSeconds(v);
+        yield return new WaitForSecondsRealtime(v);
         LevelLabel.text = CurrentLevel.ToString();
         Title.DOScale(1, 0.8f).SetUpdate(true).SetEase(Ease.OutBack);
     }
