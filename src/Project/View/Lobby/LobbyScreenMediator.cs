@@ -124,6 +124,7 @@ namespace Assets.Scripts.Project.View.Lobby
         public override void OnRemove()
         {   
             dispatcher.RemoveListener(GamePlayEvent.HideFacebookButton, OnHideFacebookButton);
+            dispatcher.RemoveListener(ServerResponseEvent.LinkFacebookSuccess, OnLoggedIn);
             view.dispatcher.RemoveListener(LoobyScreenEvent.GameStart, OnGameStart);
             view.dispatcher.RemoveListener(LoobyScreenEvent.EffectSound, OnEffectSound);
             view.dispatcher.RemoveListener(LoobyScreenEvent.Facebook, OnFacebook);
