@@ -359,16 +359,16 @@ namespace Assets.Scripts.Project.View.GunShop
 
                         // Damage bar never drops below 20%. Example: damage 350 fills 0.2 +
                         // 0.8*0.5 = 0.6.
-                        Fills1[0].DOFillAmount(0.2f + 0.8f * damage / AttackMax, 0.5f);
-                        Fills1[1].DOFillAmount(range/RangeMax, 0.5f);
+                        Fills1[0].DOFillAmount(0.2f + 0.8f * damage / AttackMax, Tweentime);
+                        Fills1[1].DOFillAmount(range/RangeMax, Tweentime);
                         // Attack speed fills inversely, so a smaller value shows a fuller bar.
-                        Fills1[2].DOFillAmount(1-attackSpeed/1, 0.5f);
+                        Fills1[2].DOFillAmount(1-attackSpeed/AccuracyMax, Tweentime);
 
                         // The bonus bars reset to empty and only refill when the trooper's skill
                         // type matches the weapon's.
-                        Fills2[0].DOFillAmount(0, 0.5f);
-                        Fills2[1].DOFillAmount(0, 0.5f);
-                        Fills2[2].DOFillAmount(0, 0.5f);
+                        Fills2[0].DOFillAmount(0, Tweentime);
+                        Fills2[1].DOFillAmount(0, Tweentime);
+                        Fills2[2].DOFillAmount(0, Tweentime);
 
                         
                         if (PlayerTrooper.Trooper.SkillType == SelectedWeapon.SkillType)
@@ -377,9 +377,9 @@ namespace Assets.Scripts.Project.View.GunShop
                             range *= PlayerTrooper.GetSkillValue(SkillValueType.Range);
                             attackSpeed *= PlayerTrooper.GetSkillValue(SkillValueType.Accuracy);
                             
-                            Fills2[0].DOFillAmount(0.2f + 0.8f * damage / AttackMax, 0.5f);
-                            Fills2[1].DOFillAmount(range / RangeMax, 0.5f);
-                            Fills2[2].DOFillAmount(1-attackSpeed / AccuracyMax, 0.5f);
+                            Fills2[0].DOFillAmount(0.2f + 0.8f * damage / AttackMax, Tweentime);
+                            Fills2[1].DOFillAmount(range / RangeMax, Tweentime);
+                            Fills2[2].DOFillAmount(1-attackSpeed / AccuracyMax, Tweentime);
                         }
 
                     }
