@@ -99,8 +99,7 @@ namespace Assets.Scripts.Project.Model.Team
         public float GetSkillPercent(SkillValueType attack)
         {
             // Level over max level, so level 3 of max 5 gives 0.6.
-            var percent = (float)GetSkillLevel(attack) / (float)Trooper.GetSkillMaxLevel(attack) ;
-            return percent;
+            return (float)GetSkillLevel(attack) / Trooper.GetSkillMaxLevel(attack);
         }
 
         public int UpgradeAmount(SkillValueType type)
