@@ -96,10 +96,10 @@ namespace Assets.Scripts.Project.Model.Team
             return totalLevel;
         }
 
-        public float GetSkillPercent(SkillValueType attack)
+        public float GetSkillPercent(SkillValueType type)
         {
             // Level over max level, so level 3 of max 5 gives 0.6.
-            return (float)GetSkillLevel(attack) / Trooper.GetSkillMaxLevel(attack);
+            return (float)GetSkillLevel(type) / Trooper.GetSkillMaxLevel(type);
         }
 
         public int UpgradeAmount(SkillValueType type)
