@@ -185,6 +185,12 @@ namespace Game.Tests
 			Idle();
 			Assert.NotSame(first, second);
 			Assert.Same(second, team.Selected);
+
+			// A weapon bought for the trooper paged to: the list of spare weapons shows its old one on the first page.
+			Tap(screen.OnGunShopClick);
+			Tap(TurnCarouselTo("m60").OnButtonClick);
+			Tap(View<ConfirmPanelView>().OnConfirmClick);
+			Assert.Equal(Get<IInventoryModel>().GetItemKeys(ItemType.Weapon).Single(), screen.Slots[0].text);
 		}
 
 		[Fact]

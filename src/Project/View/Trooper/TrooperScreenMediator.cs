@@ -65,6 +65,7 @@ namespace Assets.Scripts.Project.View.Trooper
         }
         
         private int _page = 0;
+        private int _inventoryPage = 0;
         private int _listNumber = 0;
 
         public override void OnRegister()
@@ -401,13 +402,13 @@ namespace Assets.Scripts.Project.View.Trooper
         {
             this.dispatcher.Dispatch(TrooperScreenEvent.EffectSound,"button");
             // Switching tabs always returns to the first page of nine.
-            this._page = 0;
+            this._inventoryPage = 0;
             this.UpdateList(ItemType.Weapon);
         }
 
         /// <summary>
-        /// Shows one page of nine inventory slots. For example, with _page = 1, items 9 to 17 fill
-        /// slots 0 to 8. A slot past the end of the key list gets string.Empty.
+        /// Shows one page of nine inventory slots. For example, with _inventoryPage = 1, items 9 to
+        /// 17 fill slots 0 to 8. A slot past the end of the key list gets string.Empty.
         /// </summary>
         private void UpdateList(ItemType type)
         {
@@ -417,11 +418,11 @@ namespace Assets.Scripts.Project.View.Trooper
             List<string> items = inventoryModel.GetItemKeys(type);
             int j = 0;
             
-            j += _page * 9;
+            j += _inventoryPage * 9;
 
-            for (int i = j; i < 9 + _page * 9; i++)
+            for (int i = j; i < 9 + _inventoryPage * 9; i++)
             {
-                view.SetSlot(i - (_page * 9), items.Count > i ? items[i] : string.Empty);
+                view.SetSlot(i - (_inventoryPage * 9), items.Count > i ? items[i] : string.Empty);
             }
         }
 
