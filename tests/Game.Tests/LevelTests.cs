@@ -200,6 +200,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASwipeDownTheScreenLaysTheSquadDownAfterADragUpIt()
+		{
+			StartFromTeamScreen();
+			SkipIntro();
+			var layDowns = Heard(TrooperEvent.LayDown);
+			// Up the screen from a trooper: no swipe down. Then down from an enemy, still above the troopers: a swipe down.
+			Program.Drag(GameObject.FindWithTag("Trooper"), new Vector3(0, 0, 40));
+			Assert.Empty(layDowns);
+			Program.Drag(GameObject.Find("Enemy1"), new Vector3(-5, 0, 12));
+			Assert.Single(layDowns);
+		}
+
+		[Fact]
 		public void AGrenadeTheSquadWalksOverIsCollectedOnTheServer()
 		{
 			StartFromTeamScreen(level: 2);

@@ -179,12 +179,11 @@ namespace Assets.Scripts.Project.Manager
                         if (Mathf.Abs(_lp.x - _fp.x) < Mathf.Abs(_lp.y - _fp.y) && _lp.y < _fp.y)
                         {
                             LayDown();
-                            // The list is only cleared after a lay-down, so points from other
-                            // gestures build up and later swipes are measured from the oldest
-                            // point.
-                            _touchPositions.Clear();
                         }
                     }
+
+                    // Each gesture is measured from its own first point.
+                    _touchPositions.Clear();
                 }
             }
         }
