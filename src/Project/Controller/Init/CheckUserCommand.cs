@@ -13,8 +13,6 @@ namespace Assets.Scripts.Project.Controller.Init
 
         public override void Execute()
         {
-            // Every PlayerPrefs key is deleted before the check below reads them.
-            PlayerPrefs.DeleteAll();
             playerModel.IsNewUser = !PlayerPrefs.HasKey(Application.identifier) ;
             // Tells listeners the user check is done. IsNewUser is already set when this event
             // fires.

@@ -94,6 +94,8 @@ namespace Assets.Scripts.Project.Controller.Init
                     }
 
                 dispatcher.Dispatch(BaseGameEvent.SaveGame);
+                // With its first state saved, the user is a returning one from the next start on.
+                PlayerPrefs.SetInt(Application.identifier, 1);
             }
             else
             {
