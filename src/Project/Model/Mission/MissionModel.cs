@@ -48,15 +48,16 @@ namespace Assets.Scripts.Project.Model.Mission
         }
 
         /// <summary>
-        /// Clears the lists in place, so any lists handed in at load time are emptied as well.
+        /// Drops the lists handed in at load time without emptying them, so a cached asset can be
+        /// loaded again.
         /// </summary>
         public void Reset()
         {
             _isLoaded = false;
             _current = null;
             _currentLevel = null;
-            _list?.Clear();
-            _levelList?.Clear();
+            _list = new List<MissionVo>();
+            _levelList = new List<LevelVo>();
             _missionMap?.Clear();
             _missionLevelMap?.Clear();
         }
