@@ -33,7 +33,7 @@ namespace Assets.Scripts.Project.Entity.Enemy.Sensor
         [HideInInspector]
         public bool _alert;
         protected NavMeshAgent _agent;
-        private bool _isActive;
+        protected bool _isActive;
         protected Coroutine _thinkRoutine;
         protected SkinnedMeshRenderer _renderer;
 

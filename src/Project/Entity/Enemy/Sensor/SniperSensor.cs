@@ -14,6 +14,7 @@ namespace Assets.Scripts.Project.Entity.Enemy.Sensor
             // below is never reached.
             if (null != _damageTaker && _damageTaker.IsDead)
                 yield break;
+            if (!_isActive) yield break;
 
             CheckTrooperHealth();
             FindClosestTrooper();
